@@ -97,5 +97,6 @@ public class GameCenterConnection : MonoBehaviour
 	
 	public void ShowLeaderboard()
 	{
+		Social.localUser.Authenticate(HandleAuthenticatedShowLeaderboard);
 	}
 }

@@ -515,7 +515,7 @@ public class GameEngine : MonoBehaviour
 					break;
 				case UIConstants.VIEW_TYPE_MAIN_MENU:
 					MusicManager.GetInstance().PlayButtonClickSound();
-					MessageWindow.GetInstance().ShowMessage("Tips", "Are you sure to quit game?", MessageWindow.MESSAGE_WINDOW_BUTTON_GIVEUP);
+					MessageWindow.GetInstance().ShowMessage("Tips", "Are you sure to quit game?", MessageWindow.MESSAGE_WINDOW_QUIT_GAME);
 					break;
 				}
 			}
@@ -844,7 +844,7 @@ public class GameEngine : MonoBehaviour
 							!IsTrappedCube(_gameInitIndexX, _gameInitIndexY))
 						{
 							int type = GenerateRandomType(_gameInitIndexX, _gameInitIndexY);
-							if (StageManager.GetInstance().StageMode == StageManager.STAGE_MODE_DIAMOND_G &&
+							if (StageManager.GetInstance().StageMode == StageManager.STAGE_MODE_DIAMOND &&
 								_gameInitIndexX == StageManager.GetInstance().GetToppestRow() && 
 								_gameInitIndexY == _nextDiamondPos && type != StageManager.CUBE_POWER_DIAMOND)
 							{
@@ -1430,16 +1430,16 @@ public class GameEngine : MonoBehaviour
 
 		InitViewWindow();
 		
-		if (StageManager.GetInstance().StageMode == StageManager.STAGE_MODE_GATHER_3 || 
-			StageManager.GetInstance().StageMode == StageManager.STAGE_MODE_GATHER_3_NCHAIN_N1 || 
-			StageManager.GetInstance().StageMode == StageManager.STAGE_MODE_GATHER_3_NCHAIN_N2 ||
-			StageManager.GetInstance().StageMode == StageManager.STAGE_MODE_GATHER_3_NFROST || 
-			StageManager.GetInstance().StageMode == StageManager.STAGE_MODE_GATHER_3_FROST || 
-			StageManager.GetInstance().StageMode == StageManager.STAGE_MODE_GATHER_3_DIVORCE)
+		if (StageManager.GetInstance().StageMode == StageManager.STAGE_MODE_GATHER || 
+			StageManager.GetInstance().StageMode == StageManager.STAGE_MODE_GATHER_MUSHROOM || 
+			StageManager.GetInstance().StageMode == StageManager.STAGE_MODE_MUD_GATHER ||
+			StageManager.GetInstance().StageMode == StageManager.STAGE_MODE_SCORE_GATHER || 
+			StageManager.GetInstance().StageMode == StageManager.STAGE_MODE_MUD_SCORE_GATHER || 
+			StageManager.GetInstance().StageMode == StageManager.STAGE_MODE_MUD_MUSHROOM_GATHER)
 		{
 			GenerateGatherType();
 		}
-		if (StageManager.GetInstance().StageMode == StageManager.STAGE_MODE_DIAMOND_G)
+		if (StageManager.GetInstance().StageMode == StageManager.STAGE_MODE_DIAMOND)
 		{
 			GenerateDiamondPos();
 		}
@@ -1544,7 +1544,7 @@ public class GameEngine : MonoBehaviour
 		if (!InState(GAME_STATE_INIT))
 		{
 			if (xCo == StageManager.GetInstance().GetToppestRow() && 
-				StageManager.GetInstance().StageMode == StageManager.STAGE_MODE_DIAMOND_G)
+				StageManager.GetInstance().StageMode == StageManager.STAGE_MODE_DIAMOND)
 			{
 				Debug.Log ("GenerateRandomType  diamond game mode  enter  _currentDiamondNum=" + _currentDiamondNum);
 				if (_currentDiamondNum < 1)
@@ -3247,7 +3247,6 @@ public class GameEngine : MonoBehaviour
 		switch (StageManager.GetInstance().StageMode)
 		{
 		case StageManager.STAGE_MODE_MUSHROOM:
-		case StageManager.STAGE_MODE_MUSHROOM_C:
 			for (int i = this.row - 1; i >= 0; i--)
 			{
 				for (int j = 0; j < this.colum; j++)
@@ -3266,8 +3265,7 @@ public class GameEngine : MonoBehaviour
 			}
 			MoveViewWindowTo(row);
 			break;
-		case StageManager.STAGE_MODE_DIAMOND:
-		case StageManager.STAGE_MODE_MUD:
+		case StageManager.STAGE_MODE_MUD_CLEAR:
 			for (int i = this.row - 1; i >= 0; i--)
 			{
 				for (int j = 0; j < this.colum; j++)
@@ -3286,7 +3284,7 @@ public class GameEngine : MonoBehaviour
 			}
 			MoveViewWindowTo(row);
 			break;
-		case StageManager.STAGE_MODE_DIAMOND_G:
+		case StageManager.STAGE_MODE_DIAMOND:
 			diamondFound = mudFound = false;
 			for (int i = this.row - 1; i >= 0; i--)
 			{

@@ -3,8 +3,9 @@ using UnityEngine;
 public class HelpBackButton : MonoBehaviour {
 
 	/// <summary>
-	/// Empty handler; clicking does nothing.
+	/// Goes back to the main menu.
 	/// </summary>
 	void OnClick () {	
+		UIManager.GetInstance().ShowView(UIConstants.VIEW_TYPE_MAIN_MENU);
 	}
 }

@@ -423,9 +423,9 @@ public class MessageWindow : MonoBehaviour {
 				break;
 			case 1://restart
 				GameEngine.GetInstance().GameDestroy();
-				// Restart rebuilds the stage by switching to view 12 after the engine is torn
+				// Restart rebuilds the stage by switching to the game view after the engine is torn
 				// down. This order matters: GameDestroy must run before the new view starts.
-				UIManager.GetInstance().ShowView(12);
+				UIManager.GetInstance().ShowView(UIConstants.VIEW_TYPE_GAME);
 				break;
 			case 2://back to main screen
 				GameEngine.GetInstance().GameDestroy();

@@ -80,6 +80,7 @@ public class PurchaseCoinsButtonFruitSplash : MonoBehaviour {
 			MessageWindow.GetInstance().ShowWarning("Processing previous request. Please wait!");
 			return;
 		}
+		IAPConnection.GetInstance().Purchasing = true;
 		
 		switch(_purchaseType){
 			case PurchaseType.PURCHASE_COINS_400:

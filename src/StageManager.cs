@@ -21,6 +21,8 @@ public class StageManager
 	public const int STAGE_MODE_SCORE_GATHER = 12;
 	public const int STAGE_MODE_MUD_SCORE_GATHER = 13;
 	public const int STAGE_MODE_MUD_MUSHROOM_GATHER = 14;
+	public const int CUBE_POWER_NONE = 0;
+	public const int CUBE_POWER_DIAMOND = 100;
 	
 	const string HIGHEST_STAGE_RECORD_PREFIX = "HighestStageRecord";	
 	const string LOCK_RECORD_PREFIX = "StageLockRecord";
@@ -191,7 +193,7 @@ public class StageManager
 	/// </summary>
 	public static int StageScore(int stage)
 	{
-		if(stage < 1 || stage > MapPanel.STAGE_NUM)
+		if(stage < 1 || stage > StageManager.MAX_STAGE_NUM)
 		{
 			return 0;
 		}
@@ -207,7 +209,7 @@ public class StageManager
 	/// </summary>
 	public static void SetStageScore(int stage, int score)
 	{
-		if(stage < 1 || stage > MapPanel.STAGE_NUM)
+		if(stage < 1 || stage > StageManager.MAX_STAGE_NUM)
 		{
 			return;
 		}
@@ -225,7 +227,7 @@ public class StageManager
 	}
 
 	/// <summary>
-	/// Reads are capped at MapPanel.STAGE_NUM; writes only ever raise the stored value, never lower
+	/// Reads are capped at StageManager.MAX_STAGE_NUM; writes only ever raise the stored value, never lower
 	/// it.
 	/// </summary>
 	public static int HighestStage
@@ -233,9 +235,9 @@ public class StageManager
 		get
 		{
 			int stage = PlayerPrefs.GetInt(HIGHEST_STAGE_RECORD_PREFIX, 0);
-			if(stage > MapPanel.STAGE_NUM)
+			if(stage > StageManager.MAX_STAGE_NUM)
 			{
-				stage = MapPanel.STAGE_NUM;
+				stage = StageManager.MAX_STAGE_NUM;
 			}
 			return stage;
 		}
@@ -256,7 +258,7 @@ public class StageManager
 	/// </summary>
 	public static bool StageLocked(int stage)
 	{
-		if(stage < 1 || stage > MapPanel.STAGE_NUM)
+		if(stage < 1 || stage > StageManager.MAX_STAGE_NUM)
 		{
 			return true;
 		}
@@ -284,7 +286,7 @@ public class StageManager
 	/// </summary>
 	public static void SetStageLocked(int stage, bool locked)
 	{
-		if(stage < 1 || stage > MapPanel.STAGE_NUM)
+		if(stage < 1 || stage > StageManager.MAX_STAGE_NUM)
 		{
 			return;
 		}
@@ -300,7 +302,7 @@ public class StageManager
 	
 	public static int StageStars(int stage)
 	{
-		if(stage < 1 || stage > MapPanel.STAGE_NUM)
+		if(stage < 1 || stage > StageManager.MAX_STAGE_NUM)
 		{
 			return 0;
 		}
@@ -314,7 +316,7 @@ public class StageManager
 	/// </summary>
 	public static void SetStageStars(int stage, int star)
 	{
-		if(stage < 1 || stage > MapPanel.STAGE_NUM)
+		if(stage < 1 || stage > StageManager.MAX_STAGE_NUM)
 		{
 			return;
 		}
@@ -442,6 +444,9 @@ public class StageManager
 		StageData.GetInstance().GetStageGatherTarget(out _gatherTarget1, out _gatherTarget2, out _gatherTarget3);
 		
 		_targetMushroomNum = StageData.GetInstance().GetMushroomTarget();
+		
+		_diamondNum = 0;
+		_targetDiamondNum = StageData.GetInstance().GetDiamondTarget();
 		
 		_rescueNum = 0;
 		// Rescue progress restarts at zero; the target also yields the credit value through its

@@ -20,13 +20,13 @@ public class StageNextButton : MonoBehaviour {
 		MusicManager.GetInstance().PlayButtonClickSound();
 		// Stage equal to STAGE_NUM means the player is on the last stage, so no next stage exists
 		// and the counter is left as it is.
-		if( UserManager.GetInstance().Stage == MapPanel.STAGE_NUM){
+		if( UserManager.GetInstance().Stage == StageManager.MAX_STAGE_NUM){
 			MessageWindow.GetInstance().ShowWarning("More levels will be update in the next release.");
 			return;
 		}
 		//
 		UserManager.GetInstance().Stage++;
 		StageManager.GetInstance().GotoNextStage();
-		UIManager.GetInstance().ShowView(12);
+		UIManager.GetInstance().ShowView(UIConstants.VIEW_TYPE_GAME);
 	}
 }

@@ -15,11 +15,11 @@ public class StageReplayButton : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Replays by showing view 12 without changing Stage, unlike the next button, which increments
+	/// Replays by showing the game view without changing Stage, unlike the next button, which increments
 	/// Stage first.
 	/// </summary>
 	void OnClick(){
 		MusicManager.GetInstance().PlayButtonClickSound();
-		UIManager.GetInstance().ShowView(12);
+		UIManager.GetInstance().ShowView(UIConstants.VIEW_TYPE_GAME);
 	}
 }

@@ -28,4 +28,23 @@ public class RecordTests
 		Assert.Equal("HIGH SCORE", user.GetUserName());
 		Assert.Equal(25, DataManager.loadRecord("UserRecord").Length);
 	}
+
+	[Fact]
+	public void ARecordLoadsBackAndAMissingOneLoadsEmpty()
+	{
+		DataManager.saveRecord("TestRecord", new byte[] { 1, 2, 3 });
+		Assert.Equal(new byte[] { 1, 2, 3 }, DataManager.loadRecord("TestRecord"));
+		Assert.Empty(DataManager.loadRecord("NoSuchRecord"));
+	}
+
+	[Fact]
+	public void MaxLivesOnlyRisesAndIsKeptOnDisk()
+	{
+		LifeManager lives = LifeManager.GetInstance();
+		Assert.True(lives.MaxLives >= 5);
+		lives.ExpandMaxLivesTo(8);
+		lives.ExpandMaxLivesTo(6);
+		Assert.Equal(8, lives.MaxLives);
+		Assert.Contains("MaxLivesRecord=8", System.IO.File.ReadAllText(System.IO.Path.Combine(Application.persistentDataPath, "prefs.txt")));
+	}
 }
