@@ -17,6 +17,14 @@ static class Setup
 		UnityEngine.Random.seed = 42;
 	}
 
+	/// <summary>A fresh scene, as the app starts, run for some frames.</summary>
+	public static void Scene(int frames = 10)
+	{
+		UnityEngine.Player.Reset();
+		MainScene.Load();
+		UnityEngine.Player.Step(frames);
+	}
+
 	/// <summary>A new instance of a plain singleton, as the app makes at its next start.</summary>
 	public static T Restart<T>()
 	{
