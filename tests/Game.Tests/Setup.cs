@@ -21,6 +21,7 @@ static class Setup
 	public static void Scene(int frames = 10)
 	{
 		UnityEngine.Player.Reset();
+		UnityEngine.Random.seed = 42;
 		MainScene.Load();
 		UnityEngine.Player.Step(frames);
 	}
