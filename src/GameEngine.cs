@@ -4457,7 +4457,8 @@ public class GameEngine : MonoBehaviour
 		if (!_hintValid)
 		{
 			CheckIfCanSwitch();
-			return;
+			if (!_hintValid)
+				return;
 		}
 		GameHint.GetInstance().Show(hintX, hintY, hintDirection);
 		MusicManager.GetInstance().PlaySE(MusicManager.SE_BUTTON, 100, 3);

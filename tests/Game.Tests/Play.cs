@@ -8,13 +8,25 @@ static class Play
 
 	public static GameEngine Engine { get { return GameEngine.GetInstance(); } }
 
-	/// <summary>The main menu's Play, on a fresh scene, with the stage's banners closed.</summary>
-	public static void Start(int stage, int frames = 400)
+	/// <summary>The main menu's Play, on a fresh scene, then the frames given, or until the board is ready.</summary>
+	public static void Start(int stage, int frames = -1)
 	{
 		UserManager.GetInstance().Stage = stage;
 		Setup.Scene();
+		// As when the stage was played last, whatever the test before played.
+		StageManager.GetInstance().ReInitStageData(stage);
 		Tap("UI Root/Views/MainMenu/PlayButton");
-		Player.Step(frames);
+		if (frames >= 0)
+			Player.Step(frames);
+		else
+			Settle();
+	}
+
+	/// <summary>Runs frames until the bars are in, the board still and in place, and a goal banner gone (a training banner stays).</summary>
+	public static void Settle()
+	{
+		StepUntil(() => GamePropsBannerView.GetInstance().transform.localPosition.y == -896 && !Engine.HaveMovingCubes() && !Engine.IsViewWindowMoving()
+			&& (StageManager.GetInstance().CurrentStage <= 3 || !MessageWindow.GetInstance().IsTrainingWindowShow()), 2000);
 	}
 
 	public static void Tap(string path) { Player.Tap(Player.Find(path)); }
@@ -22,7 +34,7 @@ static class Play
 	public static int View { get { return UIManager.GetInstance().CurrentView(); } }
 
 	/// <summary>The lowest row in view (the board shows 9 rows and scrolls).</summary>
-	public static int FirstRow { get { return (int)Mathf.Abs(Engine.GamePanel.transform.localPosition.y / Engine.tileHeight + 0.5f); } }
+	public static int FirstRow { get { return (int)(Mathf.Abs(Engine.GamePanel.transform.localPosition.y) / Engine.tileHeight + 0.5f); } }
 
 	const int SUPER_BOMB = 50;
 
@@ -87,8 +99,10 @@ static class Play
 		return condition();
 	}
 
+	/// <summary>Waits, as a player would, for the board to stand still in place, then swipes.</summary>
 	public static void Swipe(int x, int y, string direction, int frames = 120)
 	{
+		StepUntil(() => !Engine.HaveMovingCubes() && !Engine.IsViewWindowMoving());
 		Player.Swipe(Engine.GetCubeByPos(x, y), direction);
 		Player.Step(frames);
 	}

@@ -99,14 +99,103 @@ public class PlayTests
 
 	static int PowerJewels()
 	{
-		int n = 0;
+		return Jewels(cube => cube.IsPowerCube()).Count;
+	}
+
+	static System.Collections.Generic.List<GameCube> Jewels(System.Func<GameCube, bool> kind)
+	{
+		System.Collections.Generic.List<GameCube> found = new System.Collections.Generic.List<GameCube>();
 		for (int x = 0; x < Play.Engine.row; x++)
 			for (int y = 0; y < Play.Engine.colum; y++) {
 				GameObject o = Play.Engine.GetCubeByPos(x, y);
-				if (o != null && (o.GetComponent(typeof(GameCube)) as GameCube).IsPowerCube())
-					n++;
+				if (o != null && kind(o.GetComponent(typeof(GameCube)) as GameCube))
+					found.Add(o.GetComponent(typeof(GameCube)) as GameCube);
 			}
-		return n;
+		return found;
+	}
+
+	[Fact]
+	public void AFiveCrossMakesABombAndASixCrossACrossJewel()
+	{
+		Play.Start(2);
+		Assert.True(Play.StepUntil(() => BannerText() == "Match 5 jewels form a '+' to generate a bomb power jewel!"));
+		Play.Swipe(10, 1, "down", 0);
+		Assert.True(Play.StepUntil(() => Jewels(cube => cube.PowerBomb).Count == 1, 200));
+		Assert.True(Play.StepUntil(() => BannerText() == "Match 6 jewels form a '+' to generate a cross power jewel!"));
+		Play.Swipe(6, 2, "right", 0);
+		Assert.True(Play.StepUntil(() => Jewels(cube => cube.PowerDestroyCross).Count == 1, 200));
+	}
+
+	[Fact]
+	public void FiveInALineMakesAColourBlastThatBreaksEveryJewelOfTheColourItIsSwappedWith()
+	{
+		Play.Start(3);
+		Assert.True(Play.StepUntil(() => BannerText() == "Match 5 jewels in a row or colum to generate a super power jewel!"));
+		Play.Swipe(5, 4, "down", 0);
+		Assert.True(Play.StepUntil(() => Jewels(cube => cube.IsPowerSuperBomb()).Count == 1, 200));
+		Assert.True(Play.StepUntil(() => BannerText() != null && BannerText().StartsWith("Great!")));
+		Assert.True(Play.StepUntil(() => BannerText() == null && !Play.Engine.HaveMovingCubes() && !Play.Engine.IsViewWindowMoving()));
+		GameCube blast = Jewels(cube => cube.IsPowerSuperBomb())[0];
+		int x = blast.GetCOX(), y = blast.GetCOY() == 0 ? 1 : blast.GetCOY() - 1;
+		int colour = Play.Engine.GetCubeType(x, y);
+		System.Collections.Generic.List<GameCube> same = Jewels(cube => cube.GetCubeType() == colour && cube.GetCOX() >= Play.FirstRow);
+		Play.Swipe(blast.GetCOX(), blast.GetCOY(), y < blast.GetCOY() ? "left" : "right", 300);
+		Assert.True(same.Count >= 3);
+		Assert.All(same, cube => Assert.True(cube == null));
+	}
+
+	[Fact]
+	public void WithNoMoveLeftTheBoardIsDealtAgain()
+	{
+		UserManager.GetInstance().Corns = 1000;
+		Play.Start(5);
+		int rows = Play.Engine.row, first = Play.FirstRow;
+		GameObject[,] jewels = new GameObject[rows, 8];
+		for (int x = 0; x < rows; x++)
+			for (int y = 0; y < 8; y++)
+				jewels[x, y] = Play.Engine.GetCubeByPos(x, y);
+		// Colours in 2 x 2 blocks of four, none of the board's own: no swap can make a line of three.
+		// The corner in view first takes its right-hand neighbour's colour, which leaves one move
+		// until it is set last.
+		int corner = 11 + first % 2 * 2;
+		Place(jewels, first, 0, corner + 1);
+		for (int x = 0; x < rows; x++)
+			for (int y = 0; y < 8; y++)
+				if (x != first || y != 0)
+					Place(jewels, x, y, 11 + x % 2 * 2 + y % 2);
+		Place(jewels, first, 0, corner);
+		Player.Step(300);
+		foreach (GameObject jewel in jewels)
+			Assert.True(jewel == null);
+		int mx, my;
+		string direction;
+		Assert.True(Play.FindMove(out mx, out my, out direction));
+	}
+
+	static void Place(GameObject[,] jewels, int x, int y, int colour)
+	{
+		(jewels[x, y].GetComponent(typeof(GameCube)) as GameCube).SetCubeType(colour);
+		Play.Engine.CubeAtPosition(x, y, colour, jewels[x, y]);
+	}
+
+	[Fact]
+	public void AfterTwelveIdleSecondsTheHintArrowShowsAMove()
+	{
+		UserManager.GetInstance().Corns = 1000;
+		Play.Start(6);
+		int x, y;
+		string direction;
+		Assert.True(Play.FindMove(out x, out y, out direction));
+		Play.Swipe(x, y, direction, 300);
+		UISprite arrow = GameHint.GetInstance().GetComponent(typeof(UISprite)) as UISprite;
+		Assert.Equal(0, arrow.alpha);
+		System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+		while (arrow.alpha == 0 && clock.Elapsed.TotalSeconds < GameEngine.HINT_GAP_SEC + 2) {
+			Player.Step();
+			System.Threading.Thread.Sleep(10);
+		}
+		Assert.Equal(1, arrow.alpha);
+		Assert.InRange(clock.Elapsed.TotalSeconds, GameEngine.HINT_GAP_SEC - 1, GameEngine.HINT_GAP_SEC + 2);
 	}
 
 	[Fact]
@@ -122,6 +211,16 @@ public class PlayTests
 		Assert.False(StageManager.StageLocked(2));
 		Assert.Equal(0, Player.Exceptions);
 
+		GameTopBannerView top = GameTopBannerView.GetInstance();
+		Assert.Equal(StageManager.GetInstance().GetGatherNum(2) + "/10", top._gatherNumLabel2.text);
+		int stars = StageManager.StageStars(1);
+		Assert.Equal(stars, top.GetStageStars());
+		Assert.True(stars > 0);
+		int shown = 0;
+		foreach (UISprite star in StagePassPanel.GetInstance().stars)
+			shown += star.alpha == 1 ? 1 : 0;
+		Assert.Equal(stars, shown);
+
 		Play.Tap("UI Root/Views/LevelVictory/NextButton");
 		Player.Step(10);
 		Assert.Equal(UIConstants.VIEW_TYPE_GAME, Play.View);
@@ -132,7 +231,7 @@ public class PlayTests
 	public void WhenTheTimeRunsOutAStageIsLostAndRetryPlaysItAgain()
 	{
 		UserManager.GetInstance().Corns = 1000;
-		Play.Start(6, 300);
+		Play.Start(6);
 		Play.Engine.timeLimit = 0;
 		Player.Step(300);
 		Assert.Equal(UIConstants.VIEW_TYPE_LEVEL_FAILED, Play.View);
