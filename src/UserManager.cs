@@ -96,9 +96,8 @@ public class UserManager
 		}
 		Debug.Log("User data parse record succeed.");
 		
-		// Reads all 10 name bytes, so a shorter name that was zero-padded on save comes back with
-		// trailing NUL characters.
-		_name = System.Text.Encoding.Default.GetString(data, 0, NAME_LEN);
+		// Reads all 10 name bytes and drops the zero bytes that pad a shorter name on save.
+		_name = System.Text.Encoding.Default.GetString(data, 0, NAME_LEN).TrimEnd('\0');
 		_highScore = System.BitConverter.ToInt32(data, NAME_LEN);
 		_stage = System.BitConverter.ToInt32(data, 14);
 		_corns = System.BitConverter.ToInt32(data, 18);
