@@ -1387,13 +1387,13 @@ public class GameEngine : MonoBehaviour
 	
 	public void GameStart()
 	{
-		if (StageManager.GetInstance().CurrentStage <=1 )
+		if (GameView.GetInstance().Stage <=1 )
 		{
 			_cubeTypeCount	=	5;
 		}
 		else
 		{
-			if (StageManager.GetInstance().CurrentStage <= 50)
+			if (GameView.GetInstance().Stage <= 50)
 			{
 				_cubeTypeCount	=	6;
 			}

@@ -13,8 +13,6 @@ static class Play
 	{
 		UserManager.GetInstance().Stage = stage;
 		Setup.Scene();
-		// As when the stage was played last, whatever the test before played.
-		StageManager.GetInstance().ReInitStageData(stage);
 		Tap("UI Root/Views/MainMenu/PlayButton");
 		if (frames >= 0)
 			Player.Step(frames);

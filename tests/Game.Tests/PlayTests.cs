@@ -38,11 +38,16 @@ public class PlayTests
 	public void TheBoardFillsFromTheLevelTheBarsSlideInAndTheGoalBannerCloses()
 	{
 		UserManager.GetInstance().Corns = 1000;
-		Play.Start(5, 200);
+		Play.Start(61, 200);
 		Assert.Equal(11, Play.Engine.row);
+		bool seventhColour = false;
 		for (int x = 0; x < 9; x++)
-			for (int y = 0; y < Play.Engine.colum; y++)
+			for (int y = 0; y < Play.Engine.colum; y++) {
 				Assert.True(Play.Engine.GetCubeByPos(x, y) != null);
+				seventhColour |= Play.Engine.GetCubeType(x, y) == 7;
+			}
+		// Stages past 50 deal seven colours.
+		Assert.True(seventhColour);
 		Assert.Equal(0, GameTopBannerView.GetInstance().transform.localPosition.y, 1);
 		Assert.Equal(-896, GamePropsBannerView.GetInstance().transform.localPosition.y, 1);
 		Assert.StartsWith("Get " + StageManager.GetInstance().TargetScore + " score.", BannerText());
