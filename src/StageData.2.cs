@@ -799,14 +799,14 @@ public partial class StageData
 
 	public int GetMushroomTarget()
 	{
-		// The count covers cells holding 8. These cells also add to the count returned by
+		// The count covers cells holding 8 or 11. These cells also add to the count returned by
 		// GetStageData.
 		int num = 0;
 		for (int i = 0; i < this.GetStageRow(); i++)
 		{
 			for (int j = 0; j < this.GetStageColum(); j++)
 			{
-				if (this._data[i, j] == 8)
+				if (this._data[i, j] == 8 || this._data[i, j] == 11)
 				{
 					num++;
 				}

@@ -99,8 +99,8 @@ public class StageManager
 	}
 
 	/// <summary>
-	/// Counted live from the board on every read, so it drops as cells with code 8 are changed,
-	/// with no separate counter to keep in step.
+	/// Counted live from the board on every read, so it drops as cells with code 8 or 11 are
+	/// changed, with no separate counter to keep in step.
 	/// </summary>
 	public int MushroomNum
 	{
@@ -111,7 +111,7 @@ public class StageManager
 			{
 				for(int j = 0; j < colum; j++)
 				{
-					if((_stageData[i, j] == 8))
+					if((_stageData[i, j] == 8 || _stageData[i, j] == 11))
 					{
 						mshrNum++;
 					}
@@ -778,7 +778,7 @@ public class StageManager
 			return false;
 		}
 		
-		// In the mud, mushroom and combined modes, a single cell with code 7 or code 8 still on
+		// In the mud, mushroom and combined modes, a single cell with code 7, 8 or 11 still on
 		// the board blocks victory.
 		switch(_stageMode)
 		{
@@ -822,7 +822,7 @@ public class StageManager
 				{
 					for(int j = 0; j < colum; j++)
 					{
-						if(_stageData[i, j] == 8)
+						if(_stageData[i, j] == 8 || _stageData[i, j] == 11)
 						{
 							return false;
 						}
@@ -847,7 +847,7 @@ public class StageManager
 				{
 					for(int j = 0; j < colum; j++)
 					{
-						if(_stageData[i, j] == 8)
+						if(_stageData[i, j] == 8 || _stageData[i, j] == 11)
 						{
 							return false;
 						}
@@ -925,7 +925,7 @@ public class StageManager
 				{
 					for(int j = 0; j < colum; j++)
 					{
-						if(_stageData[i, j] == 8)
+						if(_stageData[i, j] == 8 || _stageData[i, j] == 11)
 						{
 							return false;
 						}
@@ -963,7 +963,7 @@ public class StageManager
 				{
 					for(int j = 0; j < colum; j++)
 					{
-						if(_stageData[i, j] == 8)
+						if(_stageData[i, j] == 8 || _stageData[i, j] == 11)
 						{
 							return false;
 						}
@@ -992,7 +992,7 @@ public class StageManager
 				{
 					for(int j = 0; j < colum; j++)
 					{
-						if(_stageData[i, j] == 8)
+						if(_stageData[i, j] == 8 || _stageData[i, j] == 11)
 						{
 							return false;
 						}
