@@ -1787,6 +1787,7 @@ public class GameCube : MonoBehaviour {
 				if(TrappedCredit >= TargetTrappedCredit){
 					Trapped = false;
 					StageManager.GetInstance().RescueNum ++;
+					GameTopBannerView.GetInstance().UpdateTargetObj();
 				Debug.Log("GameCube   trapped fruit  Trapped=" + false);  
 				}
 				

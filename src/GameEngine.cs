@@ -4013,6 +4013,7 @@ public class GameEngine : MonoBehaviour
 		CheckDestroyTypeWall(lastX, lastY-1);
 		CheckDestroyTypeWall(lastX, lastY+1);
 		}
+		GameTopBannerView.GetInstance().UpdateTargetObj();
 	}
 	
 	public void DestroyBackgroundChui(int xCo, int yCo)

@@ -429,8 +429,8 @@ public class GameTopBannerView : MonoBehaviour {
 	
 	/// <summary>
 	/// Mud and mushroom labels show done/target, where done is target minus remaining. Example:
-	/// target 20 with 5 left shows "15/20". Gather labels show collected/target directly. Fruit
-	/// sprites are named "Cube" plus the gather type.
+	/// target 20 with 5 left shows "15/20". Gather, diamond and rescue labels show
+	/// collected/target directly. Fruit sprites are named "Cube" plus the gather type.
 	/// </summary>
 	public void UpdateTargetObj () {
 		int numMud			= StageManager.GetInstance ().GetMudNum();
@@ -440,6 +440,8 @@ public class GameTopBannerView : MonoBehaviour {
 		int curNumMushroom	= StageManager.GetInstance ().MushroomNum;
 		int targetNumMushroom	= StageManager.GetInstance ().TargetMushroomNum;
 		_mushroomLabel.text		= (targetNumMushroom - curNumMushroom).ToString() + "/" + targetNumMushroom.ToString();
+		_diamondLabel.text		= StageManager.GetInstance().DiamondNum.ToString() + "/" + StageManager.GetInstance().TargetDiamondNum.ToString();
+		_rescueLabel.text		= StageManager.GetInstance().RescueNum.ToString() + "/" + StageManager.GetInstance().TargetRescueNum.ToString();
 		
 		_gatherFruit1.spriteName = "Cube" + GameEngine.GetInstance().GetGatherType(1);
 		_gatherFruit2.spriteName = "Cube" + GameEngine.GetInstance().GetGatherType(2);
