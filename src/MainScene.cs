@@ -262,6 +262,7 @@ public class MainScene
 		Make("SlicedSprite (whiteBg)", window.stageTargetBannerPrefab.transform, 0, 0, typeof(UISlicedSprite));
 		
 		window.pauseWindowPrefab = Prefab("PauseWindow");
+		Label("TargetLabel", window.pauseWindowPrefab.transform, 0, 250, "").gameObject.AddComponent<StageTargetBannerText>();
 		MessageButton("Resume", window.pauseWindowPrefab.transform, 0, 100, pause, "Resume");
 		MessageButton("Restart", window.pauseWindowPrefab.transform, 0, 0, pause, "Restart");
 		MessageButton("Menu", window.pauseWindowPrefab.transform, 0, -100, pause, "BackToMenu");

@@ -56,7 +56,7 @@ public class StageTargetBannerText : MonoBehaviour
 			
 			case StageManager.STAGE_MODE_DIAMOND:
 			{
-				_label.text = "Collet " + StageManager.GetInstance().TargetDiamondNum + " diamonds";
+				_label.text = "Collect " + StageManager.GetInstance().TargetDiamondNum + " diamonds";
 				if(StageManager.GetInstance().StageMoves > 0)
 				{
 					_label.text += GameEngine.GetInstance().GetStageLimitString();
