@@ -22,7 +22,7 @@ static class Play
 	public static int View { get { return UIManager.GetInstance().CurrentView(); } }
 
 	/// <summary>The lowest row in view (the board shows 9 rows and scrolls).</summary>
-	public static int FirstRow { get { return (int)Mathf.Abs(Engine.GamePanel.transform.localPosition.y / Engine.tileHeight + 0.5f); } }
+	public static int FirstRow { get { return (int)(Mathf.Abs(Engine.GamePanel.transform.localPosition.y) / Engine.tileHeight + 0.5f); } }
 
 	const int SUPER_BOMB = 50;
 
