@@ -49,11 +49,6 @@ public class LangManager
 	void Load()
 	{
 		string path = Path.Combine(AppContext.BaseDirectory, "Resources", STRINGS_FILE);
-		if (!File.Exists(path))
-		{
-			Debug.Log("LangManager: no string table at " + path);
-			return;
-		}
 		
 		foreach (string line in File.ReadAllLines(path))
 		{

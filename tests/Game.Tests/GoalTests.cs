@@ -14,8 +14,6 @@ public class GoalTests
 		UserManager.GetInstance().Corns = 1000;
 		UserManager.GetInstance().Stage = stage;
 		Setup.Scene();
-		// GameStart takes the jewel colours from the stage StageManager held before.
-		Stages.GotoStage(stage);
 		Play.Tap("UI Root/Views/MainMenu/PlayButton");
 		Player.Step(600);
 	}

@@ -38,11 +38,11 @@ public class ToolsTests
 	}
 
 	/// <summary>Stage 7 (free play, a gather stage that the board's own first matches do not win) under way,
-	/// with coins to spend. The stage is set first so that the board is dealt as for stage 7 in any test order.</summary>
+	/// with coins to spend.</summary>
 	static void Playing(int coins, int stage = 7)
 	{
+		User.Stage = stage;
 		Setup.Scene();
-		StageManager.GetInstance().GotoStage(stage);
 		User.Corns = 1000;
 		Play.Tap("UI Root/Views/MainMenu/PlayButton");
 		Player.Step(600);
