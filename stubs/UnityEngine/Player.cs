@@ -385,10 +385,12 @@ namespace UnityEngine
 
 		static void Show(GameObject go, int depth)
 		{
-			if (!go.activeInHierarchy)
+			// No renderer draws an inactive object or one scaled to nothing, nor what lies under it.
+			if (!go.activeInHierarchy || go.transform.lossyScale.x == 0 || go.transform.lossyScale.y == 0)
 				return;
 			Vector3 p = UIPosition(go);
-			if (Math.Abs(p.x) <= Screen.width / 2 + 40 && Math.Abs(p.y) <= Screen.height / 2 + 40) {
+			UIWidget widget = go.GetComponent(typeof(UIWidget)) as UIWidget;
+			if (Math.Abs(p.x) <= Screen.width / 2 + 40 && Math.Abs(p.y) <= Screen.height / 2 + 40 && (widget == null || widget.alpha != 0)) {
 				string what = "";
 				UILabel label = go.GetComponent(typeof(UILabel)) as UILabel;
 				UISprite sprite = go.GetComponent(typeof(UISprite)) as UISprite;
