@@ -46,13 +46,17 @@ public class GameView : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Records score and stars, unlocks the next stage, tears the board down and shows the victory
-	/// view with its stars.
+	/// Records score and stars, and the score as the high score when it beats it, unlocks the next
+	/// stage, tears the board down and shows the victory view with its stars.
 	/// </summary>
 	public void StageVictory()
 	{
 		int stars = GameTopBannerView.GetInstance().GetStageStars();
 		
+		if (_score > UserManager.GetInstance().GetHighScore())
+		{
+			UserManager.GetInstance().SetNewHighScore(_score);
+		}
 		StageManager.SetStageScore(Stage, _score);
 		StageManager.SetStageStars(Stage, stars);
 		StageManager.SetStageLocked(Stage + 1, false);

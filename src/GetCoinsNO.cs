@@ -15,12 +15,13 @@ public class GetCoinsNO : MonoBehaviour
     }
 
     /// <summary>
-    /// Declines the coin offer: plays the click sound and closes the dialog without buying
-    /// anything.
+    /// Declines the coin offer: plays the click sound, closes the dialog without buying anything
+    /// and goes back to the main menu.
     /// </summary>
     void OnClick()
     {
         MusicManager.GetInstance().PlayButtonClickSound();
 		MessageWindow.GetInstance ().CloseDialog ();
+		UIManager.GetInstance().ShowView(UIConstants.VIEW_TYPE_MAIN_MENU);
     }
 }

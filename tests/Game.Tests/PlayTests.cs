@@ -206,6 +206,7 @@ public class PlayTests
 	[Fact]
 	public void StageOneIsWonAndRecordedAndNextPlaysStageTwo()
 	{
+		UserManager.GetInstance().SetNewHighScore(0);
 		Play.Start(1);
 		Play.Swipe(4, 2, "down", 300);
 		Play.Swipe(4, 5, "right", 400);
@@ -225,6 +226,12 @@ public class PlayTests
 		foreach (UISprite star in StagePassPanel.GetInstance().stars)
 			shown += star.alpha == 1 ? 1 : 0;
 		Assert.Equal(stars, shown);
+
+		int score = GameView.GetInstance().Score;
+		Assert.Equal(score, Setup.Restart<UserManager>().GetHighScore());
+		GameView.GetInstance().Score = score - 1;
+		GameView.GetInstance().StageVictory();
+		Assert.Equal(score, Setup.Restart<UserManager>().GetHighScore());
 
 		Play.Tap("UI Root/Views/LevelVictory/NextButton");
 		Player.Step(10);

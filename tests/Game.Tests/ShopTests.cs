@@ -175,8 +175,11 @@ public class ShopTests
 		Assert.Equal(UIManager.VIEW_ID.HELP, Play.View);
 		Assert.Null(Player.Find(Message));
 		Tap("UI Root/Views/Help/GetCoinsNO", 100);
+		Assert.Equal(UIConstants.VIEW_TYPE_MAIN_MENU, Play.View);
 		Assert.Null(Player.Find(Window));
 		Assert.False(IAPConnection.GetInstance().Purchasing);
+		Tap("UI Root/Views/MainMenu/PlayButton");
+		Tap(Message + "/OK");
 		Tap("UI Root/Views/Help/GetCoinsYES", 100);
 		Assert.Equal(0, Player.Find(Window).transform.localPosition.y, 1);
 		Tap("UI Root/Views/Help/BackButton");
