@@ -5,8 +5,9 @@ using UnityEngine;
 public class AchievementButton : MonoBehaviour {
 
 	/// <summary>
-	/// Empty handler; clicking does nothing.
+	/// Hands off to GameCenterConnection to show the achievements.
 	/// </summary>
 	void OnClick () {
+		GameCenterConnection.GetInstance().ShowAchievements();
 	}
 }

@@ -256,6 +256,11 @@ public class MainScene
 		
 		window.settingWindowPrefab = Prefab("SettingWindow");
 		MessageButton("Close", window.settingWindowPrefab.transform, 250, 300, w, "CloseSettingWindow");
+		string[] settings = { "MagicEffect", "Music", "SoundEffects" };
+		for (int i = 0; i < settings.Length; i++)
+		{
+			(Button(settings[i], window.settingWindowPrefab.transform, 0, 150 - i * 100, typeof(SettingSwitch)).GetComponent(typeof(SettingSwitch)) as SettingSwitch).setting = i;
+		}
 		
 		window.stageTargetBannerPrefab = Prefab("StageTargetBanner");
 		Label("Label", window.stageTargetBannerPrefab.transform, 0, 0, "");

@@ -111,9 +111,9 @@ public class UserManager
 		// Bytes not written below stay zero, which pads names shorter than NAME_LEN.
 		byte[] data = new byte[RECORD_LEN];
 
-		// Copies _name.Length bytes, which assumes one byte per character in the default encoding;
-		// SetUserName keeps names to at most 10 characters.
-		BufferTool.CopyMemory(data, 0, System.Text.Encoding.Default.GetBytes(_name), 0, _name.Length);
+		// Copies the whole encoding of the name; SetUserName keeps it within NAME_LEN bytes.
+		byte[] name = System.Text.Encoding.Default.GetBytes(_name);
+		BufferTool.CopyMemory(data, 0, name, 0, name.Length);
 		BufferTool.CopyMemory(data, NAME_LEN, System.BitConverter.GetBytes(_highScore), 0, 4);
 		BufferTool.CopyMemory(data, 14, System.BitConverter.GetBytes(_stage), 0, 4);
 		BufferTool.CopyMemory(data, 18, System.BitConverter.GetBytes(_corns), 0, 4);
@@ -133,13 +133,13 @@ public class UserManager
 			_name = "HIGH SCORE";
 		}
 		
-		if(name.Length > NAME_LEN)
+		// Drops whole letters from the end until the encoded name fits in NAME_LEN bytes.
+		int[] letters = System.Globalization.StringInfo.ParseCombiningCharacters(name);
+		int count = letters.Length;
+		_name = name;
+		while(System.Text.Encoding.Default.GetByteCount(_name) > NAME_LEN)
 		{
-			_name = name.Substring(0, NAME_LEN);
-		}
-		else
-		{
-			_name = name;
+			_name = name.Substring(0, letters[--count]);
 		}
 		
 		Flush();

@@ -9,6 +9,8 @@ public class MenuTests
 
 	static Transform SettingWindow() { return MessageWindow.GetInstance().transform.FindChild("SettingWindow(Clone)"); }
 
+	static UISprite Switch(string name) { return SettingWindow().FindChild(name).GetComponent(typeof(UISprite)) as UISprite; }
+
 	static AudioClip LastSound() { return (MusicManager.GetInstance().GetComponent(typeof(AudioSource)) as AudioSource).lastPlayed; }
 
 	static string Text(string path) { return (Player.Find(path).GetComponent(typeof(UILabel)) as UILabel).text; }
@@ -60,13 +62,19 @@ public class MenuTests
 		Assert.Equal("MODIFY", Text(Menu + "ChangeNickNameButton/Label"));
 		Assert.Equal("Alice", Text(Menu + "MyInfoPanel/NameLabel"));
 		Assert.Equal("Alice", Setup.Restart<UserManager>().GetUserName());
+		Play.Tap(Menu + "ChangeNickNameButton");
+		Player.Type("José");
+		Play.Tap(Menu + "ChangeNickNameButton");
+		Assert.Equal("José", Text(Menu + "MyInfoPanel/NameLabel"));
+		Assert.Equal("José", Setup.Restart<UserManager>().GetUserName());
 	}
 
 	[Fact]
-	public void GameCenterButtonSignsInAndShowsTheLeaderboard()
+	public void GameCenterButtonSignsInAndShowsTheLeaderboardAndAchievementButtonTheAchievements()
 	{
 		Setup.Scene();
 		Assert.Contains("[game center] leaderboard shown", Printed(() => Play.Tap(Menu + "GameCenterButton")));
+		Assert.Contains("[game center] achievements shown", Printed(() => Play.Tap(Menu + "AchievementButton")));
 		Assert.True(Social.localUser.authenticated);
 	}
 
@@ -123,6 +131,9 @@ public class MenuTests
 		user.SetUserName("ABCDEFGHIJKLM");
 		Assert.Equal("ABCDEFGHIJ", user.GetUserName());
 		Assert.Equal("ABCDEFGHIJ", Setup.Restart<UserManager>().GetUserName());
+		user.SetUserName("Josélouisé");
+		Assert.Equal("Josélouis", user.GetUserName());
+		Assert.Equal("Josélouis", Setup.Restart<UserManager>().GetUserName());
 		user.SetUserName("");
 		Assert.Equal("HIGH SCORE", user.GetUserName());
 		Assert.Equal("HIGH SCORE", Setup.Restart<UserManager>().GetUserName());
@@ -144,18 +155,38 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void SoundEffectsStayOffWhileTheSettingRecordSaysSo()
+	public void TheSettingSwitchesFlipTheirSettingAndSoundEffectsStayOffAfterAReloadFromDisk()
 	{
-		DataManager.saveRecord("SettingRecord", new byte[] { 1, 1, 0 });
-		Setup.Restart<SettingManager>();
+		SettingManager.GetInstance().SetSEEnable(true);
 		try {
+			Setup.Scene();
+			Play.Tap(Menu + "SettingButton");
+			Player.Step(120);
+			Assert.Equal("On", Switch("SoundEffects").spriteName);
+			Player.Tap(Switch("SoundEffects").gameObject);
+			Assert.Equal("Off", Switch("SoundEffects").spriteName);
+			Player.Tap(Switch("Music").gameObject);
+			Assert.False(SettingManager.GetInstance().IsBGMEnable());
+			Assert.True(SettingManager.GetInstance().IsMagicEffectEnable());
+			Player.Tap(Switch("MagicEffect").gameObject);
+			Assert.False(SettingManager.GetInstance().IsMagicEffectEnable());
+			Player.Tap(SettingWindow().FindChild("Close").gameObject);
+			Player.Step(120);
+
+			Assert.False(Setup.Restart<SettingManager>().IsSEEnable());
 			Setup.Scene();
 			Play.Tap(Menu + "SettingButton");
 			Assert.Null(LastSound());
 			Player.Step(120);
-			Assert.NotNull(SettingWindow());
+			Assert.Equal("Off", Switch("SoundEffects").spriteName);
+			Player.Tap(Switch("SoundEffects").gameObject);
+			Assert.Null(LastSound());
+			Play.Tap(Menu + "SettingButton");
+			Assert.Same(MusicManager.GetInstance().soundEffects[MusicManager.SE_BUTTON], LastSound());
 		} finally {
 			SettingManager.GetInstance().SetSEEnable(true);
+			SettingManager.GetInstance().SetBGMEnable(true);
+			SettingManager.GetInstance().SetMagicEffectEnable(true);
 		}
 	}
 }
