@@ -1036,6 +1036,7 @@ public class GameCube : MonoBehaviour {
 				destroyEffectObj = Instantiate (DestroyEffectOri) as GameObject;
 				break;
 			case 7:
+			case 8:
 				destroyEffectObj = Instantiate (DestroyEffectOri) as GameObject;
 				break;
 		}
@@ -1051,7 +1052,10 @@ public class GameCube : MonoBehaviour {
 	}
 	
 	private void NotifyDestroyed(){
-		InvokeDestroyEffect();
+		// The type is cleared once the effect has run, so a tile that passed the effect frame
+		// does not run it again.
+		if(_type != 0)
+			InvokeDestroyEffect();
 		GameEngine.GetInstance().NotifyCubeDestroyed(_xCo,_yCo, gameObject, _lastCOX, _lastCOY, true);
 		Destroy (gameObject);
 		
@@ -1146,6 +1150,7 @@ public class GameCube : MonoBehaviour {
 				destroyEffectObj = Instantiate (DestroyEffectOri) as GameObject;
 				break;
 			case 7:
+			case 8:
 				destroyEffectObj = Instantiate (DestroyEffectOri) as GameObject;
 				break;
 		}
