@@ -1367,7 +1367,7 @@ public class GameEngine : MonoBehaviour
 	{
 		for (int i = StageManager.GetInstance().TargetRescueNum; i > 0; i--)
 		{
-			int index = UnityEngine.Random.Range(0, allCubes.Count-1);
+			int index = UnityEngine.Random.Range(0, allCubes.Count);
 			GameObject obj = allCubes.ToArray()[index] as GameObject;
 			GameCube cube = (GameCube)obj.GetComponent(typeof(GameCube));
 			cube.TargetTrappedCredit = StageManager.GetInstance().RescueCredit;
@@ -3047,7 +3047,7 @@ public class GameEngine : MonoBehaviour
 		if (cubeLast != null)
 		{
 			int new_row = 0;
-			for (new_row = 0; new_row < 7; new_row++)
+			for (new_row = 0; new_row < row; new_row++)
 			{
 				if (visited[new_row] == false)
 					break;
@@ -3077,6 +3077,7 @@ public class GameEngine : MonoBehaviour
 			}
 			else
 			{
+				allCubes.Remove(cube);
 				Destroy(cube);
 				return;
 			}
@@ -3603,6 +3604,7 @@ public class GameEngine : MonoBehaviour
 				{
 					_data[xCo, yCo] = t;
 					StoreHint(xCo, yCo, SWIPE_DIRECTION_RIGHT);
+					_hintValid		=	true;
 					return true;
 				}							
 				_data[xCo, yCo]	=	t;							
@@ -3671,7 +3673,7 @@ public class GameEngine : MonoBehaviour
 			!StageManager.GetInstance().BackgroundBlockChain(xCo - 1, yCo) && 
 			!StageManager.GetInstance().BackgroundBlockDChain(xCo - 1, yCo)
 			&& _data[xCo - 1, yCo] == GAME_CUBE_NONE
-			&& !HaveCubeWithTarget(xCo, yCo)
+			&& !HaveCubeWithTarget(xCo - 1, yCo)
 			)
 		{
 			int n = 0;
@@ -3679,7 +3681,7 @@ public class GameEngine : MonoBehaviour
 			{
 				if (_data[i, yCo] == GAME_CUBE_NONE && !StageManager.GetInstance().BackgroundBlockWall(i, yCo)
 					&& !StageManager.GetInstance().BackgroundBlockChain(i, yCo) && !StageManager.GetInstance().BackgroundBlockDChain(i, yCo)
-					&& !HaveCubeWithTarget(xCo, yCo)
+					&& !HaveCubeWithTarget(i, yCo)
 					)
 				{
 					n ++;
@@ -3911,11 +3913,12 @@ public class GameEngine : MonoBehaviour
 	public void DestroyCubeWithTargetEx(int xCo, int yCo, GameObject excludeCube)
 	{
 		GameCube cube;
-		foreach (GameObject obj in allCubes)
+		foreach (GameObject obj in allCubes.ToArray())
 		{
 			cube = (GameCube)obj.GetComponent(typeof(GameCube)) as GameCube;
 			if (cube.GetCOX() == xCo && cube.GetCOY() == yCo && !obj.Equals(excludeCube))
 			{
+				allCubes.Remove(obj);
 				Destroy (obj);
 			}
 		}
