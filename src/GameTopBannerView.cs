@@ -210,8 +210,8 @@ public class GameTopBannerView : MonoBehaviour {
 		
 		_stageScoreLabel.text	= StageManager.GetInstance().TargetScore.ToString();
 		// UpdateStars positions the slider at scale.x * fill - scale.x / 2. With a scale of 200
-		// that is -100 at fill 0 and 100 at fill 1; here it is set to the fill-1 position of 100.
-		_scoreSLider.transform.localPosition	= new Vector3 (_scoreSLider.transform.localScale.x/2, _scoreSLider.transform.localPosition.y, _scoreSLider.transform.localPosition.z);
+		// that is -100 at fill 0 and 100 at fill 1; here it is set to the fill-0 position of -100.
+		_scoreSLider.transform.localPosition	= new Vector3 (-_scoreSLider.transform.localScale.x/2, _scoreSLider.transform.localPosition.y, _scoreSLider.transform.localPosition.z);
 		
 		iTween.MoveTo(gameObject, iTween.Hash("position", new Vector3(transform.localPosition.x, 0, transform.localPosition.z),
 		                                      "time",tweenTime,

@@ -226,7 +226,7 @@ public class HeroVO {
 			return 1.0f;
 	
 		int chance = Random.Range(0, 1000);
-		if(chance <= GetCriticalRate(level) * 1000) {
+		if(chance < GetCriticalRate(level) * 1000) {
 			return this.critAmt;
 		}
 		

@@ -22,10 +22,9 @@ public class SplashTimeBulletScript : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// Moves before the arrival check, so it takes 32 steps, two more than FLY_FRAMES, and ends
-		// slightly past the target.
+		// Moves before the arrival check, so it arrives on its FLY_FRAMES-th step.
 		transform.localPosition += stepAmt;
-		if(frameIndex > FLY_FRAMES){
+		if(frameIndex >= FLY_FRAMES - 1){
 			// arrive
 			GameEngine.GetInstance().NotifySplashAt(_targetX, _targetY);
 			
