@@ -62,16 +62,14 @@ public class PlayTests
 		Play.Start(1);
 		Assert.Equal(3, Play.Engine.GetCubeType(4, 2));
 		Transform panel = Play.Engine.GamePanel.transform;
-		System.Collections.Generic.HashSet<GameObject> jewels = new System.Collections.Generic.HashSet<GameObject>();
+		System.Collections.Generic.HashSet<GameCube> jewels = new System.Collections.Generic.HashSet<GameCube>();
 		Play.Swipe(4, 2, "down", 0);
 		for (int frame = 0; frame < 300; frame++, Player.Step())
-			for (int i = 0; i < panel.childCount; i++)
-				if (panel.GetChild(i).GetComponent(typeof(GameCube)) != null)
-					jewels.Add(panel.GetChild(i).gameObject);
+			jewels.UnionWith(Jewels(cube => true));
 		Assert.True(GameView.GetInstance().Score >= 300);
 		// Each broken jewel shows its score once.
 		int broken = 0, shown = 0;
-		foreach (GameObject jewel in jewels)
+		foreach (GameCube jewel in jewels)
 			broken += jewel == null ? 1 : 0;
 		for (int i = 0; i < panel.parent.childCount; i++)
 			shown += panel.parent.GetChild(i).name == "FruitScore(Clone)" ? 1 : 0;
