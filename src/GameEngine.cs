@@ -1370,6 +1370,11 @@ public class GameEngine : MonoBehaviour
 			int index = UnityEngine.Random.Range(0, allCubes.Count);
 			GameObject obj = allCubes.ToArray()[index] as GameObject;
 			GameCube cube = (GameCube)obj.GetComponent(typeof(GameCube));
+			if (cube.Trapped)
+			{
+				i++;
+				continue;
+			}
 			cube.TargetTrappedCredit = StageManager.GetInstance().RescueCredit;
 			cube.TrappedCredit	=	0;
 			cube.Trapped			=	true;

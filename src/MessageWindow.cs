@@ -1065,6 +1065,11 @@ public class MessageWindow : MonoBehaviour {
 	{
 		if (_friendAppRequestWindow != null)
 		{
+			UITexture profilePicture = _friendAppRequestWindow.transform.FindChild("FriendProfile-Texture").GetComponent(typeof (UITexture)) as UITexture;
+			if (profilePicture.material != FacebookPlayer.GetInstance()._playerMDefault)
+			{
+				Destroy(profilePicture.material);
+			}
 			Destroy(_friendAppRequestWindow);
 			_friendAppRequestWindow = null;
 		}	
