@@ -9,7 +9,7 @@ public class ChangeNickNameButton : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		_button = GetComponent(typeof(UIImageButton)) as UIImageButton;
-		_label = ( transform.FindChild("Label") as Transform ).GetComponent(typeof(UILabel)) as UILabel;
+		_label = transform.FindChild("Label").GetComponent(typeof(UILabel)) as UILabel;
 	}
 	
 	// Update is called once per frame

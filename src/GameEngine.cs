@@ -438,7 +438,7 @@ public class GameEngine : MonoBehaviour
 		_pendingGameVictory	=		false;
 		_pendingFrameCount	=		0;
 		
-		GameObject anchor = (GameObject)(this.transform.FindChild("Anchor")).gameObject;
+		GameObject anchor = this.transform.FindChild("Anchor").gameObject;
 		_gamePanel = (UIPanel)anchor.transform.FindChild("GamePanel").GetComponent(typeof(UIPanel));	 	
 		_backgroundPanel = (UIPanel)anchor.transform.FindChild("BackgroundPanel").GetComponent(typeof(UIPanel));
 		if (_cubeTypeCount > GAME_CUBE_TYPE7)
@@ -671,7 +671,7 @@ public class GameEngine : MonoBehaviour
 					{
 						foreach(GameObject obj in allCubes)
 						{
-							GameCube cube = (GameCube)obj.GetComponent(typeof(GameCube)) as GameCube;
+							GameCube cube = obj.GetComponent(typeof(GameCube)) as GameCube;
 							cube.InvokePower();
 						}						
 					}						
@@ -731,7 +731,7 @@ public class GameEngine : MonoBehaviour
 						{
 							if (_cubeData[index, j] == null)
 								continue;
-							GameCube cube = (GameCube)_cubeData[index, j].GetComponent(typeof(GameCube)) as GameCube;
+							GameCube cube = _cubeData[index, j].GetComponent(typeof(GameCube)) as GameCube;
 							cube.SniffStageJump();
 						}
 					}
@@ -776,7 +776,7 @@ public class GameEngine : MonoBehaviour
 					{
 						if (_cubeData[index, j] == null)
 							continue;
-						GameCube cube = (GameCube)_cubeData[index, j].GetComponent(typeof(GameCube)) as GameCube;
+						GameCube cube = _cubeData[index, j].GetComponent(typeof(GameCube)) as GameCube;
 						cube.SniffStageJump();
 					}
 				}
@@ -869,7 +869,7 @@ public class GameEngine : MonoBehaviour
 							cube.transform.parent = _gamePanel.transform;
 							cube.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 							cube.transform.localPosition = GetCubePosition(_gameInitIndexX, _gameInitIndexY);
-							GameCube cubeScript = (GameCube)cube.GetComponent(typeof(GameCube)) as GameCube;
+							GameCube cubeScript = cube.GetComponent(typeof(GameCube)) as GameCube;
 							
 
 							if (StageManager.GetInstance().BackgroundBlockBlankTrappedFruit(_gameInitIndexX, _gameInitIndexY) && GameView.GetInstance().Score <= 0)
@@ -987,7 +987,7 @@ public class GameEngine : MonoBehaviour
 			
 		foreach (GameObject obj in allCubes)
 		{
-			GameCube cube = (GameCube)obj.GetComponent(typeof(GameCube)) as GameCube;
+			GameCube cube = obj.GetComponent(typeof(GameCube)) as GameCube;
 			if (xCo == cube.GetCOX() && yCo == cube.GetCOY())
 			{
 				cube.DestroyMeByPower();
@@ -1069,18 +1069,18 @@ public class GameEngine : MonoBehaviour
 		GameObject obj = (GameObject)GameObject.Instantiate(cubePowerPiecePrefab);
 		obj.transform.parent = _gamePanel.transform;
 		obj.transform.localPosition = GetCubePosition(xCo, yCo);
-		UISprite pieceSprite = (UISprite)obj.GetComponent(typeof(UISprite)) as UISprite;
+		UISprite pieceSprite = obj.GetComponent(typeof(UISprite)) as UISprite;
 		pieceSprite.MakePixelPerfect();
-		CubePowerPieceScript script = (CubePowerPieceScript)obj.GetComponent(typeof(CubePowerPieceScript)) as CubePowerPieceScript;
+		CubePowerPieceScript script = obj.GetComponent(typeof(CubePowerPieceScript)) as CubePowerPieceScript;
 		script.SetDirection(CubePowerPieceScript.DIRECTION_LEFT);
 		
 		obj = (GameObject)GameObject.Instantiate(cubePowerPiecePrefab);
 		obj.transform.parent = _gamePanel.transform;
 		obj.transform.localPosition = GetCubePosition(xCo, yCo);	
-		pieceSprite = (UISprite)obj.GetComponent(typeof(UISprite)) as UISprite;
+		pieceSprite = obj.GetComponent(typeof(UISprite)) as UISprite;
 		pieceSprite.MakePixelPerfect();		
 		obj.transform.Rotate(new Vector3(0.0f, 0.0f, 1.0f), 180.0f);	
-		script = (CubePowerPieceScript)obj.GetComponent(typeof(CubePowerPieceScript)) as CubePowerPieceScript;
+		script = obj.GetComponent(typeof(CubePowerPieceScript)) as CubePowerPieceScript;
 		script.SetDirection(CubePowerPieceScript.DIRECTION_RIGHT);	
 	}
 	
@@ -1089,19 +1089,19 @@ public class GameEngine : MonoBehaviour
 		GameObject obj = (GameObject)GameObject.Instantiate(cubePowerPiecePrefab);
 		obj.transform.parent = _gamePanel.transform;
 		obj.transform.localPosition = GetCubePosition(xCo, yCo);	
-		UISprite pieceSprite = (UISprite)obj.GetComponent(typeof(UISprite)) as UISprite;
+		UISprite pieceSprite = obj.GetComponent(typeof(UISprite)) as UISprite;
 		pieceSprite.MakePixelPerfect();		
 		obj.transform.Rotate(new Vector3(0.0f, 0.0f, 1.0f), 90.0f);
-		CubePowerPieceScript script = (CubePowerPieceScript)obj.GetComponent(typeof(CubePowerPieceScript)) as CubePowerPieceScript;
+		CubePowerPieceScript script = obj.GetComponent(typeof(CubePowerPieceScript)) as CubePowerPieceScript;
 		script.SetDirection(CubePowerPieceScript.DIRECTION_UP);		
 			
 		obj = (GameObject)GameObject.Instantiate(cubePowerPiecePrefab);
 		obj.transform.parent = _gamePanel.transform;
 		obj.transform.localPosition = GetCubePosition(xCo, yCo);	
-		pieceSprite = (UISprite)obj.GetComponent(typeof(UISprite)) as UISprite;
+		pieceSprite = obj.GetComponent(typeof(UISprite)) as UISprite;
 		pieceSprite.MakePixelPerfect();		
 		obj.transform.Rotate(new Vector3(0.0f, 0.0f, 1.0f), 270.0f);	
-		script = (CubePowerPieceScript)obj.GetComponent(typeof(CubePowerPieceScript)) as CubePowerPieceScript;
+		script = obj.GetComponent(typeof(CubePowerPieceScript)) as CubePowerPieceScript;
 		script.SetDirection(CubePowerPieceScript.DIRECTION_DOWN);			
 	}	
 
@@ -1122,11 +1122,11 @@ public class GameEngine : MonoBehaviour
 				}
 			}
 			cubePowerObj.transform.parent = _gamePanel.transform;
-			UISprite s = (UISprite)cubePowerObj.GetComponent(typeof(UISprite)) as UISprite;
+			UISprite s = cubePowerObj.GetComponent(typeof(UISprite)) as UISprite;
 			s.MakePixelPerfect();
 		}
 	
-		UISprite sprite = (UISprite)cubePowerObj.GetComponent(typeof(UISprite)) as UISprite;
+		UISprite sprite = cubePowerObj.GetComponent(typeof(UISprite)) as UISprite;
 		sprite.spriteName = "power" + (power - 1).ToString();
 		
 		cubePowerObj.transform.localPosition = GetCubePosition(xCo, yCo);
@@ -1189,18 +1189,18 @@ public class GameEngine : MonoBehaviour
 		GameCube cube;
 		foreach (GameObject cubeObj in allCubes)
 		{
-			cube = (GameCube)cubeObj.GetComponent(typeof(GameCube)) as GameCube;
+			cube = cubeObj.GetComponent(typeof(GameCube)) as GameCube;
 			cube.Covered = true;
 		}
 		{
 			int xp, yp;
 			for (int i = 0; i < p.Length-1; i+=2)
 			{
-				xp = (int)p[i];
-				yp = (int)p[i+1];
+				xp = p[i];
+				yp = p[i+1];
 				if (_cubeData[xp, yp] == null)
 					continue;
-				cube = (GameCube)_cubeData[xp, yp].GetComponent(typeof(GameCube)) as GameCube;
+				cube = _cubeData[xp, yp].GetComponent(typeof(GameCube)) as GameCube;
 				cube.Covered = false;			
 			}
 		}
@@ -1211,7 +1211,7 @@ public class GameEngine : MonoBehaviour
 		GameCube cube;
 		foreach (GameObject cubeObj in allCubes)
 		{
-			cube = (GameCube)cubeObj.GetComponent(typeof(GameCube)) as GameCube;
+			cube = cubeObj.GetComponent(typeof(GameCube)) as GameCube;
 			if (cube.GetCubeType() == t)
 			{
 				continue;
@@ -1225,7 +1225,7 @@ public class GameEngine : MonoBehaviour
 		GameCube cube;
 		foreach (GameObject cubeObj in allCubes)
 		{
-			cube = (GameCube)cubeObj.GetComponent(typeof(GameCube)) as GameCube;
+			cube = cubeObj.GetComponent(typeof(GameCube)) as GameCube;
 			cube.Covered = false;
 		}
 	}
@@ -1235,7 +1235,7 @@ public class GameEngine : MonoBehaviour
 		GameCube cube;
 		foreach (GameObject cubeObj in allCubes)
 		{
-			cube = (GameCube)cubeObj.GetComponent(typeof(GameCube)) as GameCube;
+			cube = cubeObj.GetComponent(typeof(GameCube)) as GameCube;
 			if (cube.GetCOX() == xCo && cube.GetCOY() == yCo)
 			{
 				cube.Covered = false;
@@ -1308,10 +1308,10 @@ public class GameEngine : MonoBehaviour
 		GameCube gameCube;
 		for (int i = 0; i < cc; i++)
 		{
-			GameObject obj = (GameObject)_gamePanel.transform.GetChild(i).gameObject;
+			GameObject obj = _gamePanel.transform.GetChild(i).gameObject;
 			if (obj == null)
 				continue;
-			gameCube = (GameCube)obj.GetComponent(typeof(GameCube)) as GameCube;
+			gameCube = obj.GetComponent(typeof(GameCube)) as GameCube;
 			if (gameCube != null && !gameCube.Trapped)
 				gameCube.DestroyMeIm();
 		}
@@ -1614,7 +1614,7 @@ public class GameEngine : MonoBehaviour
 		bool flag = false;
 		foreach (GameObject obj in allCubes)
 		{
-			GameCube cube = (GameCube)obj.GetComponent(typeof(GameCube)) as GameCube;
+			GameCube cube = obj.GetComponent(typeof(GameCube)) as GameCube;
 			if (cube.IsPowerCube() || cube.PowerBomb || cube.PowerDestroyThisType)
 			{
 				flag = true;
@@ -1655,7 +1655,7 @@ public class GameEngine : MonoBehaviour
 		if (_cubeData[xCo, yCo] == null)
 			return flag;
 			
-		gameCube = (GameCube)_cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
+		gameCube = _cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
 		if (gameCube.Trapped)
 			return flag;
 		
@@ -1783,7 +1783,7 @@ public class GameEngine : MonoBehaviour
 				                                          _cubeData[xCo, yCo].transform.localPosition.y,
 				                                          _cubeData[xCo, yCo].transform.localPosition.z - 10.0f);
 				int targetRow, targetColum;
-				PowerBulletScript script = (PowerBulletScript)obj.GetComponent(typeof(PowerBulletScript)) as PowerBulletScript;
+				PowerBulletScript script = obj.GetComponent(typeof(PowerBulletScript)) as PowerBulletScript;
 				GetARandomFruit(out targetRow, out targetColum);
 				script.SetTarget(GetCubePosition(targetRow, targetColum));
 				script.SetPowerType(powerType);
@@ -1853,7 +1853,7 @@ public class GameEngine : MonoBehaviour
 					                                          _cubeData[xCo, yCo].transform.localPosition.y,
 					                                          _cubeData[xCo, yCo].transform.localPosition.z - 10.0f);
 					int targetRow, targetColum;
-					PowerBulletScript script = (PowerBulletScript)obj.GetComponent(typeof(PowerBulletScript)) as PowerBulletScript;
+					PowerBulletScript script = obj.GetComponent(typeof(PowerBulletScript)) as PowerBulletScript;
 					GetARandomFruit(out targetRow, out targetColum);
 					script.SetTarget(GetCubePosition(targetRow, targetColum));
 					script.SetPowerType(powerType);
@@ -1905,7 +1905,7 @@ public class GameEngine : MonoBehaviour
 	{
 		if (_cubeData[xCo, yCo] == null)
 			return;
-		GameCube cube = (GameCube)_cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
+		GameCube cube = _cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
 		cube.DestroyMeByPower();
 	}
 	
@@ -1919,7 +1919,7 @@ public class GameEngine : MonoBehaviour
 				obj.transform.parent = _gamePanel.transform;
 				obj.transform.localScale = new Vector3(Screen.height/2, Screen.height/2, Screen.height/2);
 				obj.transform.localPosition = GetPowerPosition(xCo, yCo);
-				GameCube cube = (GameCube)_cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
+				GameCube cube = _cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
 				cube.FruitScore = 600;
 				for (int i=xCo-1; i <= xCo + 1 ; i ++)
 				{
@@ -1942,12 +1942,12 @@ public class GameEngine : MonoBehaviour
 				obj.transform.localPosition = GetPowerPosition(xCo, yCo);		
 			
 				int rt = UnityEngine.Random.Range(1, _cubeTypeCount + 1);
-				cube = (GameCube)_cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
+				cube = _cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
 				cube.FruitScore = 1500;
 				int targetType = 0;
 				if (_superBombTargetCube != null)
 				{
-					GameCube targetCube = (GameCube)_superBombTargetCube.GetComponent(typeof(GameCube)) as GameCube;
+					GameCube targetCube = _superBombTargetCube.GetComponent(typeof(GameCube)) as GameCube;
 					targetType = targetCube.GetCubeType();
 				}
 				else
@@ -1957,7 +1957,7 @@ public class GameEngine : MonoBehaviour
 				Debug.Log ("InvokePowerGemEx  enter  target type=" + targetType);
 				foreach (GameObject obj3 in allCubes)
 				{
-					cube = (GameCube)obj3.GetComponent(typeof(GameCube)) as GameCube;
+					cube = obj3.GetComponent(typeof(GameCube)) as GameCube;
 					if (cube == null)
 						continue;
 						
@@ -1973,7 +1973,7 @@ public class GameEngine : MonoBehaviour
 				}
 				if (targetType != cubeType)
 				{
-					cube = (GameCube)_cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
+					cube = _cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
 					cube.DestroyMeByPower();
 				}
 				lastMatchTime = DateTime.Now;
@@ -1986,7 +1986,7 @@ public class GameEngine : MonoBehaviour
 				obj.transform.parent = _gamePanel.transform;
 				obj.transform.localScale = new Vector3(Screen.height/2, Screen.height/2, Screen.height/2);
 				obj.transform.localPosition = GetPowerPosition(CURRENT_WINDOW_HEIGHT/2 + _currentWindowStartRow, yCo);			
-				cube = (GameCube)_cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
+				cube = _cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
 				cube.FruitScore = 900;
 				for (int i = 0; i < row; i ++)
 				{
@@ -2001,7 +2001,7 @@ public class GameEngine : MonoBehaviour
 				obj.transform.parent = _gamePanel.transform;
 				obj.transform.localScale = new Vector3(Screen.height/2, Screen.height/2, Screen.height/2);
 				obj.transform.localPosition = GetPowerPosition(xCo, CURRENT_WINDOW_HEIGHT/2);		
-				cube = (GameCube)_cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
+				cube = _cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
 				cube.FruitScore = 900;
 				for (int j = 0; j < colum; j ++)
 				{
@@ -2016,7 +2016,7 @@ public class GameEngine : MonoBehaviour
 				obj.transform.parent = _gamePanel.transform;
 				obj.transform.localScale = new Vector3(Screen.height/2, Screen.height/2, Screen.height/2);
 				obj.transform.localPosition = GetPowerPosition(CURRENT_WINDOW_HEIGHT/2 + _currentWindowStartRow, yCo);			
-				cube = (GameCube)_cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
+				cube = _cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
 				cube.FruitScore = 1200;
 				for (int i = 0; i < row; i ++)
 				{
@@ -2105,7 +2105,7 @@ public class GameEngine : MonoBehaviour
 		_lastDragX	=	xCo;
 		_lastDragY	=	yCo;
 		
-		GameCube cube2 = (GameCube)cube.GetComponent(typeof(GameCube)) as GameCube;
+		GameCube cube2 = cube.GetComponent(typeof(GameCube)) as GameCube;
 		cube2.Selected	=	true;		
 		_dragging	=	true;		
 		_selectedJewels = 0;
@@ -2130,7 +2130,7 @@ public class GameEngine : MonoBehaviour
 		int sc = 0;
 		foreach (GameObject cubeObj in allCubes)
 		{
-			GameCube cube = (GameCube)cubeObj.GetComponent(typeof(GameCube)) as GameCube;
+			GameCube cube = cubeObj.GetComponent(typeof(GameCube)) as GameCube;
 			if (cube.Selected)
 			{
 				sc++;
@@ -2147,7 +2147,7 @@ public class GameEngine : MonoBehaviour
 			GameCube cube;
 			foreach (GameObject obj in allCubes)
 			{
-				cube = (GameCube)obj.GetComponent(typeof(GameCube)) as GameCube;
+				cube = obj.GetComponent(typeof(GameCube)) as GameCube;
 				if (cube.Trapped)
 				{
 					cube.TrappedRefill();
@@ -2163,7 +2163,7 @@ public class GameEngine : MonoBehaviour
 		
 			if (_cubeData[row, colum] != null)
 			{			
-				GameCube cube = (GameCube)_cubeData[row, colum].GetComponent(typeof(GameCube)) as GameCube;
+				GameCube cube = _cubeData[row, colum].GetComponent(typeof(GameCube)) as GameCube;
 				
 				cube.SetSelectedType(StageManager.CUBE_POWER_NONE);
 				cube.Selected	=	false;
@@ -2179,7 +2179,7 @@ public class GameEngine : MonoBehaviour
 				int row		=	(int)lineStack.Pop();		
 				if (_cubeData[row, colum] != null)
 				{
-					GameCube cube = (GameCube)_cubeData[row, colum].GetComponent(typeof(GameCube)) as GameCube;
+					GameCube cube = _cubeData[row, colum].GetComponent(typeof(GameCube)) as GameCube;
 					cube.SetSelectedType(StageManager.CUBE_POWER_NONE);
 					cube.Selected	=	false;
 				}		
@@ -2348,7 +2348,7 @@ public class GameEngine : MonoBehaviour
 			lineStack.Push(colum2);			
 			return false;
 		}
-		GameCube cube = (GameCube)_cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
+		GameCube cube = _cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
 		if (!cube.Selected)
 		{
 			lineStack.Push(row1);
@@ -2364,7 +2364,7 @@ public class GameEngine : MonoBehaviour
 			lineStack.Push(_lastDragX);
 			lineStack.Push(_lastDragY);	
 			cube.SetSelectedType(StageManager.CUBE_POWER_NONE);
-			cube = (GameCube)_cubeData[row2, colum2].GetComponent(typeof(GameCube)) as GameCube;
+			cube = _cubeData[row2, colum2].GetComponent(typeof(GameCube)) as GameCube;
 			cube.Selected = false;
 			_selectedJewels--;
 			PlayFruitSelectSound();
@@ -2393,7 +2393,7 @@ public class GameEngine : MonoBehaviour
 			return -1;
 		if (_cubeData[xCo, yCo] == null)
 			return -1;
-		GameCube cube = (GameCube)_cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
+		GameCube cube = _cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
 		if (cube.Selected)
 			return -1;
 		if (xCo == lx && yCo == ly - 1)
@@ -2534,12 +2534,12 @@ public class GameEngine : MonoBehaviour
 		{
 			return;
 		}
-		GameCube cube = (GameCube)_cubeData[_switchingCube1X, _switchingCube1Y].GetComponent(typeof(GameCube)) as GameCube;
+		GameCube cube = _cubeData[_switchingCube1X, _switchingCube1Y].GetComponent(typeof(GameCube)) as GameCube;
 		cube.SetGameCoordinate(_switchingCube2X, _switchingCube2Y);
 		cube.StartMove(1.0f);
 		_data[_switchingCube1X, _switchingCube1Y]		=	GAME_CUBE_SWITCHING;
 		
-		cube = (GameCube)_cubeData[_switchingCube2X, _switchingCube2Y].GetComponent(typeof(GameCube)) as GameCube;
+		cube = _cubeData[_switchingCube2X, _switchingCube2Y].GetComponent(typeof(GameCube)) as GameCube;
 		cube.SetGameCoordinate(_switchingCube1X, _switchingCube1Y);
 		cube.StartMove(1.0f);
 		_data[_switchingCube2X, _switchingCube2Y]		=	GAME_CUBE_SWITCHING;		
@@ -2565,12 +2565,12 @@ public class GameEngine : MonoBehaviour
 		_switchingCube2Y	=	yCo;
 		_switchingCount		=	0;
 		
-		GameCube cube = (GameCube)_cubeData[_pressedCubeX, _pressedCubeY].GetComponent(typeof(GameCube)) as GameCube;
+		GameCube cube = _cubeData[_pressedCubeX, _pressedCubeY].GetComponent(typeof(GameCube)) as GameCube;
 		cube.SetGameCoordinate(xCo, yCo);
 		cube.StartMove(1.2f);
 		_data[_pressedCubeX, _pressedCubeY]		=	GAME_CUBE_SWITCHING;
 		
-		cube = (GameCube)_cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
+		cube = _cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
 		cube.SetGameCoordinate(_pressedCubeX, _pressedCubeY);
 		cube.StartMove(1.0f);
 		_data[xCo, yCo]		=	GAME_CUBE_SWITCHING;
@@ -2594,7 +2594,7 @@ public class GameEngine : MonoBehaviour
 			return;
 		}
 		
-		GameCube cube = (GameCube)_cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
+		GameCube cube = _cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
 		if (cube.IsPowerCube())
 		{
 		}
@@ -2613,7 +2613,7 @@ public class GameEngine : MonoBehaviour
 			return false;
 		if (_cubeData[xCo, yCo] == null)
 			return false;
-		GameCube cube = (GameCube)_cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
+		GameCube cube = _cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
 		if (cube.IsMoving())
 			return false;
 			
@@ -2795,7 +2795,7 @@ public class GameEngine : MonoBehaviour
 		GameObject board1 = (GameObject)GameObject.Instantiate(cubeBackgroundPrefab);
 		board1.transform.parent = _backgroundPanel.transform;
 		board1.transform.localPosition = new Vector3(yCo * tileWidth+tileWidth+CUBE_BORDER_WIDTH, xCo*tileHeight-CUBE_BORDER_WIDTH, 1.0f);
-		UISprite sp1 = (UISprite)(board1.GetComponent(typeof(UISprite))) as UISprite;
+		UISprite sp1 = board1.GetComponent(typeof(UISprite)) as UISprite;
 		board1.transform.Rotate(new Vector3(0.0f, 0.0f, 1.0f), 90.0f);
 		ret1 = CubeWallAtBorderEx(xxx, yCo - 1);
 		ret2 = CubeWallAtBorderEx(xxx, yCo + 1);
@@ -2833,7 +2833,7 @@ public class GameEngine : MonoBehaviour
 		GameObject board2 = (GameObject)GameObject.Instantiate(cubeBackgroundPrefab);
 		board2.transform.parent = _backgroundPanel.transform;
 		board2.transform.localPosition = new Vector3(yCo * tileWidth-CUBE_BORDER_WIDTH, xCo*tileHeight+tileHeight+CUBE_BORDER_WIDTH, 1.0f);
-		UISprite sp2 = (UISprite)(board2.GetComponent(typeof(UISprite))) as UISprite;	
+		UISprite sp2 = board2.GetComponent(typeof(UISprite)) as UISprite;	
 		board2.transform.Rotate(new Vector3(0.0f, 0.0f, 1.0f), 270.0f);
 		ret1 = CubeWallAtBorderEx(xxx, yCo - 1);
 		ret2 = CubeWallAtBorderEx(xxx, yCo + 1);
@@ -2870,7 +2870,7 @@ public class GameEngine : MonoBehaviour
 		GameObject board3 = (GameObject)GameObject.Instantiate(cubeBackgroundPrefab);
 		board3.transform.parent = _backgroundPanel.transform;
 		board3.transform.localPosition = new Vector3(yCo*tileWidth-CUBE_BORDER_WIDTH, xCo*tileHeight-CUBE_BORDER_WIDTH, 1.0f);
-		UISprite sp3 = (UISprite)(board3.GetComponent(typeof(UISprite))) as UISprite;
+		UISprite sp3 = board3.GetComponent(typeof(UISprite)) as UISprite;
 		ret1 = CubeWallAtBorderEx(xCo + 1, xxx);
 		ret2 = CubeWallAtBorderEx(xCo - 1, xxx);
 		if (ret1)
@@ -2906,7 +2906,7 @@ public class GameEngine : MonoBehaviour
 		board4.transform.parent = _backgroundPanel.transform;
 		board4.transform.localPosition = new Vector3(yCo*tileWidth+tileWidth+CUBE_BORDER_WIDTH, xCo*tileHeight+tileHeight+CUBE_BORDER_WIDTH, 1.0f);
 		board4.transform.Rotate(new Vector3(0.0f, 0.0f, 1.0f), 180.0f);
-		UISprite sp4 = (UISprite)(board4.GetComponent(typeof(UISprite))) as UISprite;	
+		UISprite sp4 = board4.GetComponent(typeof(UISprite)) as UISprite;	
 		ret1 = CubeWallAtBorderEx(xCo + 1, xxx);
 		ret2 = CubeWallAtBorderEx(xCo - 1, xxx);
 		if (ret1)
@@ -2945,7 +2945,7 @@ public class GameEngine : MonoBehaviour
 				obj.transform.parent = _backgroundPanel.transform;
 				obj.transform.localScale = new Vector3(tileWidth, tileHeight, 1.0f);
 				obj.transform.localPosition	=	new Vector3(c * tileWidth, r * tileHeight, 1.0f);
-				UISprite sp = (UISprite)(obj.GetComponent(typeof(UISprite))) as UISprite;
+				UISprite sp = obj.GetComponent(typeof(UISprite)) as UISprite;
 
 				if (StageManager.GetInstance().BackgroundBlockMushroom(r, c))
 				{
@@ -3034,7 +3034,7 @@ public class GameEngine : MonoBehaviour
 		}		
 		foreach (GameObject cubeObj in allCubes)
 		{
-			cube = (GameCube)cubeObj.GetComponent(typeof(GameCube)) as GameCube;
+			cube = cubeObj.GetComponent(typeof(GameCube)) as GameCube;
 			if (cube.GetCOY() == col)
 			{
 				if (visited[cube.GetCOX()])
@@ -3057,7 +3057,7 @@ public class GameEngine : MonoBehaviour
 				if (visited[new_row] == false)
 					break;
 			}
-			cube = (GameCube)cubeLast.GetComponent(typeof(GameCube)) as GameCube;
+			cube = cubeLast.GetComponent(typeof(GameCube)) as GameCube;
 			cube.SetGameCoordinate(new_row, col);
 			cube.StartMove(1.0f);
 		}
@@ -3091,7 +3091,7 @@ public class GameEngine : MonoBehaviour
 		_cubeData[xCo, yCo]			=	cube;
 		if (_data[xCo, yCo] == GAME_CUBE_SWITCHING)
 		{
-			GameCube cube2 = (GameCube)cube.GetComponent(typeof(GameCube)) as GameCube;
+			GameCube cube2 = cube.GetComponent(typeof(GameCube)) as GameCube;
 			if (cube2.GetCOX() == _switchingCube1X && cube2.GetCOY() == _switchingCube1Y ||
 				cube2.GetCOX() == _switchingCube2X && cube2.GetCOY() == _switchingCube2Y)
 			{
@@ -3106,7 +3106,7 @@ public class GameEngine : MonoBehaviour
 		}
 		else
 		{
-			GameCube cube2 = (GameCube)cube.GetComponent(typeof(GameCube)) as GameCube;
+			GameCube cube2 = cube.GetComponent(typeof(GameCube)) as GameCube;
 			if (cube2.GetCOX() == _switchingCube1X && cube2.GetCOY() == _switchingCube1Y ||
 				cube2.GetCOX() == _switchingCube2X && cube2.GetCOY() == _switchingCube2Y)
 			{
@@ -3114,7 +3114,7 @@ public class GameEngine : MonoBehaviour
 			}
 		}		
 		
-		GameCube gameCube = (GameCube)_cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
+		GameCube gameCube = _cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
 		int lastx = gameCube.GetPrevX();
 		int lasty = gameCube.GetPrevY();
 		if (powerGemFlag && gameCube.IsPowerSuperBomb())
@@ -3139,7 +3139,7 @@ public class GameEngine : MonoBehaviour
 		{
 			if (_cubeData[lastx, lasty] != null)
 			{
-			gameCube = (GameCube)_cubeData[lastx, lasty].GetComponent(typeof(GameCube)) as GameCube;
+			gameCube = _cubeData[lastx, lasty].GetComponent(typeof(GameCube)) as GameCube;
 				if (lastx != gameCube.GetPrevX() || lasty != gameCube.GetPrevY())
 					_cubeData[lastx, lasty]		=	null;
 			}
@@ -3162,7 +3162,7 @@ public class GameEngine : MonoBehaviour
 			}
 			if (flag)
 			{
-				gameCube = (GameCube)_cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
+				gameCube = _cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
 				gameCube.DiamondGather();
 			}
 		}
@@ -3207,7 +3207,7 @@ public class GameEngine : MonoBehaviour
 				else
 					break;
 			}
-			gameCube = (GameCube)cube.GetComponent(typeof(GameCube)) as GameCube;
+			gameCube = cube.GetComponent(typeof(GameCube)) as GameCube;
  			gameCube.FallNLevel(n);
 			_data[xCo, yCo]	=	GAME_CUBE_NONE;
 			Debug.Log("CubeAtPosition fall N[" + n + "] level  xco=" + xCo + ",yco=" + yCo);
@@ -3340,7 +3340,7 @@ public class GameEngine : MonoBehaviour
 			return false;
 		if (_cubeData[xCo, yCo] == null)
 			return false;
-		GameCube cube = (GameCube)_cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
+		GameCube cube = _cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
 		return cube.Trapped;
 	}
 	
@@ -3407,7 +3407,7 @@ public class GameEngine : MonoBehaviour
 		{
 			if (obj != null)
 			{
-				cube = (GameCube)obj.GetComponent(typeof(GameCube)) as GameCube;
+				cube = obj.GetComponent(typeof(GameCube)) as GameCube;
 				if (cube.GetCOX() < _currentWindowStartRow || cube.GetCOX() >= _currentWindowStartRow + CURRENT_WINDOW_HEIGHT)
 					continue;
 				if (cube.IsMoving() || cube.IsDestroying() || cube.IsFalling())
@@ -3481,7 +3481,7 @@ public class GameEngine : MonoBehaviour
 			return false;
 		if (_cubeData[xCo, yCo] == null)
 			return false;
-		GameCube cube = (GameCube)_cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
+		GameCube cube = _cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
 		if (cube.Trapped)
 			return false;
 		if (StageManager.GetInstance().BackgroundBlockChain(xCo, yCo) || StageManager.GetInstance().BackgroundBlockDChain(xCo, yCo)
@@ -3498,7 +3498,7 @@ public class GameEngine : MonoBehaviour
 			return false;
 		if (_cubeData[xCo, yCo] == null)
 			return false;
-		GameCube cube = (GameCube)_cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
+		GameCube cube = _cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
 		return cube.IsPowerCube();
 	}
 
@@ -3650,7 +3650,7 @@ public class GameEngine : MonoBehaviour
 					else
 						break;
 				}
-				GameCube gameCube = (GameCube)cube.GetComponent(typeof(GameCube)) as GameCube;
+				GameCube gameCube = cube.GetComponent(typeof(GameCube)) as GameCube;
 				gameCube.FallNLevel(n);
 				Debug.Log ("NotifyCubeNChained  fall n level  2   N=" + n + ",[" + xCo + "," + yCo + "]");
 				_data[xCo, yCo]	=	GAME_CUBE_NONE;
@@ -3694,7 +3694,7 @@ public class GameEngine : MonoBehaviour
 				else
 					break;
 			}
-			GameCube gameCube = (GameCube)cube.GetComponent(typeof(GameCube)) as GameCube;
+			GameCube gameCube = cube.GetComponent(typeof(GameCube)) as GameCube;
 			gameCube.FallNLevel(n);
 			Debug.Log ("NotifyCubeNChained  fall n level  2   N=" + n + ",[" + xCo + "," + yCo + "]");
 			_data[xCo, yCo]	=	GAME_CUBE_NONE;
@@ -3776,7 +3776,7 @@ public class GameEngine : MonoBehaviour
 		
 		if (_data[xp, yp] == GAME_CUBE_NONE && !StageManager.GetInstance().BackgroundBlockWall(xp, yp) && !HaveMovingCubes())
 		{
-			GameCube g = (GameCube)cube.GetComponent(typeof(GameCube)) as GameCube;
+			GameCube g = cube.GetComponent(typeof(GameCube)) as GameCube;
 			g.SetGameCoordinate(xp, yp);
 			g.StartMove(1.0f);
 			_data[xCo, yCo]	=	GAME_CUBE_NONE;
@@ -3808,25 +3808,25 @@ public class GameEngine : MonoBehaviour
 			return;
 		if (StageManager.GetInstance().BackgroundBlockDChain(xp, yp))
 			return;
-		GameCube gameCube = (GameCube)_cubeData[xp,yp].GetComponent(typeof(GameCube)) as GameCube;
+		GameCube gameCube = _cubeData[xp,yp].GetComponent(typeof(GameCube)) as GameCube;
 		if (gameCube.IsMoving() || gameCube.IsFalling() || gameCube.IsDestroying() || gameCube.Covered)
 			return;
 			
-		GameCube cube2 = (GameCube)cube.GetComponent(typeof(GameCube)) as GameCube;
+		GameCube cube2 = cube.GetComponent(typeof(GameCube)) as GameCube;
 		if (cube2.IsPowerSuperBomb())
 		{
 			_superBombTargetCube = _cubeData[xp, yp];
 			Debug.Log("NotifycubeDragged   store targetcube  enter   this type=" + cube2.GetCubeType());
 		}
 		
-		gameCube = (GameCube)_cubeData[xp, yp].GetComponent(typeof(GameCube)) as GameCube;
+		gameCube = _cubeData[xp, yp].GetComponent(typeof(GameCube)) as GameCube;
 		if (gameCube.IsPowerSuperBomb())
 		{
 			_superBombTargetCube = cube;
 			Debug.Log("NotifycubeDragged 1   store targetcube  enter   this type=" + gameCube.GetCubeType());
 		}		
 		
-		cube2 = (GameCube)cube.GetComponent(typeof(GameCube)) as GameCube;
+		cube2 = cube.GetComponent(typeof(GameCube)) as GameCube;
 		_data[xCo, yCo]	=	cube2.GetCubeType();
 		_cubeData[xCo, yCo]	=	cube;
 			
@@ -3888,7 +3888,7 @@ public class GameEngine : MonoBehaviour
 		int i = 0;
 		foreach (GameObject obj in allCubes)
 		{
-			cube = (GameCube)obj.GetComponent(typeof(GameCube)) as GameCube;
+			cube = obj.GetComponent(typeof(GameCube)) as GameCube;
 			if (cube.GetCOX() == xCo && cube.GetCOY() == yCo)
 			{
 				i++;
@@ -3909,7 +3909,7 @@ public class GameEngine : MonoBehaviour
 			return false;
 		if (_cubeData[xCo, yCo] == null)
 			return false;
-		GameCube gameCube = (GameCube)_cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
+		GameCube gameCube = _cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
 		if (gameCube.IsChained())
 			return true;
 		return false;
@@ -3920,7 +3920,7 @@ public class GameEngine : MonoBehaviour
 		GameCube cube;
 		foreach (GameObject obj in allCubes.ToArray())
 		{
-			cube = (GameCube)obj.GetComponent(typeof(GameCube)) as GameCube;
+			cube = obj.GetComponent(typeof(GameCube)) as GameCube;
 			if (cube.GetCOX() == xCo && cube.GetCOY() == yCo && !obj.Equals(excludeCube))
 			{
 				allCubes.Remove(obj);
@@ -3934,7 +3934,7 @@ public class GameEngine : MonoBehaviour
 		GameCube cube;
 		foreach (GameObject obj in allCubes)
 		{
-			cube = (GameCube)obj.GetComponent(typeof(GameCube)) as GameCube;
+			cube = obj.GetComponent(typeof(GameCube)) as GameCube;
 			if (cube.GetCOX() == xCo && cube.GetCOY() == yCo && !obj.Equals(excludeCube))
 			{
 				if (cube.IsMoving())
@@ -3957,7 +3957,7 @@ public class GameEngine : MonoBehaviour
 		GameCube cube;
 		foreach (GameObject obj in allCubes)
 		{
-			cube = (GameCube)obj.GetComponent(typeof(GameCube)) as GameCube;
+			cube = obj.GetComponent(typeof(GameCube)) as GameCube;
 			if (cube.GetCOX() == xCo && cube.GetCOY() == yCo)
 			{
 				return true;
@@ -4081,7 +4081,7 @@ public class GameEngine : MonoBehaviour
 			return;
 		if (_cubeData[xCo, yCo] != null)
 		{
-			GameCube cube = (GameCube)_cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
+			GameCube cube = _cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
 			if (cube.Trapped)
 			{
 				cube.DestroyMeByPower();
@@ -4109,7 +4109,7 @@ public class GameEngine : MonoBehaviour
 			sp.alpha = 1.0f;
 			sp.MarkAsChanged();	
 			MusicManager.GetInstance().PlaySE(MusicManager.SE_CANDY_DELETE_2, 100, 2);	
-			GameObject obj = (GameObject)(GameObject.Instantiate(DestroyWallEffectPrefab)) as GameObject;
+			GameObject obj = (GameObject)GameObject.Instantiate(DestroyWallEffectPrefab);
 						obj.transform.parent = _gamePanel.transform;
 						obj.transform.position = new Vector3(sp.transform.position.x+MyUIRoot.GetInstance().PixelDist*tileWidth/2,
 						                                    sp.transform.position.y + MyUIRoot.GetInstance().PixelDist*tileHeight/2,
@@ -4126,7 +4126,7 @@ public class GameEngine : MonoBehaviour
 	{
 		if (_cubeData[xCo, yCo] != null)
 		{
-			GameCube cube = (GameCube)_cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
+			GameCube cube = _cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
 			if (cube.IsFalling())
 			{
 				return;
@@ -4178,7 +4178,7 @@ public class GameEngine : MonoBehaviour
 		obj.transform.parent = _gamePanel.transform;
 		obj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 		obj.transform.localPosition = new Vector3((colum+1)*tileWidth - tileWidth/2, BIRTH_PLACE_OFFSET + row*100 + fallingCubes.Count*tileWidth, 0.0f);
-		cube = (GameCube)obj.GetComponent(typeof(GameCube)) as GameCube;
+		cube = obj.GetComponent(typeof(GameCube)) as GameCube;
 		cube.SetGameCoordinate(row-1, colum);
 		cube.StartMove(1.0f);
 		cube.SetCubeType(type);
@@ -4205,7 +4205,7 @@ public class GameEngine : MonoBehaviour
 		GameCube cube;
 		foreach (GameObject obj in allCubes)
 		{
-			cube = (GameCube)obj.GetComponent(typeof(GameCube)) as GameCube;
+			cube = obj.GetComponent(typeof(GameCube)) as GameCube;
 			if (cube.GetCOX() == xCo && cube.GetCOY() == yCo)
 			{
 				return obj;
@@ -4245,7 +4245,7 @@ public class GameEngine : MonoBehaviour
 			GameObject cubeObj = GetCubeWithTarget(i, yCo);
 			if (cubeObj == null)
 				continue;
-			cube = (GameCube)cubeObj.GetComponent(typeof(GameCube)) as GameCube;	
+			cube = cubeObj.GetComponent(typeof(GameCube)) as GameCube;	
 			if (cube.GetCOY() == yCo && cube.GetCOX() > xCo)
 			{
 				if ((StageManager.GetInstance().BackgroundBlockChain(cube.GetCOX(), cube.GetCOY()) || StageManager.GetInstance().BackgroundBlockDChain(cube.GetCOX(), cube.GetCOY()))
@@ -4323,7 +4323,7 @@ public class GameEngine : MonoBehaviour
 				obj.transform.parent = _gamePanel.transform;
 				obj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 	obj.transform.localPosition = new Vector3((yCo+1)*tileWidth - tileWidth/2, BIRTH_PLACE_OFFSET + row*100 + fallingCubes.Count*tileWidth, 0.0f);
-				cube = (GameCube)obj.GetComponent(typeof(GameCube)) as GameCube;
+				cube = obj.GetComponent(typeof(GameCube)) as GameCube;
 				cube.SetGameCoordinateEx(row-1 - n - (N - k - 1), yCo);
 				cube.StartMove(1.0f);
 				cube.SetCubeType(type);
@@ -4367,7 +4367,7 @@ public class GameEngine : MonoBehaviour
 			GameObject cubeObj = GetCubeWithTarget(i, yCo);
 			if (cubeObj == null)
 				continue;
-			cube = (GameCube)cubeObj.GetComponent(typeof(GameCube)) as GameCube;	
+			cube = cubeObj.GetComponent(typeof(GameCube)) as GameCube;	
 			if (cube.GetCOY() == yCo && cube.GetCOX() > xCo)
 			{
 				if ((StageManager.GetInstance().BackgroundBlockChain(cube.GetCOX(), cube.GetCOY()) || StageManager.GetInstance().BackgroundBlockDChain(cube.GetCOX(), cube.GetCOY()))
@@ -4441,7 +4441,7 @@ public class GameEngine : MonoBehaviour
 			obj.transform.parent = _gamePanel.transform;
 			obj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 	obj.transform.localPosition = new Vector3((yCo+1)*tileWidth - tileWidth/2, BIRTH_PLACE_OFFSET + row*100 + fallingCubes.Count*tileWidth, 0.0f);
-			cube = (GameCube)obj.GetComponent(typeof(GameCube)) as GameCube;
+			cube = obj.GetComponent(typeof(GameCube)) as GameCube;
 			cube.SetGameCoordinateEx(row-1 - n, yCo);
 			cube.StartMove(1.0f);
 			cube.SetCubeType(type);
@@ -4481,7 +4481,7 @@ public class GameEngine : MonoBehaviour
 			return false;
 		if (_cubeData[xCo, yCo] != null)
 		{
-			GameCube cube = (GameCube)_cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
+			GameCube cube = _cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
 			if (!cube.IsMoving())
 			{
 				return true;
@@ -4498,7 +4498,7 @@ public class GameEngine : MonoBehaviour
 			return false;
 		if (_cubeData[xCo, yCo] != null)
 		{
-			GameCube cube = (GameCube)_cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
+			GameCube cube = _cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
 			if (cube.IsDestroying())
 			{
 				return true;
@@ -4551,10 +4551,10 @@ public class GameEngine : MonoBehaviour
 		int cc = _gamePanel.transform.childCount;
 		for (int i = 0; i < cc; i++)
 		{
-			obj = (GameObject)_gamePanel.transform.GetChild(i).gameObject;
+			obj = _gamePanel.transform.GetChild(i).gameObject;
 			if (obj == null)
 				continue;
-			gameCube = (GameCube)obj.GetComponent(typeof(GameCube)) as GameCube;
+			gameCube = obj.GetComponent(typeof(GameCube)) as GameCube;
 			if (gameCube != null)
 				gameCube.DestroyMeIm();
 		}

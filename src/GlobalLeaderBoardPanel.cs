@@ -12,7 +12,7 @@ public class GlobalLeaderBoardPanel : MonoBehaviour {
 	
 	void Start () {
 		_instance = this;
-		grid = ( transform.FindChild("grid") as Transform ).GetComponent(typeof(UIGrid)) as UIGrid;	
+		grid = transform.FindChild("grid").GetComponent(typeof(UIGrid)) as UIGrid;	
 	}
 	
 	void Update () {	
@@ -42,10 +42,10 @@ public class GlobalLeaderBoardPanel : MonoBehaviour {
 		// no app id is set, so clicking it opens nothing.
 		GameObject item = Instantiate( adsItemPrefab ) as GameObject;
 		
-		UILabel nameLabel = ( item.transform.FindChild("Name-Label") as Transform ).GetComponent(typeof(UILabel)) as UILabel;
-		UILabel priceLabel = ( item.transform.FindChild("Price-Label") as Transform ).GetComponent(typeof(UILabel)) as UILabel;
-		UISprite iconSprite = ( item.transform.FindChild("App-Icon") as Transform ).GetComponent(typeof(UISprite)) as UISprite;
-		UISprite bookmarkSprite = ( item.transform.FindChild("App-bookmark") as Transform ).GetComponent(typeof(UISprite)) as UISprite;
+		UILabel nameLabel = item.transform.FindChild("Name-Label").GetComponent(typeof(UILabel)) as UILabel;
+		UILabel priceLabel = item.transform.FindChild("Price-Label").GetComponent(typeof(UILabel)) as UILabel;
+		UISprite iconSprite = item.transform.FindChild("App-Icon").GetComponent(typeof(UISprite)) as UISprite;
+		UISprite bookmarkSprite = item.transform.FindChild("App-bookmark").GetComponent(typeof(UISprite)) as UISprite;
 		
 		// Set the parent before scale and position, so those values are taken relative to the
 		// grid.
@@ -64,10 +64,10 @@ public class GlobalLeaderBoardPanel : MonoBehaviour {
 		// the text and sprite, then set the app id its click opens.
 		item = Instantiate( adsItemPrefab ) as GameObject;
 		
-		nameLabel = ( item.transform.FindChild("Name-Label") as Transform ).GetComponent(typeof(UILabel)) as UILabel;
-		priceLabel = ( item.transform.FindChild("Price-Label") as Transform ).GetComponent(typeof(UILabel)) as UILabel;
-		iconSprite = ( item.transform.FindChild("App-Icon") as Transform ).GetComponent(typeof(UISprite)) as UISprite;
-		bookmarkSprite = ( item.transform.FindChild("App-bookmark") as Transform ).GetComponent(typeof(UISprite)) as UISprite;
+		nameLabel = item.transform.FindChild("Name-Label").GetComponent(typeof(UILabel)) as UILabel;
+		priceLabel = item.transform.FindChild("Price-Label").GetComponent(typeof(UILabel)) as UILabel;
+		iconSprite = item.transform.FindChild("App-Icon").GetComponent(typeof(UISprite)) as UISprite;
+		bookmarkSprite = item.transform.FindChild("App-bookmark").GetComponent(typeof(UISprite)) as UISprite;
 		
 		item.transform.parent = grid.transform;
 		item.transform.localScale = new Vector3(1,1,1);
@@ -83,10 +83,10 @@ public class GlobalLeaderBoardPanel : MonoBehaviour {
 		
 		item = Instantiate( adsItemPrefab ) as GameObject;
 		
-		nameLabel = ( item.transform.FindChild("Name-Label") as Transform ).GetComponent(typeof(UILabel)) as UILabel;
-		priceLabel = ( item.transform.FindChild("Price-Label") as Transform ).GetComponent(typeof(UILabel)) as UILabel;
-		iconSprite = ( item.transform.FindChild("App-Icon") as Transform ).GetComponent(typeof(UISprite)) as UISprite;
-		bookmarkSprite = ( item.transform.FindChild("App-bookmark") as Transform ).GetComponent(typeof(UISprite)) as UISprite;
+		nameLabel = item.transform.FindChild("Name-Label").GetComponent(typeof(UILabel)) as UILabel;
+		priceLabel = item.transform.FindChild("Price-Label").GetComponent(typeof(UILabel)) as UILabel;
+		iconSprite = item.transform.FindChild("App-Icon").GetComponent(typeof(UISprite)) as UISprite;
+		bookmarkSprite = item.transform.FindChild("App-bookmark").GetComponent(typeof(UISprite)) as UISprite;
 		
 		item.transform.parent = grid.transform;
 		item.transform.localScale = new Vector3(1,1,1);
@@ -102,10 +102,10 @@ public class GlobalLeaderBoardPanel : MonoBehaviour {
 		
 		item = Instantiate( adsItemPrefab ) as GameObject;
 		
-		nameLabel = ( item.transform.FindChild("Name-Label") as Transform ).GetComponent(typeof(UILabel)) as UILabel;
-		priceLabel = ( item.transform.FindChild("Price-Label") as Transform ).GetComponent(typeof(UILabel)) as UILabel;
-		iconSprite = ( item.transform.FindChild("App-Icon") as Transform ).GetComponent(typeof(UISprite)) as UISprite;
-		bookmarkSprite = ( item.transform.FindChild("App-bookmark") as Transform ).GetComponent(typeof(UISprite)) as UISprite;
+		nameLabel = item.transform.FindChild("Name-Label").GetComponent(typeof(UILabel)) as UILabel;
+		priceLabel = item.transform.FindChild("Price-Label").GetComponent(typeof(UILabel)) as UILabel;
+		iconSprite = item.transform.FindChild("App-Icon").GetComponent(typeof(UISprite)) as UISprite;
+		bookmarkSprite = item.transform.FindChild("App-bookmark").GetComponent(typeof(UISprite)) as UISprite;
 		
 		item.transform.parent = grid.transform;
 		item.transform.localScale = new Vector3(1,1,1);
@@ -121,10 +121,10 @@ public class GlobalLeaderBoardPanel : MonoBehaviour {
 		
 		item = Instantiate( adsItemPrefab ) as GameObject;
 		
-		nameLabel = ( item.transform.FindChild("Name-Label") as Transform ).GetComponent(typeof(UILabel)) as UILabel;
-		priceLabel = ( item.transform.FindChild("Price-Label") as Transform ).GetComponent(typeof(UILabel)) as UILabel;
-		iconSprite = ( item.transform.FindChild("App-Icon") as Transform ).GetComponent(typeof(UISprite)) as UISprite;
-		bookmarkSprite = ( item.transform.FindChild("App-bookmark") as Transform ).GetComponent(typeof(UISprite)) as UISprite;
+		nameLabel = item.transform.FindChild("Name-Label").GetComponent(typeof(UILabel)) as UILabel;
+		priceLabel = item.transform.FindChild("Price-Label").GetComponent(typeof(UILabel)) as UILabel;
+		iconSprite = item.transform.FindChild("App-Icon").GetComponent(typeof(UISprite)) as UISprite;
+		bookmarkSprite = item.transform.FindChild("App-bookmark").GetComponent(typeof(UISprite)) as UISprite;
 		
 		item.transform.parent = grid.transform;
 		item.transform.localScale = new Vector3(1,1,1);
@@ -140,10 +140,10 @@ public class GlobalLeaderBoardPanel : MonoBehaviour {
 		
 		item = Instantiate( adsItemPrefab ) as GameObject;
 		
-		nameLabel = ( item.transform.FindChild("Name-Label") as Transform ).GetComponent(typeof(UILabel)) as UILabel;
-		priceLabel = ( item.transform.FindChild("Price-Label") as Transform ).GetComponent(typeof(UILabel)) as UILabel;
-		iconSprite = ( item.transform.FindChild("App-Icon") as Transform ).GetComponent(typeof(UISprite)) as UISprite;
-		bookmarkSprite = ( item.transform.FindChild("App-bookmark") as Transform ).GetComponent(typeof(UISprite)) as UISprite;
+		nameLabel = item.transform.FindChild("Name-Label").GetComponent(typeof(UILabel)) as UILabel;
+		priceLabel = item.transform.FindChild("Price-Label").GetComponent(typeof(UILabel)) as UILabel;
+		iconSprite = item.transform.FindChild("App-Icon").GetComponent(typeof(UISprite)) as UISprite;
+		bookmarkSprite = item.transform.FindChild("App-bookmark").GetComponent(typeof(UISprite)) as UISprite;
 		
 		item.transform.parent = grid.transform;
 		item.transform.localScale = new Vector3(1,1,1);
@@ -159,10 +159,10 @@ public class GlobalLeaderBoardPanel : MonoBehaviour {
 		
 		item = Instantiate( adsItemPrefab ) as GameObject;
 		
-		nameLabel = ( item.transform.FindChild("Name-Label") as Transform ).GetComponent(typeof(UILabel)) as UILabel;
-		priceLabel = ( item.transform.FindChild("Price-Label") as Transform ).GetComponent(typeof(UILabel)) as UILabel;
-		iconSprite = ( item.transform.FindChild("App-Icon") as Transform ).GetComponent(typeof(UISprite)) as UISprite;
-		bookmarkSprite = ( item.transform.FindChild("App-bookmark") as Transform ).GetComponent(typeof(UISprite)) as UISprite;
+		nameLabel = item.transform.FindChild("Name-Label").GetComponent(typeof(UILabel)) as UILabel;
+		priceLabel = item.transform.FindChild("Price-Label").GetComponent(typeof(UILabel)) as UILabel;
+		iconSprite = item.transform.FindChild("App-Icon").GetComponent(typeof(UISprite)) as UISprite;
+		bookmarkSprite = item.transform.FindChild("App-bookmark").GetComponent(typeof(UISprite)) as UISprite;
 		
 		item.transform.parent = grid.transform;
 		item.transform.localScale = new Vector3(1,1,1);

@@ -14,9 +14,9 @@ public class LeaderBoardPanel : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		_instance = this;
-		_grid = ( transform.FindChild("grid") as Transform ).GetComponent(typeof(UIGrid)) as UIGrid;
-		_loadingPanel = ( transform.parent.FindChild("Loading-Panel") as Transform ).GetComponent(typeof(UIPanel)) as UIPanel;
-		_dragPanel = (transform as Transform).GetComponent(typeof(UIDraggablePanel)) as UIDraggablePanel;
+		_grid = transform.FindChild("grid").GetComponent(typeof(UIGrid)) as UIGrid;
+		_loadingPanel = transform.parent.FindChild("Loading-Panel").GetComponent(typeof(UIPanel)) as UIPanel;
+		_dragPanel = transform.GetComponent(typeof(UIDraggablePanel)) as UIDraggablePanel;
 	}
 	
 	void Update()
@@ -43,8 +43,8 @@ public class LeaderBoardPanel : MonoBehaviour {
 				item.transform.parent = _grid.transform;
 				item.transform.localScale = new Vector3(1,1,1);
 			
-			idLabel = ( item.transform.FindChild("ID-Label") as Transform ).GetComponent(typeof(UILabel)) as UILabel;
-			scoreLabel = ( item.transform.FindChild("Score-Label") as Transform ).GetComponent(typeof(UILabel)) as UILabel;
+			idLabel = item.transform.FindChild("ID-Label").GetComponent(typeof(UILabel)) as UILabel;
+			scoreLabel = item.transform.FindChild("Score-Label").GetComponent(typeof(UILabel)) as UILabel;
 
 			idLabel.text = score.userID;
 			scoreLabel.text = score.formattedValue;

@@ -1136,7 +1136,7 @@ public class MessageWindow : MonoBehaviour {
 		if (tex)
 		{							
 			profilePicture.material = new Material(Shader.Find("Unlit/Transparent Colored"));
-			profilePicture.material.mainTexture = (Texture) tex;
+			profilePicture.material.mainTexture = tex;
 		}
 		else
 		{

@@ -24,11 +24,11 @@ public class TotemPanel : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		_instance = this;
-		_totemSprite = ( transform.FindChild("Sprite (TotemGreen)") as Transform ).GetComponent(typeof(UISprite)) as UISprite;
-		_totemEye1 = ( transform.FindChild("TotemEyeFireLeft") as Transform ).GetComponent(typeof(ParticleEmitter)) as ParticleEmitter;
-		_totemEye2 = ( transform.FindChild("TotemEyeFireRight") as Transform ).GetComponent(typeof(ParticleEmitter)) as ParticleEmitter;
+		_totemSprite = transform.FindChild("Sprite (TotemGreen)").GetComponent(typeof(UISprite)) as UISprite;
+		_totemEye1 = transform.FindChild("TotemEyeFireLeft").GetComponent(typeof(ParticleEmitter)) as ParticleEmitter;
+		_totemEye2 = transform.FindChild("TotemEyeFireRight").GetComponent(typeof(ParticleEmitter)) as ParticleEmitter;
 
-		_scoreFactorSprite = (transform.FindChild("Sprite (x2)") as Transform).GetComponent(typeof(UISprite)) as UISprite;
+		_scoreFactorSprite = transform.FindChild("Sprite (x2)").GetComponent(typeof(UISprite)) as UISprite;
 		scoreFactor = 0;
 		_scoreFactorSprite.alpha = 0;
 		_splashSprite = ( _scoreFactorSprite.GetComponent(typeof(ScoreFactorSplash)) as ScoreFactorSplash );
