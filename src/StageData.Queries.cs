@@ -739,7 +739,7 @@ public partial class StageData
 				targetData[i, j] = this._data[i, j];
 				// Cells holding 1, 8 or 11 are counted while copying. GetStageWallNum counts the
 				// same three values.
-				if (this._data[i, j] == 1 || this._data[i, j] == 8 || this._data[i, j] == 11)
+				if (this._data[i, j] == BACKGROUND_WALL || this._data[i, j] == BACKGROUND_MUSHROOM || this._data[i, j] == BACKGROUND_WALL_TYPE2)
 				{
 					result++;
 				}
@@ -782,7 +782,7 @@ public partial class StageData
 		{
 			for (int j = 0; j < this.GetStageColum(); j++)
 			{
-				if (this._data[i, j] == 12)
+				if (this._data[i, j] == BACKGROUND_BLANK_TRAPPED_FRUIT)
 				{
 					num++;
 				}
@@ -806,7 +806,7 @@ public partial class StageData
 		{
 			for (int j = 0; j < this.GetStageColum(); j++)
 			{
-				if (this._data[i, j] == 8 || this._data[i, j] == 11)
+				if (this._data[i, j] == BACKGROUND_MUSHROOM || this._data[i, j] == BACKGROUND_WALL_TYPE2)
 				{
 					num++;
 				}
@@ -837,7 +837,7 @@ public partial class StageData
 		// Modes 1, 9, 10, 12 and 13 take their target and full score from columns 2 and 3 of the
 		// metadata row. Any other mode ignores those columns and derives both scores from the move
 		// count.
-		if (this._data[this.GetStageRow(), 0] == 1 || this._data[this.GetStageRow(), 0] == 13 || this._data[this.GetStageRow(), 0] == 10 || this._data[this.GetStageRow(), 0] == 9 || this._data[this.GetStageRow(), 0] == 12)
+		if (this._data[this.GetStageRow(), 0] == StageManager.STAGE_MODE_SCORE || this._data[this.GetStageRow(), 0] == StageManager.STAGE_MODE_MUD_SCORE_GATHER || this._data[this.GetStageRow(), 0] == StageManager.STAGE_MODE_MUSHROOM_SCORE || this._data[this.GetStageRow(), 0] == StageManager.STAGE_MODE_MUD_SCORE || this._data[this.GetStageRow(), 0] == StageManager.STAGE_MODE_SCORE_GATHER)
 		{
 			targetScore = this._data[this.GetStageRow(), 2];
 			stageFullScore = this._data[this.GetStageRow(), 3];
@@ -861,7 +861,7 @@ public partial class StageData
 		{
 			for (int j = 0; j < this.GetStageColum(); j++)
 			{
-				if (this._data[i, j] == 7)
+				if (this._data[i, j] == BACKGROUND_MUD)
 				{
 					num++;
 				}
@@ -885,7 +885,7 @@ public partial class StageData
 		{
 			for (int j = 0; j < 9; j++)
 			{
-				if (this._data[i, j] == 1 || this._data[i, j] == 8 || this._data[i, j] == 11)
+				if (this._data[i, j] == BACKGROUND_WALL || this._data[i, j] == BACKGROUND_MUSHROOM || this._data[i, j] == BACKGROUND_WALL_TYPE2)
 				{
 					num++;
 				}

@@ -111,7 +111,7 @@ public class StageManager
 			{
 				for(int j = 0; j < colum; j++)
 				{
-					if((_stageData[i, j] == 8 || _stageData[i, j] == 11))
+					if((_stageData[i, j] == StageData.BACKGROUND_MUSHROOM || _stageData[i, j] == StageData.BACKGROUND_WALL_TYPE2))
 					{
 						mshrNum++;
 					}
@@ -485,9 +485,7 @@ public class StageManager
 			return false;
 		}
 		
-		// Three cell codes count as wall here: 1, 8 and the value of STAGE_MODE_MUD_GATHER, which
-		// is 11. The mode constant is used only for its number.
-		return (_stageData[x, y] == 1 || _stageData[x, y] == (8) || _stageData[x, y] == (STAGE_MODE_MUD_GATHER));
+		return (_stageData[x, y] == StageData.BACKGROUND_WALL || _stageData[x, y] == StageData.BACKGROUND_MUSHROOM || _stageData[x, y] == StageData.BACKGROUND_WALL_TYPE2);
 	}
 	
 	public bool BackgroundBlockMushroom(int x, int y)
@@ -502,7 +500,7 @@ public class StageManager
 			return false;
 		}
 		
-		return (_stageData[x, y] == 8);
+		return (_stageData[x, y] == StageData.BACKGROUND_MUSHROOM);
 	}
 
 	public void SetBackgroundWall1(int x, int y)
@@ -519,7 +517,7 @@ public class StageManager
 		
 		// Writes code 8, the same code that MushroomNum counts and the mushroom win checks look
 		// for.
-		_stageData[x, y] = 8;
+		_stageData[x, y] = StageData.BACKGROUND_MUSHROOM;
 	}
 
 	public bool BackgroundBlockWall2(int x, int y)
@@ -534,7 +532,7 @@ public class StageManager
 			return false;
 		}
 		
-		return (_stageData[x, y] == STAGE_MODE_MUD_GATHER);
+		return (_stageData[x, y] == StageData.BACKGROUND_WALL_TYPE2);
 	}
 	
 	public bool BackgroundBlockGold(int x, int y)
@@ -549,7 +547,7 @@ public class StageManager
 			return false;
 		}
 		
-		return (_stageData[x, y] == 2);
+		return (_stageData[x, y] == StageData.BACKGROUND_GOLD);
 	}
 
 	public bool BackgroundBlockBLANK_W(int x, int y)
@@ -564,7 +562,7 @@ public class StageManager
 			return false;
 		}
 		
-		return (_stageData[x, y] == 6);
+		return (_stageData[x, y] == StageData.BACKGROUND_W_BLANK);
 	}
 	
 	/// <summary>
@@ -574,7 +572,7 @@ public class StageManager
 	/// </summary>
 	public void AddGatherType(int type)
 	{
-		if(type == 100) // r100 diamond
+		if(type == CUBE_POWER_DIAMOND)
 		{
 			Debug.Log("StageManager   gather a diamond!!!!");
 			_diamondNum++;
@@ -669,7 +667,7 @@ public class StageManager
 		{
 			for(int j = 0; j < colum; j++)
 			{
-				if(_stageData[i, j] == 7)
+				if(_stageData[i, j] == StageData.BACKGROUND_MUD)
 				{
 					mudNum ++;
 				}
@@ -691,7 +689,7 @@ public class StageManager
 			return false;
 		}
 		
-		return (_stageData[x, y] == 7);
+		return (_stageData[x, y] == StageData.BACKGROUND_MUD);
 	}
 		
 	public bool BackgroundBlockGold_H(int x, int y)
@@ -706,9 +704,7 @@ public class StageManager
 			return false;
 		}
 		
-		// Matches code 10, the numeric value of STAGE_MODE_MUSHROOM_SCORE, used here as a cell
-		// code.
-		return (_stageData[x, y] == STAGE_MODE_MUSHROOM_SCORE);
+		return (_stageData[x, y] == StageData.BACKGROUND_GOLD_H);
 	}
 
 	public void SetBackgroundGold(int x, int y)
@@ -723,7 +719,7 @@ public class StageManager
 			return;
 		}
 		
-		_stageData[x, y] = 2;
+		_stageData[x, y] = StageData.BACKGROUND_GOLD;
 	}
 	
 	public void SetBackgroundGoldH(int x, int y)
@@ -738,7 +734,7 @@ public class StageManager
 			return;
 		}
 		
-		_stageData[x, y] = STAGE_MODE_MUSHROOM_SCORE;
+		_stageData[x, y] = StageData.BACKGROUND_GOLD_H;
 	}
 
 	public bool CheckLose()
@@ -797,7 +793,7 @@ public class StageManager
 				{
 					for(int j = 0; j < colum; j++)
 					{
-						if(_stageData[i, j] == 7)
+						if(_stageData[i, j] == StageData.BACKGROUND_MUD)
 						{
 							return false;
 						}
@@ -822,7 +818,7 @@ public class StageManager
 				{
 					for(int j = 0; j < colum; j++)
 					{
-						if(_stageData[i, j] == 8 || _stageData[i, j] == 11)
+						if(_stageData[i, j] == StageData.BACKGROUND_MUSHROOM || _stageData[i, j] == StageData.BACKGROUND_WALL_TYPE2)
 						{
 							return false;
 						}
@@ -837,7 +833,7 @@ public class StageManager
 				{
 					for(int j = 0; j < colum; j++)
 					{
-						if(_stageData[i, j] == 7)
+						if(_stageData[i, j] == StageData.BACKGROUND_MUD)
 						{
 							return false;
 						}
@@ -847,7 +843,7 @@ public class StageManager
 				{
 					for(int j = 0; j < colum; j++)
 					{
-						if(_stageData[i, j] == 8 || _stageData[i, j] == 11)
+						if(_stageData[i, j] == StageData.BACKGROUND_MUSHROOM || _stageData[i, j] == StageData.BACKGROUND_WALL_TYPE2)
 						{
 							return false;
 						}
@@ -868,7 +864,7 @@ public class StageManager
 				{
 					for(int j = 0; j < colum; j++)
 					{
-						if(_stageData[i, j] == 7)
+						if(_stageData[i, j] == StageData.BACKGROUND_MUD)
 						{
 							return false;
 						}
@@ -906,7 +902,7 @@ public class StageManager
 				{
 					for(int j = 0; j < colum; j++)
 					{
-						if(_stageData[i, j] == 7)
+						if(_stageData[i, j] == StageData.BACKGROUND_MUD)
 						{
 							return false;
 						}
@@ -925,7 +921,7 @@ public class StageManager
 				{
 					for(int j = 0; j < colum; j++)
 					{
-						if(_stageData[i, j] == 8 || _stageData[i, j] == 11)
+						if(_stageData[i, j] == StageData.BACKGROUND_MUSHROOM || _stageData[i, j] == StageData.BACKGROUND_WALL_TYPE2)
 						{
 							return false;
 						}
@@ -944,7 +940,7 @@ public class StageManager
 				{
 					for(int j = 0; j < colum; j++)
 					{
-						if(_stageData[i, j] == 7)
+						if(_stageData[i, j] == StageData.BACKGROUND_MUD)
 						{
 							return false;
 						}
@@ -963,7 +959,7 @@ public class StageManager
 				{
 					for(int j = 0; j < colum; j++)
 					{
-						if(_stageData[i, j] == 8 || _stageData[i, j] == 11)
+						if(_stageData[i, j] == StageData.BACKGROUND_MUSHROOM || _stageData[i, j] == StageData.BACKGROUND_WALL_TYPE2)
 						{
 							return false;
 						}
@@ -982,7 +978,7 @@ public class StageManager
 				{
 					for(int j = 0; j < colum; j++)
 					{
-						if(_stageData[i, j] == 7)
+						if(_stageData[i, j] == StageData.BACKGROUND_MUD)
 						{
 							return false;
 						}
@@ -992,7 +988,7 @@ public class StageManager
 				{
 					for(int j = 0; j < colum; j++)
 					{
-						if(_stageData[i, j] == 8 || _stageData[i, j] == 11)
+						if(_stageData[i, j] == StageData.BACKGROUND_MUSHROOM || _stageData[i, j] == StageData.BACKGROUND_WALL_TYPE2)
 						{
 							return false;
 						}
@@ -1038,7 +1034,7 @@ public class StageManager
 			return;
 		}
 		
-		_stageData[x, y] = 3;
+		_stageData[x, y] = StageData.BACKGROUND_CHAIN;
 	}
 
 	public void SetBackgroundChain2(int x, int y)
@@ -1053,7 +1049,7 @@ public class StageManager
 			return;
 		}
 		
-		_stageData[x, y] = 4;
+		_stageData[x, y] = StageData.BACKGROUND_DCHAIN;
 	}
 
 	public void SetBackgroundBlank(int x, int y)
@@ -1068,7 +1064,7 @@ public class StageManager
 			return;
 		}
 		
-		_stageData[x, y] = 0;
+		_stageData[x, y] = StageData.BACKGROUND_BLANK;
 	}
 
 	public bool BackgroundBlockBlank(int x, int y)
@@ -1083,9 +1079,7 @@ public class StageManager
 			return false;
 		}
 		
-		// Three codes count as blank: 0, 9 and 12. The value 12 is the numeric value of
-		// STAGE_MODE_SCORE_GATHER, used here as a cell code.
-		return (_stageData[x, y] == (0) || _stageData[x, y] == (9) || (_stageData[x, y] == STAGE_MODE_SCORE_GATHER));
+		return (_stageData[x, y] == StageData.BACKGROUND_BLANK || _stageData[x, y] == StageData.BACKGROUND_BLANK_NO_FRUIT || (_stageData[x, y] == StageData.BACKGROUND_BLANK_TRAPPED_FRUIT));
 	}
 	
 	public bool BackgroundBlockBlankTrappedFruit(int x, int y)
@@ -1100,7 +1094,7 @@ public class StageManager
 			return false;
 		}
 		
-		return ((_stageData[x, y] == STAGE_MODE_SCORE_GATHER));
+		return ((_stageData[x, y] == StageData.BACKGROUND_BLANK_TRAPPED_FRUIT));
 	}
 
 	public bool BackgroundBlockBlankNoFruit(int x, int y)
@@ -1115,7 +1109,7 @@ public class StageManager
 			return false;
 		}
 		
-		return (_stageData[x, y] == 9);
+		return (_stageData[x, y] == StageData.BACKGROUND_BLANK_NO_FRUIT);
 	}
 	
 	public bool BackgroundBlockChain(int x, int y)
@@ -1130,7 +1124,7 @@ public class StageManager
 			return false;
 		}
 		
-		return (_stageData[x, y] == 3);
+		return (_stageData[x, y] == StageData.BACKGROUND_CHAIN);
 	}
 	
 	public bool BackgroundBlockDChain(int x, int y)
@@ -1145,7 +1139,7 @@ public class StageManager
 			return false;
 		}
 		
-		return (_stageData[x, y] == 4);
+		return (_stageData[x, y] == StageData.BACKGROUND_DCHAIN);
 	}
 
 	public bool BackgroundBlockTChain(int x, int y)
@@ -1160,6 +1154,6 @@ public class StageManager
 			return false;
 		}
 		
-		return (_stageData[x, y] == 5);
+		return (_stageData[x, y] == StageData.BACKGROUND_TCHAIN);
 	}
 }
