@@ -18,17 +18,17 @@ public class ContinuePlayButton : MonoBehaviour {
 	/// </summary>
 	void OnClick(){
 		if( UserManager.GetInstance().Stage == 1 ){
-			UIManager.GetInstance().ShowView(2);
+			UIManager.GetInstance().ShowView(UIConstants.VIEW_TYPE_GAME);
 			return;
 		}
 		// With too few corns nothing is charged and a message is shown instead of starting.
 		if(UserManager.GetInstance().Corns < UserManager.GetInstance().CONTINUE_COST_CORNS){
 			MessageWindow.GetInstance().ShowMessage(string.Empty,"Not enough gold corns, get more now?",
-				2);
+				MessageWindow.MESSAGE_WINDOW_BUY_CORNS_CONFIRM);
 			return;
 		}
 		// Shows the view before charging; both happen together in the same click.
-		UIManager.GetInstance().ShowView(2);
+		UIManager.GetInstance().ShowView(UIConstants.VIEW_TYPE_GAME);
 		MusicManager.GetInstance().PlaySE(19,100,2);
 		UserManager.GetInstance().UseCorns(UserManager.GetInstance().CONTINUE_COST_CORNS);	
 	}

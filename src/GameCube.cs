@@ -533,7 +533,7 @@ public class GameCube : MonoBehaviour {
 	}
 	
 	public void SniffStageJump(){
-		if(_sniff > 0){
+		if(_sniff > SNIFF_TYPE_NONE){
 			StopSniff();
 		}
 		
@@ -546,7 +546,7 @@ public class GameCube : MonoBehaviour {
 	}
 	
 	public void SniffSelectJump(){
-		if(_sniff > 0){
+		if(_sniff > SNIFF_TYPE_NONE){
 			StopSniff();
 		}
 		
@@ -560,7 +560,7 @@ public class GameCube : MonoBehaviour {
 	}
 	
 	public void SniffFallJump(){
-		if(_sniff > 0){
+		if(_sniff > SNIFF_TYPE_NONE){
 			StopSniff();
 		}
 		
@@ -776,9 +776,9 @@ public class GameCube : MonoBehaviour {
 					case 3:
 						break;
 					}
-					// SELECTED_RIGHT is used as a rotation of 2 degrees per frame. The opposite
-					// sign on the return phase unwinds the tilt.
-					transform.Rotate(new Vector3(0,0,1f),(sniffDragSwipMagicFlag ? SELECTED_RIGHT : -SELECTED_RIGHT));
+					// Tilts 2 degrees per frame. The opposite sign on the return phase unwinds the
+					// tilt.
+					transform.Rotate(new Vector3(0,0,1f),(sniffDragSwipMagicFlag ? 2 : -2));
 				}else{
 					switch(sniffDragSwipeScaleTimes){
 					case 1:
@@ -803,7 +803,7 @@ public class GameCube : MonoBehaviour {
 						break;
 					}
 					
-					transform.Rotate(new Vector3(0,0,1f),(sniffDragSwipMagicFlag ? -SELECTED_RIGHT : SELECTED_RIGHT));
+					transform.Rotate(new Vector3(0,0,1f),(sniffDragSwipMagicFlag ? -2 : 2));
 				}
 				transform.localScale = new Vector3(_sniffOriScale.x * sniffDragSwipeWScaleAmt, _sniffOriScale.y * (2f - sniffDragSwipeWScaleAmt), _sniffOriScale.z);
 				heightAmt = GameEngine.GetInstance().tileHeight * (1f - sniffDragSwipeWScaleAmt);
@@ -913,7 +913,7 @@ public class GameCube : MonoBehaviour {
 			if(press){
 				GameEngine.GetInstance().ChuiMode = false;
 				ChangeToPowerCube(POWER_DESTROY_CROSS);
-				MusicManager.GetInstance().PlaySE (19, 100, 2);
+				MusicManager.GetInstance().PlaySE (MusicManager.SE_HAMMER, 100, 2);
 				UserManager.GetInstance().UseCorns (UserManager.GetInstance().CHUI_COST_CORNS);
 			}
 			
@@ -1045,7 +1045,7 @@ public class GameCube : MonoBehaviour {
 		InvokeCubeAttack();
 		
 		
-		SetCubeType(0);
+		SetCubeType(GameEngine.GAME_CUBE_NONE);
 		GameEngine.GetInstance().NotifyCubeDestroyed(_xCo,_yCo, gameObject, _xCo, _yCo, true);
 		Destroy (gameObject);
 		
@@ -1054,7 +1054,7 @@ public class GameCube : MonoBehaviour {
 	private void NotifyDestroyed(){
 		// The type is cleared once the effect has run, so a tile that passed the effect frame
 		// does not run it again.
-		if(_type != 0)
+		if(_type != GameEngine.GAME_CUBE_NONE)
 			InvokeDestroyEffect();
 		GameEngine.GetInstance().NotifyCubeDestroyed(_xCo,_yCo, gameObject, _lastCOX, _lastCOY, true);
 		Destroy (gameObject);
@@ -1076,7 +1076,7 @@ public class GameCube : MonoBehaviour {
 	public void DiamondGather(){
 		Debug.Log("GameCube  DiamondGather   enter");
 		// Only the diamond type (100) can be gathered. Other types return with the tile untouched.
-		if(_type != 100){
+		if(_type != StageManager.CUBE_POWER_DIAMOND){
 			Debug.Log("GameCube  DiamondGather   type is not 100: type=" + _type);
 			return;	
 		}
@@ -1104,7 +1104,7 @@ public class GameCube : MonoBehaviour {
 		if (destroying) {
 			destroyEffectObj = Instantiate (DestroyingEffectPrefab) as GameObject;
 			destroyEffectObj.transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.z - 0.1f);
-			MusicManager.GetInstance().PlaySE(1, EGG_COINS_BONUS, 1);
+			MusicManager.GetInstance().PlaySE(1, 10, 1);
 
 			return false;
 		}
@@ -1165,7 +1165,7 @@ public class GameCube : MonoBehaviour {
 		
 		// The type is cleared before notifying the engine, so this tile no longer counts as any
 		// fruit.
-		SetCubeType(0);
+		SetCubeType(GameEngine.GAME_CUBE_NONE);
 		
 		GameEngine.GetInstance().NotifyDestroying(_xCo, _yCo, destroyEffectObj);
 		
@@ -1188,12 +1188,12 @@ public class GameCube : MonoBehaviour {
 	private void InvokeCubeAttack(){
 		// Gather bullets fly only in these stage modes, and only until the stage is won. A tile
 		// whose type matches several gather slots sends one bullet to each.
-		if(StageManager.GetInstance().StageMode != 3 &&
-			StageManager.GetInstance().StageMode != 8 &&
-			StageManager.GetInstance().StageMode != 11 &&
-			StageManager.GetInstance().StageMode != 14 &&
-			StageManager.GetInstance().StageMode != 13 &&
-			StageManager.GetInstance().StageMode != 12){
+		if(StageManager.GetInstance().StageMode != StageManager.STAGE_MODE_GATHER &&
+			StageManager.GetInstance().StageMode != StageManager.STAGE_MODE_GATHER_MUSHROOM &&
+			StageManager.GetInstance().StageMode != StageManager.STAGE_MODE_MUD_GATHER &&
+			StageManager.GetInstance().StageMode != StageManager.STAGE_MODE_MUD_MUSHROOM_GATHER &&
+			StageManager.GetInstance().StageMode != StageManager.STAGE_MODE_MUD_SCORE_GATHER &&
+			StageManager.GetInstance().StageMode != StageManager.STAGE_MODE_SCORE_GATHER){
 			return;
 		}
 		GameObject 	tempGo = null;
@@ -1424,7 +1424,7 @@ public class GameCube : MonoBehaviour {
 				sp.spriteName = "Jewel8";
 				
 				break;
-			case 100:
+			case StageManager.CUBE_POWER_DIAMOND:
 				button.normalSprite = "CubeDiamond";
 				button.hoverSprite = "CubeDiamond";
 				button.pressedSprite = "CubeDiamond";
@@ -1779,9 +1779,8 @@ public class GameCube : MonoBehaviour {
 
 	
 	public void DestroyMeByPower() {
-		// EGG_COINS_BONUS (10) is reused here as a type limit. Fruit types 1-8 pass, and type 100
-		// (diamond) is never destroyed by a power.
-		if(_type < EGG_COINS_BONUS){
+		// Fruit types 1-8 pass, and type 100 (diamond) is never destroyed by a power.
+		if(_type < 10){
 			DestroyMeByPowerEx();
 			// DestroyMeByPowerEx returns at once for a trapped tile. Instead, each power hit adds
 			// one credit. Reaching the target frees the tile and counts one rescue.

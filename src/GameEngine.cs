@@ -570,7 +570,7 @@ public class GameEngine : MonoBehaviour
 		if (_viewWindowSlipping)
 		{
 			targetY = -_currentWindowStartRow * tileHeight;
-			moveUnit = 60.0f * Time.deltaTime;
+			moveUnit = VIEW_WINDOW_MOVE_SPEED * Time.deltaTime;
 			if (Mathf.Abs(_gamePanel.transform.localPosition.y - targetY) <= moveUnit)
 			{
 				SetViewWindowByY(targetY);
@@ -607,7 +607,7 @@ public class GameEngine : MonoBehaviour
 
 		if (destroyingCubesFlag)
 		{
-			if (destroyingCubesFrameIndex % 3 == 0)
+			if (destroyingCubesFrameIndex % DESTROYING_CUBES_FRAME_GAP == 0)
 			{
 				if (lineStack.Count > 1)
 				{
@@ -628,7 +628,7 @@ public class GameEngine : MonoBehaviour
 				else
 				{
 					destroyingCubesLastIndex++;
-					if (destroyingCubesLastIndex > 2)
+					if (destroyingCubesLastIndex > DESTROYING_CUBES_AFTER_LAST_FRAME)
 					{
 						destroyingCubesFlag = false;
 					}
@@ -1709,23 +1709,23 @@ public class GameEngine : MonoBehaviour
 		if (hor >= 3 && ver >= 3)
 		{
 			if (hor + ver > 6)
-				powerType = 4;
+				powerType = GameCube.POWER_DESTROY_CROSS;
 			else
-				powerType = 1;
+				powerType = GameCube.POWER_BOMB;
 		}
 		else if (hor > 3)
 		{
 			if (hor > 4)
-				powerType = 5;
+				powerType = GameCube.POWER_DESTROY_THIS_TYPE;
 			else
-				powerType = 3;
+				powerType = GameCube.POWER_DESTROY_COLUM;
 		}
 		else if (ver > 3)
 		{
 			if (ver > 4)
-				powerType = 5;
+				powerType = GameCube.POWER_DESTROY_THIS_TYPE;
 			else
-				powerType = 2;
+				powerType = GameCube.POWER_DESTROY_ROW;
 		}
 		
 		if (hor >= 3)
@@ -1913,7 +1913,7 @@ public class GameEngine : MonoBehaviour
 	{
 		switch(type)
 		{
-			case 1:
+			case GameCube.POWER_BOMB:
 				MusicManager.GetInstance().PlaySE(MusicManager.SE_MAGIC_CLEAR_2, 100, 2);
 				GameObject obj = (GameObject)GameObject.Instantiate(magicSquarePrefab);
 				obj.transform.parent = _gamePanel.transform;
@@ -1933,7 +1933,7 @@ public class GameEngine : MonoBehaviour
 				GameHint.GetInstance().Hide();
 				break;
 				
-			case 5:
+			case GameCube.POWER_DESTROY_THIS_TYPE:
 				MusicManager.GetInstance().PlaySE(MusicManager.SE_MAGIC_CLEAR_3, 100, 2);
 				
 				obj = (GameObject)GameObject.Instantiate(magicAllPrefab);
@@ -1980,7 +1980,7 @@ public class GameEngine : MonoBehaviour
 				GameHint.GetInstance().Hide();
 				MessageWindow.GetInstance().CloseTrainingBanner();				
 				break;
-			case 3:
+			case GameCube.POWER_DESTROY_COLUM:
 				MusicManager.GetInstance().PlaySE(MusicManager.SE_MAGIC_CLEAR_1, 100, 2);
 				obj = (GameObject)GameObject.Instantiate(magicColumPrefab);
 				obj.transform.parent = _gamePanel.transform;
@@ -1995,7 +1995,7 @@ public class GameEngine : MonoBehaviour
 				lastMatchTime = DateTime.Now;
 				GameHint.GetInstance().Hide();
 				break;
-			case 2:
+			case GameCube.POWER_DESTROY_ROW:
 				MusicManager.GetInstance().PlaySE(MusicManager.SE_MAGIC_CLEAR_1, 100, 2);
 				obj = (GameObject)GameObject.Instantiate(magicRowPrefab);
 				obj.transform.parent = _gamePanel.transform;
@@ -2010,7 +2010,7 @@ public class GameEngine : MonoBehaviour
 				lastMatchTime = DateTime.Now;
 				GameHint.GetInstance().Hide();
 				break;
-			case 4:
+			case GameCube.POWER_DESTROY_CROSS:
 				MusicManager.GetInstance().PlaySE(MusicManager.SE_MAGIC_CLEAR_1, 100, 2);
 				obj = (GameObject)GameObject.Instantiate(magicColumPrefab);
 				obj.transform.parent = _gamePanel.transform;
@@ -3716,9 +3716,9 @@ public class GameEngine : MonoBehaviour
 			_backupDragSwipDirection = 0;
 			if (_backupDragSwipDirection != SWIPE_DIRECTION_LEFT)
 			{		
-				if (_data[lastX, lastY] == -1)
+				if (_data[lastX, lastY] == GAME_CUBE_DESTROYING)
 				{
-					_data[lastX, lastY] = 0;
+					_data[lastX, lastY] = GAME_CUBE_NONE;
 				}
 				FallOneLevel(lastX, lastY);							
 			}
@@ -3786,9 +3786,9 @@ public class GameEngine : MonoBehaviour
 			powerGemFlag	=	true;
 			if (direction != SWIPE_DIRECTION_LEFT)
 			{
-				if (_data[xCo, yCo] == -1)
+				if (_data[xCo, yCo] == GAME_CUBE_DESTROYING)
 				{
-					_data[xCo, yCo] = 0;
+					_data[xCo, yCo] = GAME_CUBE_NONE;
 				}
 				FallOneLevel(xCo, yCo);							
 			}
@@ -3905,7 +3905,7 @@ public class GameEngine : MonoBehaviour
 			return false;
 		if (yCo < 0 || yCo >= colum)
 			return false;
-		if (_data[xCo, yCo] == 0)
+		if (_data[xCo, yCo] == GAME_CUBE_NONE)
 			return false;
 		if (_cubeData[xCo, yCo] == null)
 			return false;

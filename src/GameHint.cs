@@ -61,16 +61,16 @@ public class GameHint : MonoBehaviour {
 		// previous endPos.
 		switch(direction)
 		{
-		case 4:
+		case GameEngine.HINT_DRECTION_DOWN:
 			endPos = new Vector3(startPos.x, startPos.y - GameEngine.GetInstance().tileHeight, startPos.z);
 			break;
-		case 3:
+		case GameEngine.HINT_DRECTION_UP:
 			endPos = new Vector3(startPos.x, startPos.y + GameEngine.GetInstance().tileHeight, startPos.z);
 			break;
-		case 2:
+		case GameEngine.HINT_DRECTION_RIGHT:
 			endPos = new Vector3(startPos.x + GameEngine.GetInstance().tileWidth, startPos.y, startPos.z);
 			break;
-		case 1:
+		case GameEngine.HINT_DRECTION_LEFT:
 			endPos = new Vector3(startPos.x - GameEngine.GetInstance().tileWidth, startPos.y, startPos.z);
 			break;
 		}

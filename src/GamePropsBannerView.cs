@@ -53,7 +53,7 @@ public class GamePropsBannerView : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		_instance			= this;
-		_pressedProp		= 0;
+		_pressedProp		= PROP_TYPE_NONE;
 		
 	}
 	
@@ -170,21 +170,21 @@ public class GamePropsBannerView : MonoBehaviour {
 			result	= true;
 			_pressedProp = PROP_TYPE_NONE;
 			buttonDestroyRow.color 	= new Color (1.0f, 1.0f, 1.0f, 1.0f);
-			GameEngine.GetInstance().InvokePowerGemEx(xCo, yCo, 2, -1);
+			GameEngine.GetInstance().InvokePowerGemEx(xCo, yCo, GameCube.POWER_DESTROY_ROW, -1);
 			UserManager.GetInstance ().UseCorns(priceDestroyRow);
 			break;
 		case PROP_TYPE_DESTROY_COLUM:
 			result	= true;
 			_pressedProp = PROP_TYPE_NONE;
 			buttonDestroyColum.color 	= new Color (1.0f, 1.0f, 1.0f, 1.0f);
-			GameEngine.GetInstance().InvokePowerGemEx(xCo, yCo, 3, -1);
+			GameEngine.GetInstance().InvokePowerGemEx(xCo, yCo, GameCube.POWER_DESTROY_COLUM, -1);
 			UserManager.GetInstance ().UseCorns(priceDestroyColum);
 			break;
 		case PROP_TYPE_DESTROY_BOMB:
 			result	= true;
 			_pressedProp = PROP_TYPE_NONE;
 			buttonDestroyBomb.color 	= new Color (1.0f, 1.0f, 1.0f, 1.0f);
-			GameEngine.GetInstance().InvokePowerGemEx(xCo, yCo, 1, -1);
+			GameEngine.GetInstance().InvokePowerGemEx(xCo, yCo, GameCube.POWER_BOMB, -1);
 			UserManager.GetInstance ().UseCorns(priceDestroyBomb);
 			break;
 		case PROP_TYPE_DESTORY_TYPE:
@@ -194,7 +194,7 @@ public class GamePropsBannerView : MonoBehaviour {
 			// The target cube must be set before InvokePowerGemEx, which receives the tapped
 			// cube's type.
 			GameEngine.GetInstance().SetSuperBombTargetCube(clickedCube);
-			GameEngine.GetInstance().InvokePowerGemEx(xCo, yCo, 5, cubeType);
+			GameEngine.GetInstance().InvokePowerGemEx(xCo, yCo, GameCube.POWER_DESTROY_THIS_TYPE, cubeType);
 			UserManager.GetInstance ().UseCorns(priceDestroyType);
 			break;
 		default:

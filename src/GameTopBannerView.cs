@@ -225,7 +225,7 @@ public class GameTopBannerView : MonoBehaviour {
 		// side. Each case sets all six objects active or inactive, so nothing is left from the
 		// previous stage. A mode outside 1 to 14 leaves the previous layout as it was.
 		switch (StageManager.GetInstance().StageMode) {
-		case 1:
+		case StageManager.STAGE_MODE_SCORE:
 			targetScoreObj.SetActive(true);
 			targetMudObj.SetActive(false);
 			targetGatherObj.SetActive(false);
@@ -236,7 +236,7 @@ public class GameTopBannerView : MonoBehaviour {
 			targetScoreObj.transform.localScale	= new Vector3 (1.0f, 1.0f, 1.0f);
 			targetScoreObj.transform.localPosition	= targetScoreObjOrigPos;
 			break;
-		case 2:
+		case StageManager.STAGE_MODE_MUD_CLEAR:
 			targetScoreObj.SetActive(false);
 			targetMudObj.SetActive(true);
 			targetGatherObj.SetActive(false);
@@ -247,7 +247,7 @@ public class GameTopBannerView : MonoBehaviour {
 			targetMudObj.transform.localScale	= new Vector3 (1.0f, 1.0f, 1.0f);
 			targetMudObj.transform.localPosition	= targetMudObjOrigPos;
 			break;
-		case 3:
+		case StageManager.STAGE_MODE_GATHER:
 			targetScoreObj.SetActive(false);
 			targetMudObj.SetActive(false);
 			targetGatherObj.SetActive(true);
@@ -258,7 +258,7 @@ public class GameTopBannerView : MonoBehaviour {
 			targetGatherObj.transform.localScale	= new Vector3 (1.0f, 1.0f, 1.0f);
 			targetGatherObj.transform.localPosition	= targetGatherObjOrigPos;
 			break;
-		case 4:
+		case StageManager.STAGE_MODE_DIAMOND:
 			targetScoreObj.SetActive(false);
 			targetMudObj.SetActive(false);
 			targetGatherObj.SetActive(false);
@@ -269,7 +269,7 @@ public class GameTopBannerView : MonoBehaviour {
 			targetDiamondObj.transform.localScale	= new Vector3 (1.0f, 1.0f, 1.0f);
 			targetDiamondObj.transform.localPosition	= targetDiamondObjOrigPos;
 			break;
-		case 5:
+		case StageManager.STAGE_MODE_MUSHROOM:
 			targetScoreObj.SetActive(false);
 			targetMudObj.SetActive(false);
 			targetGatherObj.SetActive(false);
@@ -281,7 +281,7 @@ public class GameTopBannerView : MonoBehaviour {
 			targetMushroomObj.transform.localPosition	= targetMushroomObjOrigPos;
 
 			break;
-		case 6:
+		case StageManager.STAGE_MODE_RESCUE:
 			targetScoreObj.SetActive(false);
 			targetMudObj.SetActive(false);
 			targetGatherObj.SetActive(false);
@@ -292,7 +292,7 @@ public class GameTopBannerView : MonoBehaviour {
 			targetRescueObj.transform.localScale	= new Vector3 (1.0f, 1.0f, 1.0f);
 			targetRescueObj.transform.localPosition	= targetRescueObjOrigPos;
 			break;
-		case 7:
+		case StageManager.STAGE_MODE_MUD_MUSHROOM:
 			targetScoreObj.SetActive(false);
 			targetMudObj.SetActive(true);
 			targetGatherObj.SetActive(false);
@@ -306,7 +306,7 @@ public class GameTopBannerView : MonoBehaviour {
 			targetMudObj.transform.localScale	= new Vector3 (0.5f, 0.5f, 0.5f);
 			targetMudObj.transform.localPosition	= new Vector3(targetMudObjOrigPos.x + 80, targetMudObjOrigPos.y, targetMudObjOrigPos.z);
 			break;
-		case 8:
+		case StageManager.STAGE_MODE_GATHER_MUSHROOM:
 			targetScoreObj.SetActive(false);
 			targetMudObj.SetActive(false);
 			targetGatherObj.SetActive(true);
@@ -320,7 +320,7 @@ public class GameTopBannerView : MonoBehaviour {
 			targetGatherObj.transform.localScale	= new Vector3 (0.5f, 0.5f, 0.5f);
 			targetGatherObj.transform.localPosition	= new Vector3(targetGatherObjOrigPos.x + 90, targetGatherObjOrigPos.y, targetGatherObjOrigPos.z);
 			break;
-		case 9:
+		case StageManager.STAGE_MODE_MUD_SCORE:
 			targetScoreObj.SetActive(true);
 			targetMudObj.SetActive(true);
 			targetGatherObj.SetActive(false);
@@ -334,7 +334,7 @@ public class GameTopBannerView : MonoBehaviour {
 			targetMudObj.transform.localScale	= new Vector3 (0.6f, 0.6f, 0.6f);
 			targetMudObj.transform.localPosition	= new Vector3(targetMudObjOrigPos.x + 90, targetMudObjOrigPos.y, targetMudObjOrigPos.z);
 			break;
-		case 10:
+		case StageManager.STAGE_MODE_MUSHROOM_SCORE:
 			targetScoreObj.SetActive(true);
 			targetMudObj.SetActive(false);
 			targetGatherObj.SetActive(false);
@@ -348,7 +348,7 @@ public class GameTopBannerView : MonoBehaviour {
 			targetMushroomObj.transform.localScale	= new Vector3 (0.5f, 0.5f, 0.5f);
 			targetMushroomObj.transform.localPosition	= new Vector3(targetMushroomObjOrigPos.x + 90, targetMushroomObjOrigPos.y, targetMushroomObjOrigPos.z);
 			break;
-		case 11:
+		case StageManager.STAGE_MODE_MUD_GATHER:
 			targetScoreObj.SetActive(false);
 			targetMudObj.SetActive(true);
 			targetGatherObj.SetActive(true);
@@ -362,7 +362,7 @@ public class GameTopBannerView : MonoBehaviour {
 			targetGatherObj.transform.localScale	= new Vector3 (0.5f, 0.5f, 0.5f);
 			targetGatherObj.transform.localPosition	= new Vector3(targetGatherObjOrigPos.x + 100, targetGatherObjOrigPos.y, targetGatherObjOrigPos.z);
 			break;
-		case 12:
+		case StageManager.STAGE_MODE_SCORE_GATHER:
 			targetScoreObj.SetActive(true);
 			targetMudObj.SetActive(false);
 			targetGatherObj.SetActive(true);
@@ -376,7 +376,7 @@ public class GameTopBannerView : MonoBehaviour {
 			targetGatherObj.transform.localScale	= new Vector3 (0.5f, 0.5f, 0.5f);
 			targetGatherObj.transform.localPosition	= new Vector3(targetGatherObjOrigPos.x + 110, targetGatherObjOrigPos.y, targetGatherObjOrigPos.z);
 			break;
-		case 13:
+		case StageManager.STAGE_MODE_MUD_SCORE_GATHER:
 			targetScoreObj.SetActive(true);
 			targetMudObj.SetActive(true);
 			targetGatherObj.SetActive(true);
@@ -393,7 +393,7 @@ public class GameTopBannerView : MonoBehaviour {
 			targetGatherObj.transform.localScale	= new Vector3 (0.4f, 0.4f, 0.4f);
 			targetGatherObj.transform.localPosition	= new Vector3(targetGatherObjOrigPos.x, targetGatherObjOrigPos.y - 20, targetGatherObjOrigPos.z);
 			break;
-		case 14:
+		case StageManager.STAGE_MODE_MUD_MUSHROOM_GATHER:
 			targetScoreObj.SetActive(false);
 			targetMudObj.SetActive(true);
 			targetGatherObj.SetActive(true);

@@ -13,19 +13,19 @@ public class MessageOKButton : MonoBehaviour {
 		// window.
 		switch(MessageWindow.GetInstance().Type)
 		{
-		case 1:
+		case MessageWindow.MESSAGE_WINDOW_NEW_GAME_CONFIRM:
 			UIManager.GetInstance().ShowView(UIManager.VIEW_ID.SHOP);
 			break;
-		case 2:
+		case MessageWindow.MESSAGE_WINDOW_BUY_CORNS_CONFIRM:
 			UIManager.GetInstance().ShowView(UIManager.VIEW_ID.HELP);
 			break;
-		case 5:
+		case MessageWindow.MESSAGE_WINDOW_PURCHASE_IN_GAME:
 			MessageWindow.GetInstance().PurchaseGoldCorns();
 			break;
-		case 6:
+		case MessageWindow.MESSAGE_WINDOW_CUSTOMER_REVIEW:
 			UnityEngine.Application.OpenURL("itms-apps://ax.itunes.apple.com/WebObjects/MZStore.woa/wa/viewContentsUserReviews?type=Purple+Software&id=YOUR_APP_STORE_ID");
 			break;
-		case 8:
+		case MessageWindow.MESSAGE_WINDOW_QUIT_GAME:
 			// Kills the process at once, skipping Unity's normal shutdown.
 			Process.GetCurrentProcess ().Kill ();
 			break;

@@ -429,7 +429,7 @@ public class MessageWindow : MonoBehaviour {
 				break;
 			case 2://back to main screen
 				GameEngine.GetInstance().GameDestroy();
-				UIManager.GetInstance().ShowView(1);
+				UIManager.GetInstance().ShowView(UIConstants.VIEW_TYPE_MAIN_MENU);
 				break;
 		}
 	}
@@ -839,7 +839,7 @@ public class MessageWindow : MonoBehaviour {
 		// default text.
 		switch (StageManager.GetInstance().StageMode)
 		{
-			case 1:
+			case StageManager.STAGE_MODE_SCORE:
 				label.text = "Get " + StageManager.GetInstance().TargetScore + " score."; 
 				// The move or time limit text is appended only when StageMoves is positive. A
 				// value of 0 or less shows the goal alone.
@@ -848,91 +848,91 @@ public class MessageWindow : MonoBehaviour {
 					label.text += GameEngine.GetInstance().GetStageLimitString();
 				}
 				break;
-			case 2:
+			case StageManager.STAGE_MODE_MUD_CLEAR:
 				label.text = "Break all the glasses";
 				if (StageManager.GetInstance().StageMoves > 0)
 				{
 					label.text += GameEngine.GetInstance().GetStageLimitString();
 				}
 				break;
-			case 3:
+			case StageManager.STAGE_MODE_GATHER:
 				label.text = "Collect jewels";
 				if (StageManager.GetInstance().StageMoves > 0)
 				{
 					label.text += GameEngine.GetInstance().GetStageLimitString();
 				}
 				break;
-			case 4:
+			case StageManager.STAGE_MODE_DIAMOND:
 				label.text = "Bring " + StageManager.GetInstance().TargetDiamondNum + " diamonds to the bottom.";
 				if (StageManager.GetInstance().StageMoves > 0)
 				{
 					label.text += GameEngine.GetInstance().GetStageLimitString();
 				}
 				break;
-			case 5:
+			case StageManager.STAGE_MODE_MUSHROOM:
 				label.text = "Break all stones";
 				if (StageManager.GetInstance().StageMoves > 0)
 				{
 					label.text += GameEngine.GetInstance().GetStageLimitString();
 				}
 				break;
-			case 6:
+			case StageManager.STAGE_MODE_RESCUE:
 				label.text = "Rescue trapped fruits. You must use fruit power to do this!";
 				if (StageManager.GetInstance().StageMoves > 0)
 				{
 					label.text += GameEngine.GetInstance().GetStageLimitString();
 				}
 				break;
-			case 7:
+			case StageManager.STAGE_MODE_MUD_MUSHROOM:
 				label.text = "Break all stones and glasses";
 				if (StageManager.GetInstance().StageMoves > 0)
 				{
 					label.text += GameEngine.GetInstance().GetStageLimitString();
 				}
 				break;
-			case 8:
+			case StageManager.STAGE_MODE_GATHER_MUSHROOM:
 				label.text = "Break all stones and gather jewels";
 				if (StageManager.GetInstance().StageMoves > 0)
 				{
 					label.text += GameEngine.GetInstance().GetStageLimitString();
 				}
 				break;
-			case 9:
+			case StageManager.STAGE_MODE_MUD_SCORE:
 				label.text = "Break all glasses and get " + StageManager.GetInstance().TargetScore + " score.";
 				if (StageManager.GetInstance().StageMoves > 0)
 				{
 					label.text += GameEngine.GetInstance().GetStageLimitString();
 				}
 				break;
-			case 10:
+			case StageManager.STAGE_MODE_MUSHROOM_SCORE:
 				label.text = "Break all stones and get " + StageManager.GetInstance().TargetScore + " score.";
 				if (StageManager.GetInstance().StageMoves > 0)
 				{
 					label.text += GameEngine.GetInstance().GetStageLimitString();
 				}
 				break;
-			case 11:
+			case StageManager.STAGE_MODE_MUD_GATHER:
 				label.text = "Break all glasses and gather jewels";
 				if (StageManager.GetInstance().StageMoves > 0)
 				{
 					label.text += GameEngine.GetInstance().GetStageLimitString();
 				}
 				break;
-			case 12:
+			case StageManager.STAGE_MODE_SCORE_GATHER:
 				label.text = "Collect jewels and get " + StageManager.GetInstance().TargetScore + " score.";
 				if (StageManager.GetInstance().StageMoves > 0)
 				{
 					label.text += GameEngine.GetInstance().GetStageLimitString();
 				}
 				break;
-			case 13:
+			case StageManager.STAGE_MODE_MUD_SCORE_GATHER:
 				label.text = "Break all the glasses and gather jewels and get " + StageManager.GetInstance().TargetScore + " score.";
 				if (StageManager.GetInstance().StageMoves > 0)
 				{
 					label.text += GameEngine.GetInstance().GetStageLimitString();
 				}
 				break;
-			case 14:
+			case StageManager.STAGE_MODE_MUD_MUSHROOM_GATHER:
 				label.text = "Break all the glasses and stones and gather jewels";
 				if (StageManager.GetInstance().StageMoves > 0)
 				{
@@ -1195,19 +1195,19 @@ public class MessageWindow : MonoBehaviour {
 			_stageFailedWindow = null;
 		}
 		CloseDialog();
-		// Case 0 only closes the window. Case 1 leaves the stage to view 2 and case 2 returns to
-		// view 1. Each teardown runs GameDestroy before the view switch.
+		// Case 0 only closes the window. Case 1 plays the stage again and case 2 returns to the
+		// main menu. Each teardown runs GameDestroy before the view switch.
 		switch (stageFailedOperationPending)
 		{
 			case 0:
 				break;
 			case 1:
 				GameEngine.GetInstance().GameDestroy();
-				UIManager.GetInstance().ShowView(2);
+				UIManager.GetInstance().ShowView(UIConstants.VIEW_TYPE_GAME);
 				break;
 			case 2://back to main screen
 				GameEngine.GetInstance().GameDestroy();
-				UIManager.GetInstance().ShowView(1);
+				UIManager.GetInstance().ShowView(UIConstants.VIEW_TYPE_MAIN_MENU);
 				break;
 		}
 	}

@@ -50,7 +50,7 @@ public class StageTargetObj : MonoBehaviour {
 		HideObjs();
 		
 		switch(StageManager.GetInstance().StageMode){
-			case 1:
+			case StageManager.STAGE_MODE_SCORE:
 				targetScoreObj.transform.localPosition = new Vector3(0,0,0);
 				targetScoreLabel.text = "Get score : " + StageManager.GetInstance().TargetScore;
 				// The move or time limit text is appended only when StageMoves is above zero; zero
@@ -59,35 +59,35 @@ public class StageTargetObj : MonoBehaviour {
 					targetScoreLabel.text += GameEngine.GetInstance().GetStageLimitString();
 				}
 				break;
-			case 2:
+			case StageManager.STAGE_MODE_MUD_CLEAR:
 				targetMudObj.transform.localPosition = new Vector3(0,0,0);
 				targetMudLabel.text = "Break all the glasses";
 				if(StageManager.GetInstance().StageMoves > 0){
 					targetMudLabel.text += GameEngine.GetInstance().GetStageLimitString();
 				}
 				break;
-			case 3:
+			case StageManager.STAGE_MODE_GATHER:
 				targetGatherObj.transform.localPosition = new Vector3(0,0,0);
 				targetGatherLabel.text = "Collect jewels";
 				if(StageManager.GetInstance().StageMoves > 0){
 					targetGatherLabel.text += GameEngine.GetInstance().GetStageLimitString();
 				}
 				break;
-			case 4:
+			case StageManager.STAGE_MODE_DIAMOND:
 				targetDiamondObj.transform.localPosition = new Vector3(0,0,0);
 				targetDiamondLabel.text = "Bring " + StageManager.GetInstance().TargetDiamondNum + " diamonds to the bottom.";
 				if(StageManager.GetInstance().StageMoves > 0){
 					targetDiamondLabel.text += GameEngine.GetInstance().GetStageLimitString();
 				}
 				break;
-			case 5:
+			case StageManager.STAGE_MODE_MUSHROOM:
 				targetMushroomObj.transform.localPosition = new Vector3(0,0,0);
 				targetMushroomLabel.text = "Break all stones";	
 				if(StageManager.GetInstance().StageMoves > 0){
 					targetMushroomLabel.text += GameEngine.GetInstance().GetStageLimitString();
 				}
 				break;
-			case 6:
+			case StageManager.STAGE_MODE_RESCUE:
 				targetRescueObj.transform.localPosition = new Vector3(0,0,0);
 				targetRescueLabel.text = "Rescue trapped fruits";	
 				if(StageManager.GetInstance().StageMoves > 0){
@@ -96,21 +96,21 @@ public class StageTargetObj : MonoBehaviour {
 				break;
 			// Modes 7, 8 and 10 reuse the stone box with different text, and modes 9, 11, 13 and
 			// 14 reuse the glass box.
-			case 7:
+			case StageManager.STAGE_MODE_MUD_MUSHROOM:
 				targetMushroomObj.transform.localPosition = new Vector3(0,0,0);
 				targetMushroomLabel.text = "Break all stones and glasses";	
 				if(StageManager.GetInstance().StageMoves > 0){
 					targetMushroomLabel.text += GameEngine.GetInstance().GetStageLimitString();
 				}
 				break;
-			case 8:
+			case StageManager.STAGE_MODE_GATHER_MUSHROOM:
 				targetMushroomObj.transform.localPosition = new Vector3(0,0,0);
 				targetMushroomLabel.text = "Break all stones and gather jewels";	
 				if(StageManager.GetInstance().StageMoves > 0){
 					targetMushroomLabel.text += GameEngine.GetInstance().GetStageLimitString();
 				}
 				break;
-			case 9:
+			case StageManager.STAGE_MODE_MUD_SCORE:
 				targetMudObj.transform.localPosition = new Vector3(0,0,0);
 				targetMudLabel.text = "Break all the glasses and get score : " +
 					StageManager.GetInstance().TargetScore;
@@ -118,7 +118,7 @@ public class StageTargetObj : MonoBehaviour {
 					targetMudLabel.text += GameEngine.GetInstance().GetStageLimitString();
 				}
 				break;
-			case 10:
+			case StageManager.STAGE_MODE_MUSHROOM_SCORE:
 				targetMushroomObj.transform.localPosition = new Vector3(0,0,0);
 				targetMushroomLabel.text = "Break all stones and get score : " +
 					StageManager.GetInstance().TargetScore;	
@@ -126,21 +126,21 @@ public class StageTargetObj : MonoBehaviour {
 					targetMushroomLabel.text += GameEngine.GetInstance().GetStageLimitString();
 				}
 				break;
-			case 11:
+			case StageManager.STAGE_MODE_MUD_GATHER:
 				targetMudObj.transform.localPosition = new Vector3(0,0,0);
 				targetMudLabel.text = "Break all the glasses and gather jewels";
 				if(StageManager.GetInstance().StageMoves > 0){
 					targetMudLabel.text += GameEngine.GetInstance().GetStageLimitString();
 				}
 				break;
-			case 12:
+			case StageManager.STAGE_MODE_SCORE_GATHER:
 				targetGatherObj.transform.localPosition = new Vector3(0,0,0);
 				targetGatherLabel.text = "Collect jewels and get score : " + StageManager.GetInstance().TargetScore;
 				if(StageManager.GetInstance().StageMoves > 0){
 					targetGatherLabel.text += GameEngine.GetInstance().GetStageLimitString();
 				}
 				break;
-			case 13:
+			case StageManager.STAGE_MODE_MUD_SCORE_GATHER:
 				targetMudObj.transform.localPosition = new Vector3(0,0,0);
 				targetMudLabel.text = "Break all the glasses and gather jewels and get score : " +
 					StageManager.GetInstance().TargetScore;
@@ -148,7 +148,7 @@ public class StageTargetObj : MonoBehaviour {
 					targetMudLabel.text += GameEngine.GetInstance().GetStageLimitString();
 				}
 				break;
-			case 14:
+			case StageManager.STAGE_MODE_MUD_MUSHROOM_GATHER:
 				targetMudObj.transform.localPosition = new Vector3(0,0,0);
 				targetMudLabel.text = "Break all the glasses and stones and gather jewels";	
 				if(StageManager.GetInstance().StageMoves > 0){

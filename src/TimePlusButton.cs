@@ -30,10 +30,10 @@ public class TimePlusButton : MonoBehaviour
         // instead.
         if( UserManager.GetInstance().Corns < UserManager.GetInstance().TIMEPLUS_COST_CORNS ) {
 			MessageWindow.GetInstance().ShowMessage(string.Empty,"Not enough gold corns!!! get more???",
-				5);
+				MessageWindow.MESSAGE_WINDOW_PURCHASE_IN_GAME);
 			return;
         }
-        MusicManager.GetInstance().PlaySE( 7,100,3 );
+        MusicManager.GetInstance().PlaySE( MusicManager.SE_BLING_TIMEBONUS,100,3 );
         // Adds 60 seconds before taking the corns; both happen together in the same click.
         GameEngine.GetInstance().AddTime( 60f );
         UserManager.GetInstance().UseCorns( UserManager.GetInstance().TIMEPLUS_COST_CORNS );
