@@ -318,7 +318,6 @@ public class GameCube : MonoBehaviour {
 	
 	private void HideSprite(bool h) {
 		GameObject backgroundObj = transform.FindChild("Background").gameObject;
-		UIImageButton button = gameObject.GetComponent (typeof(UIImageButton)) as UIImageButton;
 		UISprite sp = backgroundObj.GetComponent(typeof(UISprite)) as UISprite;
 		
 		if (h) {
@@ -965,8 +964,7 @@ public class GameCube : MonoBehaviour {
 	}
 	
 	private int CheckDirection(Vector3 start, Vector3 end) {
-		Vector3 touchEndPosition = end;
-		Vector3 dragVector = touchEndPosition - start;
+		Vector3 dragVector = end - start;
 		// Swipes shorter than 4 screen pixels count as no direction. When |x| equals |y|, the
 		// swipe counts as vertical.
 		if (dragVector.magnitude < 4) {

@@ -806,8 +806,7 @@ public class GameEngine : MonoBehaviour
 		
 		if (timeMode && _gamePlaying && !_gamePause && !_timeBonus && !_pendingGameVictory)
 		{
-			DateTime currentTime = DateTime.Now;
-			double miliminus = currentTime.Subtract(_gameStartTime).TotalMilliseconds;
+			double miliminus = DateTime.Now.Subtract(_gameStartTime).TotalMilliseconds;
 			GameTopBannerView.GetInstance().UpdateTime(miliminus, timeLimit);
 			if (miliminus > timeLimit*1000)
 			{
@@ -1286,8 +1285,7 @@ public class GameEngine : MonoBehaviour
 		_pendingGameVictory = true;
 		_gamePendingV				=	true;
 				
-		DateTime currentTime = DateTime.Now;
-		double miliminus = currentTime.Subtract(_gameStartTime).TotalMilliseconds;	
+		double miliminus = DateTime.Now.Subtract(_gameStartTime).TotalMilliseconds;	
 		_timeBonusValue = timeLimit - (int)(miliminus / 1000);
 
 		_timeFrameIndex	=	0;		
@@ -2061,8 +2059,7 @@ public class GameEngine : MonoBehaviour
 	public int GetTimeLeft()
 	{
 		int v = GAME_BACKGROUND_SPLASH_GAP;
-		DateTime currentTime = DateTime.Now;
-		double miliminus = currentTime.Subtract(_gameStartTime).TotalMilliseconds;			
+		double miliminus = DateTime.Now.Subtract(_gameStartTime).TotalMilliseconds;			
 		if (v < 0)
 			v = 0;
 		return v;
@@ -2071,8 +2068,7 @@ public class GameEngine : MonoBehaviour
 	public void AddTime(float second)
 	{				
 		int i;		
-		DateTime currentTime = DateTime.Now;
-		double miliminus = currentTime.Subtract(_gameStartTime).TotalMilliseconds;	
+		double miliminus = DateTime.Now.Subtract(_gameStartTime).TotalMilliseconds;	
 		i = (int)(miliminus / 1000);
 		if (second > i)
 			second = i;
@@ -4529,8 +4525,7 @@ public class GameEngine : MonoBehaviour
 	{
 		if (timeMode)
 		{
-			DateTime currentTime = DateTime.Now;
-			_gameStartTime = _gameStartTime.AddMilliseconds(currentTime.Subtract(backupPauseTime).TotalMilliseconds);
+			_gameStartTime = _gameStartTime.AddMilliseconds(DateTime.Now.Subtract(backupPauseTime).TotalMilliseconds);
 		}
 		_gamePause = false;
 	}

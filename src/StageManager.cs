@@ -198,8 +198,7 @@ public class StageManager
 			return 0;
 		}
 		
-		int score = PlayerPrefs.GetInt(SCORE_RECORD_PREFIX + stage.ToString(), 0);
-		return score;
+		return PlayerPrefs.GetInt(SCORE_RECORD_PREFIX + stage.ToString(), 0);
 	}
 	
 	/// <summary>
@@ -307,8 +306,7 @@ public class StageManager
 			return 0;
 		}
 		
-		int stars = PlayerPrefs.GetInt(STAR_RECORD_PREFIX + stage.ToString(), 0);
-		return stars;
+		return PlayerPrefs.GetInt(STAR_RECORD_PREFIX + stage.ToString(), 0);
 	}
 	
 	/// <summary>

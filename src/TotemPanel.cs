@@ -40,10 +40,9 @@ public class TotemPanel : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		DateTime time = DateTime.Now;
         // Elapsed time since the multiplier was set; scoreSetTime is never set in this class, so
         // it stays at its default until some code sets it.
-        float timespan = (float) time.Subtract(scoreSetTime).TotalMilliseconds;
+        float timespan = (float) DateTime.Now.Subtract(scoreSetTime).TotalMilliseconds;
 		if(timespan > FACTOR_LAST_TIME) {
 			_scoreFactorSprite.alpha = 0;
 			scoreFactor = 0;

@@ -39,8 +39,7 @@ public class UserManager
 	{
 		get
 		{
-			int disabled = PlayerPrefs.GetInt(AD_DISABLE_RECORD, 0);
-			return (disabled == 1);
+			return (PlayerPrefs.GetInt(AD_DISABLE_RECORD, 0) == 1);
 		}
 		set
 		{
