@@ -13,7 +13,7 @@ public class GamePropsBannerView : MonoBehaviour {
 	private const int SHOW_POS_Y = -896;
 	
 	public const int PROP_TYPE_NONE = 0;
-	public const int PROP_TYPE_ADD_MOVES = 1;
+	public const int PROP_TYPE_ADD_TIME = 1;
 	public const int PROP_TYPE_CHUI = 2;
 	public const int PROP_TYPE_DESTORY_ROW = 3;
 	public const int PROP_TYPE_DESTROY_COLUM = 4;
@@ -27,7 +27,7 @@ public class GamePropsBannerView : MonoBehaviour {
 	/// </summary>
 	private static GamePropsBannerView _instance = null;
 
-	public UISprite buttonAddMoves;
+	public UISprite buttonAddTime;
 	public UISprite buttonChui;
 	public UISprite buttonDestroyRow;
 	public UISprite buttonDestroyColum;
@@ -35,7 +35,7 @@ public class GamePropsBannerView : MonoBehaviour {
 	public UISprite buttonDestroyType;
 	public UISprite buttonRefresh;
 	
-	public int priceAddMoves;
+	public int priceAddTime;
 	public int priceChui;
 	public int priceDestroyRow;
 	public int priceDestroyColum;
@@ -98,7 +98,7 @@ public class GamePropsBannerView : MonoBehaviour {
 	
 	public void NotifyPropsButtonClicked (int propType) {
 		// Every click first returns all seven buttons to opaque white.
-		buttonAddMoves.color 	= new Color (1.0f, 1.0f, 1.0f, 1.0f);
+		buttonAddTime.color 	= new Color (1.0f, 1.0f, 1.0f, 1.0f);
 		buttonChui.color 		= new Color (1.0f, 1.0f, 1.0f, 1.0f);
 		buttonDestroyRow.color 	= new Color (1.0f, 1.0f, 1.0f, 1.0f);
 		buttonDestroyColum.color	= new Color (1.0f, 1.0f, 1.0f, 1.0f);
@@ -114,10 +114,10 @@ public class GamePropsBannerView : MonoBehaviour {
 		}
 		
 		switch (propType) {
-		case PROP_TYPE_ADD_MOVES:
+		case PROP_TYPE_ADD_TIME:
 			// Adds 60 to the engine time. Coins are charged at once.
 			GameEngine.GetInstance().AddTime(60.0f);
-			UserManager.GetInstance ().UseCorns(priceAddMoves);
+			UserManager.GetInstance ().UseCorns(priceAddTime);
 			MusicManager.GetInstance().PlaySE(34, 100, 3);
 			break;
 		// Targeted props only arm here. They are charged when a tap uses them, so disarming costs

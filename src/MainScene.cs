@@ -220,14 +220,14 @@ public class MainScene
 			props.coinsCost = prices[i];
 			sprites[i] = button.GetComponent(typeof(UISprite)) as UISprite;
 		}
-		view.buttonAddMoves = sprites[0];
+		view.buttonAddTime = sprites[0];
 		view.buttonChui = sprites[1];
 		view.buttonDestroyRow = sprites[2];
 		view.buttonDestroyColum = sprites[3];
 		view.buttonDestroyBomb = sprites[4];
 		view.buttonDestroyType = sprites[5];
 		view.buttonRefresh = sprites[6];
-		view.priceAddMoves = prices[0];
+		view.priceAddTime = prices[0];
 		view.priceChui = prices[1];
 		view.priceDestroyRow = prices[2];
 		view.priceDestroyColum = prices[3];
