@@ -548,25 +548,25 @@ public class GameTopBannerView : MonoBehaviour {
 			star3Animate = false;
 		}
 		if (star1Animate) {
-			GameObject tmpObj	= (GameObject) Instantiate (GameEngine.GetInstance().starScaleOutPrefab);
-			tmpObj.transform.parent	= _star1.transform.parent;
-			tmpObj.transform.localScale	= new Vector3 (_star1.transform.localScale.x, _star1.transform.localScale.y, _star1.transform.localScale.z);
+			GameObject starBurst	= (GameObject) Instantiate (GameEngine.GetInstance().starScaleOutPrefab);
+			starBurst.transform.parent	= _star1.transform.parent;
+			starBurst.transform.localScale	= new Vector3 (_star1.transform.localScale.x, _star1.transform.localScale.y, _star1.transform.localScale.z);
 			// Placed 0.1 toward the camera so the burst draws over the star.
-			tmpObj.transform.localPosition	= new Vector3 (_star1.transform.localPosition.x, _star1.transform.localPosition.y, _star1.transform.localPosition.z - 0.1f);
+			starBurst.transform.localPosition	= new Vector3 (_star1.transform.localPosition.x, _star1.transform.localPosition.y, _star1.transform.localPosition.z - 0.1f);
 			MusicManager.GetInstance().PlaySE(7, 100, 2);
 		}
 		if (star2Animate) {
-			GameObject tmpObj	= (GameObject) Instantiate (GameEngine.GetInstance().starScaleOutPrefab);
-			tmpObj.transform.parent	= _star2.transform.parent;
-			tmpObj.transform.localScale	= new Vector3 (_star2.transform.localScale.x, _star2.transform.localScale.y, _star2.transform.localScale.z);
-			tmpObj.transform.localPosition	= new Vector3 (_star2.transform.localPosition.x, _star2.transform.localPosition.y, _star2.transform.localPosition.z - 0.1f);
+			GameObject starBurst	= (GameObject) Instantiate (GameEngine.GetInstance().starScaleOutPrefab);
+			starBurst.transform.parent	= _star2.transform.parent;
+			starBurst.transform.localScale	= new Vector3 (_star2.transform.localScale.x, _star2.transform.localScale.y, _star2.transform.localScale.z);
+			starBurst.transform.localPosition	= new Vector3 (_star2.transform.localPosition.x, _star2.transform.localPosition.y, _star2.transform.localPosition.z - 0.1f);
 			MusicManager.GetInstance().PlaySE(7, 100, 2);
 		}
 		if (star3Animate) {
-			GameObject tmpObj	= (GameObject) Instantiate (GameEngine.GetInstance().starScaleOutPrefab);
-			tmpObj.transform.parent	= _star3.transform.parent;
-			tmpObj.transform.localScale	= new Vector3 (_star3.transform.localScale.x, _star3.transform.localScale.y, _star3.transform.localScale.z);
-			tmpObj.transform.localPosition	= new Vector3 (_star3.transform.localPosition.x, _star3.transform.localPosition.y, _star3.transform.localPosition.z - 0.1f);
+			GameObject starBurst	= (GameObject) Instantiate (GameEngine.GetInstance().starScaleOutPrefab);
+			starBurst.transform.parent	= _star3.transform.parent;
+			starBurst.transform.localScale	= new Vector3 (_star3.transform.localScale.x, _star3.transform.localScale.y, _star3.transform.localScale.z);
+			starBurst.transform.localPosition	= new Vector3 (_star3.transform.localPosition.x, _star3.transform.localPosition.y, _star3.transform.localPosition.z - 0.1f);
 			MusicManager.GetInstance().PlaySE(7, 100, 2);
 		}
 	}
@@ -576,10 +576,10 @@ public class GameTopBannerView : MonoBehaviour {
 	/// </summary>
 	public void UpdateMoves () {
 		_movesLabel.text	= StageManager.GetInstance().StageMoves.ToString();
-		GameObject tmpObj	= (GameObject) Instantiate (GameEngine.GetInstance().whiteSquareScaleOutPrefab);
-		tmpObj.transform.parent	= _movesLabel.transform.parent;
-		tmpObj.transform.localScale	= new Vector3 (100.0f, 120.0f, 1.0f);
-		tmpObj.transform.localPosition	= new Vector3 (_movesLabel.transform.localPosition.x, _movesLabel.transform.localPosition.y, _movesLabel.transform.localPosition.z - 0.1f);
+		GameObject flash	= (GameObject) Instantiate (GameEngine.GetInstance().whiteSquareScaleOutPrefab);
+		flash.transform.parent	= _movesLabel.transform.parent;
+		flash.transform.localScale	= new Vector3 (100.0f, 120.0f, 1.0f);
+		flash.transform.localPosition	= new Vector3 (_movesLabel.transform.localPosition.x, _movesLabel.transform.localPosition.y, _movesLabel.transform.localPosition.z - 0.1f);
 	
 	}
 }

@@ -53,24 +53,24 @@ public class PowerBulletScript : MonoBehaviour {
 		else if(_frameIndex <= (FLOAT_FRAME + FLY_FRAME)){
 			// Each frame covers 22% of the remaining distance, so after 20 frames about 0.78^20,
 			// under 1%, is left; the bullet never lands exactly.
-			Vector3 _amt = _targetPos - transform.localPosition;
-			_amt *= FLY_FACTOR;
-			transform.localPosition += _amt;
+			Vector3 step = _targetPos - transform.localPosition;
+			step *= FLY_FACTOR;
+			transform.localPosition += step;
 		}
 		// change target
 		else {
 			Debug.Log("PowerBulletScript  change to power cube =========");
 			if(_targetCube != null){
 				Debug.Log("PowerBulletScript  _targetCube != null");
-				GameCube _cube = (GameCube)_targetCube.GetComponent(typeof(GameCube));
-				_cube.ChangeToPowerCube(_powerType);
+				GameCube cube = (GameCube)_targetCube.GetComponent(typeof(GameCube));
+				cube.ChangeToPowerCube(_powerType);
 			} else {
 				// Falls back to a board lookup by grid position when no cube object was set, or it
 				// was destroyed, which Unity's null check also treats as null.
 				_targetCube = GameEngine.GetInstance().GetCubeByPos(_targetX, _targetY);
 				if(_targetCube != null){
-					GameCube _cube = (GameCube)_targetCube.GetComponent(typeof(GameCube));
-					_cube.ChangeToPowerCube(_powerType);
+					GameCube cube = (GameCube)_targetCube.GetComponent(typeof(GameCube));
+					cube.ChangeToPowerCube(_powerType);
 				}
 			}
 			
@@ -93,11 +93,11 @@ public class PowerBulletScript : MonoBehaviour {
 		_targetY = y;
 	}
 	
-	public void SetTarget(Vector3 t){
-		_targetPos = t;
+	public void SetTarget(Vector3 target){
+		_targetPos = target;
 	}
 	
-	public void SetPowerType(int t){
-		_powerType = t;
+	public void SetPowerType(int powerType){
+		_powerType = powerType;
 	}
 }
