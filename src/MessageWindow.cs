@@ -60,19 +60,19 @@ public class MessageWindow : MonoBehaviour {
 	private int _type = 0;
 	private int stagePauseOperationPending = 0;
 	
-	private bool _splashTimeBanner = false;
-	private int _splashTimeTannerIndex = 0;
+	private bool _splashTimeBannerTimerRunning = false;
+	private int _splashTimeBannerFrameCount = 0;
 	private int trainingTargetPos = 0;
-	private int magicStepIndex = 0;//banner teaching.
+	private int trainingStepIndex = 0;//banner teaching.
 	
 	private float tweenTime = 0.8f;
 	private float boundValue = 40;
 	
-	private bool _timedFlag = false;
+	private bool _trainingBannerTimed = false;
 	private bool _pendingCheckNextTrainingStep = false;
 	
-	private bool _showBanner = false;
-	private int _bannerIndex = 0;
+	private bool _bannerTimerRunning = false;
+	private int _bannerFrameCount = 0;
 	
 	private int friendAppRequestType = FRIEND_APP_REQUEST_TYPE_NONE;
 	private string friendId;
@@ -95,14 +95,14 @@ public class MessageWindow : MonoBehaviour {
 	/// fps.
 	/// </summary>
 	void Update () {
-		if (_showBanner)
+		if (_bannerTimerRunning)
 		{
-			// _bannerIndex is reset to 0 when the banner finishes sliding in, so the frame count
+			// _bannerFrameCount is reset to 0 when the banner finishes sliding in, so the frame count
 			// starts only after the in-animation ends.
-			_bannerIndex ++;
-			if (_bannerIndex > BANNER_FRAME_MAX)
+			_bannerFrameCount ++;
+			if (_bannerFrameCount > BANNER_FRAME_MAX)
 			{
-				_showBanner = false;
+				_bannerTimerRunning = false;
 				// This path is the timed close and uses the stage-target close chain. That chain
 				// ends in the review-window check and the view-window recentre, not in the
 				// training-step chain.
@@ -110,14 +110,14 @@ public class MessageWindow : MonoBehaviour {
 			}
 		}
 		
-		if (_splashTimeBanner)
+		if (_splashTimeBannerTimerRunning)
 		{
-			_splashTimeTannerIndex ++;
+			_splashTimeBannerFrameCount ++;
 			// The splash banner stays up for 50 frames after it lands, half as long as the
 			// stage-target banner.
-			if (_splashTimeTannerIndex > 50)
+			if (_splashTimeBannerFrameCount > 50)
 			{
-				_splashTimeBanner = false;
+				_splashTimeBannerTimerRunning = false;
 				CloseSplashTimeBanner();
 			}
 		}
@@ -478,7 +478,7 @@ public class MessageWindow : MonoBehaviour {
 	public void CloseSplashTimeBanner()
 	{
 		// There is no null check here. Update reaches this only after the banner has landed,
-		// because that is the only place _splashTimeBanner is set.
+		// because that is the only place _splashTimeBannerTimerRunning is set.
 		iTween.MoveTo(_splashTimeBannerObject, iTween.Hash("position", new Vector3(0.0f, - boundValue, -11.0f), 
 					"time", tweenTime, "islocal",  true, 
 					"onComplete", "OnCloseSplashTimeBannerComplete1", "onCompleteTarget", this.gameObject));
@@ -535,8 +535,8 @@ public class MessageWindow : MonoBehaviour {
 	private void OnSplashTimeBannerInComplete2()
 	{
 		// The 50-frame countdown in Update starts only once the banner has finished landing.
-		_splashTimeBanner = true;
-		_splashTimeTannerIndex = 0;
+		_splashTimeBannerTimerRunning = true;
+		_splashTimeBannerFrameCount = 0;
 	}
 
 	public bool IsTrainingWindowShow()
@@ -559,7 +559,7 @@ public class MessageWindow : MonoBehaviour {
 			|| (_pauseWindow != null);
 	}
 
-	public void ShowTrainingBanner(string text, bool timed, int targetP)
+	public void ShowTrainingBanner(string text, bool timed, int targetY)
 	{
 		// Only one banner is allowed at a time. If one is already up, including during its close
 		// animation, this call is silently dropped, together with its text and target position.
@@ -569,10 +569,10 @@ public class MessageWindow : MonoBehaviour {
 		}
 		
 		Hide();
-		_timedFlag = timed;
-		// targetP is the banner's final local y. For example, with targetP 200 the banner lands at
+		_trainingBannerTimed = timed;
+		// targetY is the banner's final local y. For example, with targetY 200 the banner lands at
 		// 160 (200 - 40) and then settles at 200.
-		trainingTargetPos = targetP;
+		trainingTargetPos = targetY;
 		
 		_stageTargetBanner = Instantiate(stageTargetBannerPrefab) as GameObject;
 		_stageTargetBanner.transform.parent = this.transform;
@@ -605,10 +605,10 @@ public class MessageWindow : MonoBehaviour {
 	{
 		// Only timed banners start the frame countdown. Untimed ones stay up until
 		// CloseTrainingBanner is called.
-		if (_timedFlag)
+		if (_trainingBannerTimed)
 		{
-			_showBanner = true;
-			_bannerIndex = 0;
+			_bannerTimerRunning = true;
+			_bannerFrameCount = 0;
 		}
 	}
 	
@@ -651,14 +651,14 @@ public class MessageWindow : MonoBehaviour {
 	//tell gameengine to close the banner and open next banner.
 	public void CheckNextTrainingStep()
 	{
-		// magicStepIndex is the training step within the stage. It is set to 1 by
+		// trainingStepIndex is the training step within the stage. It is set to 1 by
 		// ShowStageTargetBanner and moves forward by one each time a banner closes. Each step
 		// returns at once, so only one step runs per call.
 		if (UserManager.GetInstance().Stage == 1)//stage one hint.
 		{	
-			if (magicStepIndex == 1)
+			if (trainingStepIndex == 1)
 			{
-				magicStepIndex = 2;
+				trainingStepIndex = 2;
 				// If a banner still exists at this point, ShowTrainingBanner returns early. The
 				// step index has already moved forward, so that step's text is skipped.
 				ShowTrainingBanner("Match 4 jewels in a row or colum to generate a power jewel!", false, 200);
@@ -670,9 +670,9 @@ public class MessageWindow : MonoBehaviour {
 				return;
 			}
 			
-			if (magicStepIndex == 2)
+			if (trainingStepIndex == 2)
 			{
-				magicStepIndex = 3;
+				trainingStepIndex = 3;
 				ShowTrainingBanner("Good job! Go on and collect all required jewels to finish this level!", true, 0);
 				// Uncovering happens together with the final timed banner, so the board is fully
 				// playable once guidance ends.
@@ -685,9 +685,9 @@ public class MessageWindow : MonoBehaviour {
 		// most one block runs.
 		if (UserManager.GetInstance().Stage == 2)//stage two hint.
 		{
-			if (magicStepIndex == 1)
+			if (trainingStepIndex == 1)
 			{
-				magicStepIndex = 2;
+				trainingStepIndex = 2;
 				ShowTrainingBanner("Match 6 jewels form a '+' to generate a cross power jewel!", false, 300);
 				int[] indexes = {5,3,6,3,7,3,8,3,6,4,6,5,6,2};
 				GameEngine.GetInstance().CoverCubesExceptPos(indexes); //to tell the generator do not cause confusing cubes at this stage.
@@ -695,21 +695,21 @@ public class MessageWindow : MonoBehaviour {
 				return;
 			}
 			
-			if (magicStepIndex == 2)
+			if (trainingStepIndex == 2)
 			{
-				magicStepIndex = 3;
+				trainingStepIndex = 3;
 				ShowTrainingBanner("Go on and break all the stones to finish this level!", true, 0);
 				GameEngine.GetInstance().UnCoverAllCubes();
 				return;
 			}
 		}
 		
-		// Stage 3 has a single follow-up step, so magicStepIndex stops at 2.
+		// Stage 3 has a single follow-up step, so trainingStepIndex stops at 2.
 		if (UserManager.GetInstance().Stage == 3)
 		{
-			if (magicStepIndex == 1)
+			if (trainingStepIndex == 1)
 			{
-				magicStepIndex = 2;
+				trainingStepIndex = 2;
 				ShowTrainingBanner("Great! Go on and break all the glasses to finish this level! You have 3 minutes!", true, 0);
 				GameEngine.GetInstance().UnCoverAllCubes();
 				return;
@@ -781,7 +781,7 @@ public class MessageWindow : MonoBehaviour {
 		// stage-mode label below.
 		if (UserManager.GetInstance().Stage == 1)
 		{
-			magicStepIndex = 1;
+			trainingStepIndex = 1;
 			ShowTrainingBanner("Move jewel to match 3!", false, 160);
 			// Flattened pairs (1,2),(2,2),(3,2),(4,2). The cubes at these positions stay uncovered
 			// for the first lesson.
@@ -793,7 +793,7 @@ public class MessageWindow : MonoBehaviour {
 
 		if (UserManager.GetInstance().Stage == 2)
 		{
-			magicStepIndex = 1;
+			trainingStepIndex = 1;
 			ShowTrainingBanner("Match 5 jewels form a '+' to generate a bomb power jewel!", false, 400);
 			int[] indexes = {7,1,8,1,9,1,10,1,9,2,9,3};
 			GameEngine.GetInstance().CoverCubesExceptPos(indexes);//to tell the generator do not cause confusing cubes at this stage.
@@ -804,7 +804,7 @@ public class MessageWindow : MonoBehaviour {
 
 		if (UserManager.GetInstance().Stage == 3)
 		{
-			magicStepIndex = 1;
+			trainingStepIndex = 1;
 			ShowTrainingBanner("Match 5 jewels in a row or colum to generate a super power jewel!", false, 40);
 			int[] indexes = {4,2,4,3,4,4,4,5,4,6,5,4};
 			GameEngine.GetInstance().CoverCubesExceptPos(indexes);//to tell the generator do not cause confusing cubes at this stage.
@@ -814,7 +814,7 @@ public class MessageWindow : MonoBehaviour {
 
 		if (UserManager.GetInstance().Stage == 4)
 		{
-			magicStepIndex = 1;
+			trainingStepIndex = 1;
 			// This is a timed training banner with no cover or hint, so the stage-4 reminder
 			// closes by itself through Update and never reaches CheckNextTrainingStep.
 			ShowTrainingBanner("Remember: in each level all the eggs must be destroyed. The egg can only be destroyed by power!", true, 40);
@@ -956,8 +956,8 @@ public class MessageWindow : MonoBehaviour {
 	{
 		// Unlike training banners, a stage-goal banner always closes on its own after
 		// BANNER_FRAME_MAX frames.
-		_showBanner = true;
-		_bannerIndex = 0;
+		_bannerTimerRunning = true;
+		_bannerFrameCount = 0;
 	}
 	
 	public void CloseSettingWindow()
@@ -1076,7 +1076,7 @@ public class MessageWindow : MonoBehaviour {
 		CloseDialog();
 	}
 	
-	public void ShowFriendAppRequest(string fid, string friendName, string message, int requestType)
+	public void ShowFriendAppRequest(string facebookId, string friendName, string message, int requestType)
 	{
 		if (_friendAppRequestWindow != null)
 		{
@@ -1091,13 +1091,13 @@ public class MessageWindow : MonoBehaviour {
 		{
 			appRequestMessage = message;
 		}
-		friendId = fid;
+		friendId = facebookId;
 		
 		Debug.Log("ShowFriendAppRequest  request type=" + requestType);
 		if (friendName == null)
 		{
 			// When no name is given, it is looked up from the Facebook id.
-			friendName = FacebookLeaderboardPannel.GetInstance().GetFriendNameByFacebookId(fid);
+			friendName = FacebookLeaderboardPannel.GetInstance().GetFriendNameByFacebookId(facebookId);
 		}
 		
 		_friendAppRequestWindow = Instantiate(friendAppRequestWindowPrefab) as GameObject;
@@ -1131,7 +1131,7 @@ public class MessageWindow : MonoBehaviour {
 			messageLabel.text = appRequestMessage;
 		}
 		
-		Texture2D tex = UserProfileImageManager.GetInstance().GetProfile(fid);
+		Texture2D tex = UserProfileImageManager.GetInstance().GetProfile(facebookId);
 		// Without a cached profile picture, the player's default material is used.
 		if (tex)
 		{							
