@@ -39,9 +39,9 @@ public class GameView : MonoBehaviour
 		}
 	}
 	
-	public void AddScore(int v)
+	public void AddScore(int points)
 	{
-		_score += v;
+		_score += points;
 		GameTopBannerView.GetInstance().UpdateStars(_score);
 	}
 	

@@ -63,10 +63,10 @@ public class MyUnityGameObjectReceiver : MonoBehaviour {
 		BillingLog("OnPurchaseResponse: " + message );	
 		Debug.Log("OnPurchaseResponse  enter");
 		
-		PurchaseInfo pi = IABLitJson.JsonMapper.ToObject<PurchaseInfo>(message);
-		if( null == pi )
+		PurchaseInfo info = IABLitJson.JsonMapper.ToObject<PurchaseInfo>(message);
+		if( null == info )
 			return;
-		AndroidPurchases.UpdatePurchase(pi);
+		AndroidPurchases.UpdatePurchase(info);
 	}
 	
 	public void OnError(string message) {

@@ -113,16 +113,16 @@ public class RecordManager {
 	}
 	
 	// save current game as record
-	public void SaveGame(int sf, int tj, int score, int[,] cubeData, bool newC = false)
+	public void SaveGame(int scoreFactor, int newTotalJewels, int score, int[,] cubeData, bool cubesAllNew = false)
 	{
 		// record save
 		hasRecord = true;
 		
 		// normal game play
-		_scoreFactor = sf;
+		_scoreFactor = scoreFactor;
 		lastScore = score;
-		newCubes = newC;
-		totalJewels = tj;
+		newCubes = cubesAllNew;
+		totalJewels = newTotalJewels;
 		for (int i = 0; i < TOTAL_CUBE_NUM; i ++){
 			// Flattened row-major: index i maps to [i/colum, i%colum], so cubeData's first
 			// dimension is the row. ReadCubeDataFromRecord uses the same mapping.

@@ -5,7 +5,7 @@ using System.Collections;
 public class SkillManager : MonoBehaviour {
 
 	private const int QUEUE_SIZE = 7;
-	private const int MAGIC_TIME_NUMBER = 100; // Use time to distingush -> 2 hits too fast in ex mode metisort
+	private const int MIN_ADD_GAP_MS = 100; // Use time to distingush -> 2 hits too fast in ex mode metisort
 	
 	
 	public GameObject skillEffectFirePrefab;
@@ -65,7 +65,7 @@ public class SkillManager : MonoBehaviour {
 	public bool AddTypeEx(int type) {
 		System.DateTime now = System.DateTime.Now;
 		
-		if(now.Subtract(_lastAddTime).TotalMilliseconds < MAGIC_TIME_NUMBER) {
+		if(now.Subtract(_lastAddTime).TotalMilliseconds < MIN_ADD_GAP_MS) {
 			return false;
 		}
 		
@@ -158,14 +158,14 @@ public class SkillManager : MonoBehaviour {
 		
 		private int[] _tempArray;
 		
-		public Skill(int skillID, int count, params int[] arr) {
+		public Skill(int skillID, int typeCount, params int[] types) {
 			_skillID = skillID;
-			_typeCount = count; 
+			_typeCount = typeCount; 
 			_skillTypes = new int[QUEUE_SIZE];
 			_tempArray = new int[QUEUE_SIZE];
 			
-			for(int i = 0; i < count; i++)
-				_skillTypes[i] = arr[i];			
+			for(int i = 0; i < typeCount; i++)
+				_skillTypes[i] = types[i];			
 		}
 		
 		// Not fit -> has more

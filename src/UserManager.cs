@@ -133,12 +133,12 @@ public class UserManager
 		}
 		
 		// Drops whole letters from the end until the encoded name fits in NAME_LEN bytes.
-		int[] letters = System.Globalization.StringInfo.ParseCombiningCharacters(name);
-		int count = letters.Length;
+		int[] letterStarts = System.Globalization.StringInfo.ParseCombiningCharacters(name);
+		int count = letterStarts.Length;
 		_name = name;
 		while(System.Text.Encoding.Default.GetByteCount(_name) > NAME_LEN)
 		{
-			_name = name.Substring(0, letters[--count]);
+			_name = name.Substring(0, letterStarts[--count]);
 		}
 		
 		Flush();
@@ -192,9 +192,9 @@ public class UserManager
 	/// Coins are capped at 99999; writes always go through Flush, so every change is persisted at
 	/// once.
 	/// </summary>
-	public void AddCorns(int v)
+	public void AddCorns(int amount)
 	{
-		_corns += v;
+		_corns += amount;
 		if(_corns > 99999)
 		{
 			_corns = 99999;
@@ -207,9 +207,9 @@ public class UserManager
 	/// Spending more than the balance floors it at 0 and never fails; callers that need enough
 	/// coins have to check Corns first.
 	/// </summary>
-	public void UseCorns(int v)
+	public void UseCorns(int amount)
 	{
-		_corns -= v;
+		_corns -= amount;
 		if(_corns < 0)
 		{
 			_corns = 0;
