@@ -106,18 +106,18 @@ public class StageManager
 	{
 		get
 		{
-			int mshrNum = 0;
+			int mushroomCount = 0;
 			for(int i = 0; i < row; i++)
 			{
 				for(int j = 0; j < colum; j++)
 				{
 					if((_stageData[i, j] == StageData.BACKGROUND_MUSHROOM || _stageData[i, j] == StageData.BACKGROUND_WALL_TYPE2))
 					{
-						mshrNum++;
+						mushroomCount++;
 					}
 				}
 			}
-			return mshrNum;
+			return mushroomCount;
 		}
 	}
 
@@ -213,8 +213,8 @@ public class StageManager
 			return;
 		}
 
-		int cScore = PlayerPrefs.GetInt(SCORE_RECORD_PREFIX + stage.ToString(), 0);
-		if(cScore >= score)
+		int storedScore = PlayerPrefs.GetInt(SCORE_RECORD_PREFIX + stage.ToString(), 0);
+		if(storedScore >= score)
 		{
 			return;
 		}
@@ -242,8 +242,8 @@ public class StageManager
 		}
 		set
 		{
-			int hStage = PlayerPrefs.GetInt(HIGHEST_STAGE_RECORD_PREFIX, 0);
-			if(hStage < value)
+			int storedHighestStage = PlayerPrefs.GetInt(HIGHEST_STAGE_RECORD_PREFIX, 0);
+			if(storedHighestStage < value)
 			{
 				PlayerPrefs.SetInt(HIGHEST_STAGE_RECORD_PREFIX, value);
 				PlayerPrefs.Save();
@@ -360,11 +360,11 @@ public class StageManager
 	}
 	
 	/// <summary>
-	/// Reloads stage s without touching UserManager.Stage, unlike GotoStage.
+	/// Reloads the given stage without touching UserManager.Stage, unlike GotoStage.
 	/// </summary>
-	public void ReInitStageData(int s)
+	public void ReInitStageData(int stage)
 	{
-		_currentStage = s;
+		_currentStage = stage;
 		// Loads the board, mode and move limit first; GetStageParams and the row and column
 		// lookups below read StageData's state for this stage, so they must follow.
 		wallNum = StageData.GetInstance().GetStageData(_currentStage, ref _stageData, out _stageMode, out _stageMoves);
@@ -609,19 +609,19 @@ public class StageManager
 		GameTopBannerView.GetInstance().UpdateTargetObj();
 	}
 	
-	public int GetGatherTarget(int ii)
+	public int GetGatherTarget(int slot)
 	{
-		if(ii == 1)
+		if(slot == 1)
 		{
 			return _gatherTarget1;
 		}
 		
-		if(ii == 2)
+		if(slot == 2)
 		{
 			return _gatherTarget2;
 		}
 
-		if(ii == 3)
+		if(slot == 3)
 		{
 			return _gatherTarget3;
 		}
@@ -629,19 +629,19 @@ public class StageManager
 		return 0;
 	}
 	
-	public int GetGatherNum(int ii)
+	public int GetGatherNum(int slot)
 	{
-		if(ii == 1)
+		if(slot == 1)
 		{
 			return _gatherNum1;
 		}
 		
-		if(ii == 2)
+		if(slot == 2)
 		{
 			return _gatherNum2;
 		}
 
-		if(ii == 3)
+		if(slot == 3)
 		{
 			return _gatherNum3;
 		}
