@@ -18,7 +18,7 @@ public class StageNextButton : MonoBehaviour {
 	/// </summary>
 	void OnClick(){
 		MusicManager.GetInstance().PlayButtonClickSound();
-		// Stage equal to STAGE_NUM means the player is on the last stage, so no next stage exists
+		// Stage equal to MAX_STAGE_NUM means the player is on the last stage, so no next stage exists
 		// and the counter is left as it is.
 		if( UserManager.GetInstance().Stage == StageManager.MAX_STAGE_NUM){
 			MessageWindow.GetInstance().ShowWarning("More levels will be update in the next release.");
