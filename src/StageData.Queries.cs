@@ -22,7 +22,7 @@ public partial class StageData
 		// Clearing first means an unknown stage leaves no earlier stage selected. The other
 		// getters then see null instead of stale data.
 		this._data = null;
-		int result = 0;
+		int wallCount = 0;
 		switch (stage)
 		{
 		case 1:
@@ -741,7 +741,7 @@ public partial class StageData
 				// same three values.
 				if (this._data[i, j] == BACKGROUND_WALL || this._data[i, j] == BACKGROUND_MUSHROOM || this._data[i, j] == BACKGROUND_WALL_TYPE2)
 				{
-					result++;
+					wallCount++;
 				}
 			}
 		}
@@ -749,7 +749,7 @@ public partial class StageData
 		// other getter reads from this same row.
 		stageMode = this._data[this.GetStageRow(), 0];
 		moves = this._data[this.GetStageRow(), 1];
-		return result;
+		return wallCount;
 	}
 
 	public int GetToppestRow()
@@ -777,18 +777,18 @@ public partial class StageData
 		}
 		// The rescue target is the number of board cells holding 12. The metadata row is excluded
 		// because the loop stops at GetStageRow.
-		int num = 0;
+		int trappedFruitCount = 0;
 		for (int i = 0; i < this.GetStageRow(); i++)
 		{
 			for (int j = 0; j < this.GetStageColum(); j++)
 			{
 				if (this._data[i, j] == BACKGROUND_BLANK_TRAPPED_FRUIT)
 				{
-					num++;
+					trappedFruitCount++;
 				}
 			}
 		}
-		return num;
+		return trappedFruitCount;
 	}
 
 	public int GetStageMoves()
@@ -801,18 +801,18 @@ public partial class StageData
 	{
 		// The count covers cells holding 8 or 11. These cells also add to the count returned by
 		// GetStageData.
-		int num = 0;
+		int mushroomCount = 0;
 		for (int i = 0; i < this.GetStageRow(); i++)
 		{
 			for (int j = 0; j < this.GetStageColum(); j++)
 			{
 				if (this._data[i, j] == BACKGROUND_MUSHROOM || this._data[i, j] == BACKGROUND_WALL_TYPE2)
 				{
-					num++;
+					mushroomCount++;
 				}
 			}
 		}
-		return num;
+		return mushroomCount;
 	}
 
 	public int GetDiamondTarget()
@@ -822,11 +822,11 @@ public partial class StageData
 		return this._data[this.GetStageRow(), 4];
 	}
 
-	public int GetStageGatherTarget(out int t1, out int t2, out int t3)
+	public int GetStageGatherTarget(out int gatherTarget1, out int gatherTarget2, out int gatherTarget3)
 	{
-		t1 = this._data[this.GetStageRow(), 4];
-		t2 = this._data[this.GetStageRow(), 5];
-		t3 = this._data[this.GetStageRow(), 6];
+		gatherTarget1 = this._data[this.GetStageRow(), 4];
+		gatherTarget2 = this._data[this.GetStageRow(), 5];
+		gatherTarget3 = this._data[this.GetStageRow(), 6];
 		// The return value is always 0. The three targets come back only through the out
 		// parameters, read from columns 4 to 6 of the metadata row.
 		return 0;
@@ -856,23 +856,23 @@ public partial class StageData
 	public int GetStageTargetMud()
 	{
 		// The count covers board cells holding 7, and the metadata row is never scanned.
-		int num = 0;
+		int mudCount = 0;
 		for (int i = 0; i < this.GetStageRow(); i++)
 		{
 			for (int j = 0; j < this.GetStageColum(); j++)
 			{
 				if (this._data[i, j] == BACKGROUND_MUD)
 				{
-					num++;
+					mudCount++;
 				}
 			}
 		}
-		return num;
+		return mudCount;
 	}
 
 	public int GetStageWallNum()
 	{
-		int num = 0;
+		int wallCount = 0;
 		// This is one of the few getters that tolerates no loaded stage. Those that index _data
 		// directly throw NullReferenceException unless GetStageData has found a stage.
 		if (this._data == null)
@@ -887,11 +887,11 @@ public partial class StageData
 			{
 				if (this._data[i, j] == BACKGROUND_WALL || this._data[i, j] == BACKGROUND_MUSHROOM || this._data[i, j] == BACKGROUND_WALL_TYPE2)
 				{
-					num++;
+					wallCount++;
 				}
 			}
 		}
-		return num;
+		return wallCount;
 	}
 
 	public int GetStageRow()
