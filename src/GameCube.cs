@@ -102,7 +102,7 @@ public class GameCube : MonoBehaviour {
 	private bool sniffStageJumpDirection = true;
 	private float sniffStageJumpWScaleAmt = 1f;
 	private int sniffStageJumpScaleTimes = 1;
-	private int _sniff;
+	private int _sniffType;
 	private bool _sniffFlag;
 	private float _sniffHorAmt;
 	private float _sniffHorAmtMax;
@@ -138,7 +138,7 @@ public class GameCube : MonoBehaviour {
 	private bool sniffDragSwiping;
 	private int _backupDragDirection;
 	private bool _pendingNChained;
-	private int _pendingNChainedIndex;
+	private int _pendingNChainedFrameCount;
 	private bool _trappedFill;
 	
 	public bool Covered {
@@ -199,11 +199,11 @@ public class GameCube : MonoBehaviour {
 					obj.name = "CubeTrappedText";
 				}
 				
-				UILabel _label = obj.GetComponent (typeof(UILabel)) as UILabel;
+				UILabel trappedLabel = obj.GetComponent (typeof(UILabel)) as UILabel;
 				// The count shown is target minus current credit. TargetTrappedCredit should be
 				// set before Trapped becomes true, or the label starts wrong.
-				_label.text = (_targetTrappedCredit - _trappedCredit).ToString ();	
-				_label.depth = 32;
+				trappedLabel.text = (_targetTrappedCredit - _trappedCredit).ToString ();	
+				trappedLabel.depth = 32;
 				
 				// A trapped tile hides its fruit sprite behind the trap sprite. Clearing the trap
 				// shows the fruit again.
@@ -247,8 +247,8 @@ public class GameCube : MonoBehaviour {
 				obj.transform.localPosition = new Vector3 (0f, 0f, 0f);
 				obj.transform.localScale = new Vector3 (Random.Range (50, 70), Random.Range (50, 70), 1f);
 				obj.transform.Rotate (new Vector3 (0, 0, 1f), Random.Range (-360, 360));
-				UISprite uis = obj.GetComponent (typeof(UISprite)) as UISprite;
-				uis.depth = 30;
+				UISprite eggLineSprite = obj.GetComponent (typeof(UISprite)) as UISprite;
+				eggLineSprite.depth = 30;
 				
 				MusicManager.GetInstance ().PlaySE (35, 100, 2);
 			}
@@ -278,10 +278,10 @@ public class GameCube : MonoBehaviour {
 				tempGo.name = "CubeTrappedText";
 			}
 			
-			UILabel _label = tempGo.GetComponent (typeof(UILabel)) as UILabel;
+			UILabel trappedLabel = tempGo.GetComponent (typeof(UILabel)) as UILabel;
 			// The label shows hits still needed. With a target of 4 and a credit of 1 it reads 3.
-			_label.text = (_targetTrappedCredit - _trappedCredit).ToString ();	
-			_label.depth = 32;
+			trappedLabel.text = (_targetTrappedCredit - _trappedCredit).ToString ();	
+			trappedLabel.depth = 32;
 			
 			#region CubeDiamond
 			// Once the target is met, the tile pays out EGG_COINS_BONUS coin bullets of 1 coin
@@ -316,11 +316,11 @@ public class GameCube : MonoBehaviour {
 	
 	
 	
-	private void HideSprite(bool h) {
+	private void HideSprite(bool hide) {
 		GameObject backgroundObj = transform.FindChild("Background").gameObject;
 		UISprite sp = backgroundObj.GetComponent(typeof(UISprite)) as UISprite;
 		
-		if (h) {
+		if (hide) {
 			sp.alpha = 0;	
 		} else {
 			sp.alpha = 1;
@@ -380,16 +380,16 @@ public class GameCube : MonoBehaviour {
 	/// <summary>
 	/// The destroying effect is shown over the tile to hide the sprite swap.
 	/// </summary>
-	public void ChangeCubeType(int t){
+	public void ChangeCubeType(int type){
 		GameObject 	obj;
 		obj = Instantiate (DestroyingEffectPrefab) as GameObject;
 		obj.transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.z - 0.1f);
 		
-		SetCubeType(t);
+		SetCubeType(type);
 	}
 	
-	public void SetSelectedType(int t){
-		_selectedType = t;
+	public void SetSelectedType(int selectedType){
+		_selectedType = selectedType;
 	}
 	
 	// Update is called once per frame
@@ -407,20 +407,20 @@ public class GameCube : MonoBehaviour {
 		}
 		
 		if (_pendingDestroy) {
-			bool needBreak = false;
+			bool destroyCancelled = false;
 			_pendingDestroyFrameCount ++;
 			
 			// The destroy effect fires once, on the exact frame PENDING_DESTROY_FRAME_COUNT +
 			// _delayFrames. The check uses == so that the frame is never hit twice. A delay raised
 			// after that frame has passed means this frame is never reached.
 			if (_pendingDestroyFrameCount == PENDING_DESTROY_FRAME_COUNT + _delayFrames) {
-				needBreak = InvokeDestroyEffect(false);
+				destroyCancelled = InvokeDestroyEffect(false);
 				MusicManager.GetInstance().PlaySE(3, 100, 1);
 			}
 			
 			// A chained tile only loses a chain level and stays on the board. The pending destroy
 			// is cancelled and the tile snaps back to where it stood when the destroy began.
-			if (needBreak) {
+			if (destroyCancelled) {
 				_pendingDestroy = false;
 				_pendingDestroyFrameCount = 0;
 				transform.localPosition = lastPosition;
@@ -445,9 +445,9 @@ public class GameCube : MonoBehaviour {
 		}
 		
 		if (_pendingNChained) {
-			_pendingNChainedIndex ++;
+			_pendingNChainedFrameCount ++;
 			// The engine is told of a freed chained tile after five updates, not at once.
-			if (_pendingNChainedIndex > 4) {
+			if (_pendingNChainedFrameCount > 4) {
 				_pendingNChained = false;
 				GameEngine.GetInstance().CubeAtPosition(_xCo, _yCo, _type, gameObject);
 			}
@@ -532,26 +532,26 @@ public class GameCube : MonoBehaviour {
 	}
 	
 	public void SniffStageJump(){
-		if(_sniff > SNIFF_TYPE_NONE){
+		if(_sniffType > SNIFF_TYPE_NONE){
 			StopSniff();
 		}
 		
 		BackupSniffPos();
 		
-		_sniff = SNIFF_TYPE_STAGE_JUMP;
+		_sniffType = SNIFF_TYPE_STAGE_JUMP;
 		sniffStageJumpDirection = true;
 		sniffStageJumpWScaleAmt = 1f;
 		sniffStageJumpScaleTimes = 1;
 	}
 	
 	public void SniffSelectJump(){
-		if(_sniff > SNIFF_TYPE_NONE){
+		if(_sniffType > SNIFF_TYPE_NONE){
 			StopSniff();
 		}
 		
 		BackupSniffPos();
 		
-		_sniff = SNIFF_TYPE_SELECT_JUMP;
+		_sniffType = SNIFF_TYPE_SELECT_JUMP;
 		sniffSelectJumpDirection = true;
 		sniffSelectJumpWScaleAmt = 1f;
 		sniffSelectJumpScaleTimes = 1;
@@ -559,13 +559,13 @@ public class GameCube : MonoBehaviour {
 	}
 	
 	public void SniffFallJump(){
-		if(_sniff > SNIFF_TYPE_NONE){
+		if(_sniffType > SNIFF_TYPE_NONE){
 			StopSniff();
 		}
 		
 		BackupSniffPos();
 		
-		_sniff = SNIFF_TYPE_FALL_JUMP;
+		_sniffType = SNIFF_TYPE_FALL_JUMP;
 		sniffFallJumpDirection = true;
 		sniffFallJumpWScaleAmt = 1f;
 		sniffFallJumpScaleTimes = 1;
@@ -587,8 +587,8 @@ public class GameCube : MonoBehaviour {
 			return;
 		}
 		
-		if(_sniff > SNIFF_TYPE_NONE){
-			switch(_sniff){
+		if(_sniffType > SNIFF_TYPE_NONE){
+			switch(_sniffType){
 			case SNIFF_TYPE_FALL_JUMP:
 				// Fall bounce, with steps of 0.06 from 1.0. It widens to 1.14 or more (1.06, 1.12,
 				// 1.18), narrows to 0.93 or less, widens again to 1.04 or more, then stops at 1.0
@@ -840,10 +840,10 @@ public class GameCube : MonoBehaviour {
 	public void StopSniff(){
 		// Safe to call repeatedly; with no effect running it does nothing. The movement and
 		// destroy paths call it first, so no bounce overrides their position.
-		if(_sniff <= SNIFF_TYPE_NONE){
+		if(_sniffType <= SNIFF_TYPE_NONE){
 			return;
 		}
-		if(_sniff == SNIFF_TYPE_DRAG_SWIPE){
+		if(_sniffType == SNIFF_TYPE_DRAG_SWIPE){
 		}
 		
 		
@@ -855,7 +855,7 @@ public class GameCube : MonoBehaviour {
 			transform.localScale = _sniffOriScale;
 			transform.localScale = new Vector3(1f,1f,1f);
 		}
-		_sniff = SNIFF_TYPE_NONE;
+		_sniffType = SNIFF_TYPE_NONE;
 	}
 	
 	
@@ -1061,7 +1061,7 @@ public class GameCube : MonoBehaviour {
 	
 	public void NChainedCheckDelay(){
 		_pendingNChained = true;
-		_pendingNChainedIndex = 0;
+		_pendingNChainedFrameCount = 0;
 	}
 	
 	public void InvokeStrikeEffect(){
@@ -1174,8 +1174,8 @@ public class GameCube : MonoBehaviour {
 		destroyEffectObj.transform.parent = transform.parent.parent;
 		destroyEffectObj.transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.z - 1f);
 		destroyEffectObj.transform.localScale = new Vector3(24f, 24f, 1f);
-		UILabel l = destroyEffectObj.GetComponent(typeof(UILabel)) as UILabel;
-		l.text = _fruitScore.ToString();
+		UILabel scoreLabel = destroyEffectObj.GetComponent(typeof(UILabel)) as UILabel;
+		scoreLabel.text = _fruitScore.ToString();
 		// Each destroyed fruit adds _fruitScore (100 by default) to the stage score and shows it
 		// as a pop-up.
 		GameView.GetInstance().AddScore(_fruitScore);
@@ -1237,24 +1237,24 @@ public class GameCube : MonoBehaviour {
 	}
 	
 	public void SetGameCoordinateEx(int x, int y){
-		int nx = x;
+		int targetX = x;
 		// This walks x downward past cells that cannot hold a tile: walls, mushrooms, chained
 		// tiles and cells already targeted. If every cell down to 0 is blocked, the tile keeps the
 		// requested x.
-		while(StageManager.GetInstance().BackgroundBlockWall(nx, y) ||
-			StageManager.GetInstance().BackgroundBlockWall2(nx, y) ||
-			StageManager.GetInstance().BackgroundBlockMushroom(nx, y) ||
-			GameEngine.GetInstance().IsChainedCube(nx,y) ||
-			GameEngine.GetInstance().HaveCubeWithTarget(nx,y)
+		while(StageManager.GetInstance().BackgroundBlockWall(targetX, y) ||
+			StageManager.GetInstance().BackgroundBlockWall2(targetX, y) ||
+			StageManager.GetInstance().BackgroundBlockMushroom(targetX, y) ||
+			GameEngine.GetInstance().IsChainedCube(targetX,y) ||
+			GameEngine.GetInstance().HaveCubeWithTarget(targetX,y)
 			){
-			nx--;
+			targetX--;
 			Debug.Log("SetGameCoordinateEx  jump a cube");
-			if(nx < 0){
+			if(targetX < 0){
 				break;
 			}
 		}
-		if(nx >= 0){
-			_xCo = nx;
+		if(targetX >= 0){
+			_xCo = targetX;
 			_yCo = y;
 		}else{
 			_xCo = x;
@@ -1316,20 +1316,20 @@ public class GameCube : MonoBehaviour {
 		_moveSpeed = GameEngine.GetInstance().GetCubeFallSpeed();
 		// This is the same skip rule as SetGameCoordinateEx, starting n cells down. If no open
 		// cell is found, _xCo is left unchanged but the fall is still scheduled.
-		int num = _xCo - n;
-		while(StageManager.GetInstance().BackgroundBlockWall(num, _yCo)||
-			StageManager.GetInstance().BackgroundBlockWall2(num, _yCo) ||
-			StageManager.GetInstance().BackgroundBlockMushroom(num, _yCo) ||
-			GameEngine.GetInstance().IsChainedCube(num,_yCo) ||
-			GameEngine.GetInstance().HaveCubeWithTarget(num,_yCo)
+		int targetX = _xCo - n;
+		while(StageManager.GetInstance().BackgroundBlockWall(targetX, _yCo)||
+			StageManager.GetInstance().BackgroundBlockWall2(targetX, _yCo) ||
+			StageManager.GetInstance().BackgroundBlockMushroom(targetX, _yCo) ||
+			GameEngine.GetInstance().IsChainedCube(targetX,_yCo) ||
+			GameEngine.GetInstance().HaveCubeWithTarget(targetX,_yCo)
 			){
-			num--;
-			if(num < 0){
+			targetX--;
+			if(targetX < 0){
 				break;
 			}
 		}
-		if(num >= 0){
-			_xCo = num;
+		if(targetX >= 0){
+			_xCo = targetX;
 		}else{
 			
 		}
@@ -1672,12 +1672,12 @@ public class GameCube : MonoBehaviour {
 	public void EnableChain1() {
 		UISprite sprite;
 		if(transform.FindChild("Chain") == null){
-			GameObject backgroundObj = Instantiate(FruitChainPrefab) as GameObject;
-			backgroundObj.transform.parent = transform;
-			backgroundObj.transform.localPosition = new Vector3(0,0,0);
-			backgroundObj.transform.localScale = new Vector3(GameEngine.GetInstance().tileWidth, GameEngine.GetInstance().tileHeight, 1);
-			backgroundObj.name = "Chain";
-			sprite = backgroundObj.GetComponent(typeof(UISprite)) as UISprite;
+			GameObject chainObj = Instantiate(FruitChainPrefab) as GameObject;
+			chainObj.transform.parent = transform;
+			chainObj.transform.localPosition = new Vector3(0,0,0);
+			chainObj.transform.localScale = new Vector3(GameEngine.GetInstance().tileWidth, GameEngine.GetInstance().tileHeight, 1);
+			chainObj.name = "Chain";
+			sprite = chainObj.GetComponent(typeof(UISprite)) as UISprite;
 		}else{
 			sprite = transform.FindChild("Chain").GetComponent(typeof(UISprite)) as UISprite;
 		}
@@ -1687,12 +1687,12 @@ public class GameCube : MonoBehaviour {
 	public void EnableChain2() {
 		UISprite sprite;
 		if(transform.FindChild("Chain") == null){
-			GameObject backgroundObj = Instantiate(FruitChainPrefab) as GameObject;
-			backgroundObj.transform.parent = transform;
-			backgroundObj.transform.localPosition = new Vector3(0,0,0);
-			backgroundObj.transform.localScale = new Vector3(GameEngine.GetInstance().tileWidth, GameEngine.GetInstance().tileHeight, 1);
-			backgroundObj.name = "Chain";
-			sprite = backgroundObj.GetComponent(typeof(UISprite)) as UISprite;
+			GameObject chainObj = Instantiate(FruitChainPrefab) as GameObject;
+			chainObj.transform.parent = transform;
+			chainObj.transform.localPosition = new Vector3(0,0,0);
+			chainObj.transform.localScale = new Vector3(GameEngine.GetInstance().tileWidth, GameEngine.GetInstance().tileHeight, 1);
+			chainObj.name = "Chain";
+			sprite = chainObj.GetComponent(typeof(UISprite)) as UISprite;
 		}else{
 			sprite = transform.FindChild("Chain").GetComponent(typeof(UISprite)) as UISprite;
 		}
@@ -1704,11 +1704,11 @@ public class GameCube : MonoBehaviour {
 		if(transform.FindChild("Chain") == null){
 			return;
 		}
-		GameObject backgroundObj = transform.FindChild("Chain").gameObject;
+		GameObject chainObj = transform.FindChild("Chain").gameObject;
 		
 		// Destroy takes effect at the end of the frame, so FindChild can still see the chain until
 		// then.
-		Destroy(backgroundObj);
+		Destroy(chainObj);
 		
 	}
 	
@@ -1717,8 +1717,8 @@ public class GameCube : MonoBehaviour {
 			return false;
 		}
 		UISprite sprite;
-		GameObject backgroundObj = transform.FindChild("Chain").gameObject;
-		sprite = backgroundObj.GetComponent(typeof(UISprite)) as UISprite;
+		GameObject chainObj = transform.FindChild("Chain").gameObject;
+		sprite = chainObj.GetComponent(typeof(UISprite)) as UISprite;
 		// Chain state is read from the Chain child's sprite name, so renaming those sprites breaks
 		// these checks.
 		if (sprite.spriteName.Equals("Chain1")) {
@@ -1734,8 +1734,8 @@ public class GameCube : MonoBehaviour {
 			return false;
 		}
 		UISprite sprite;
-		GameObject backgroundObj = transform.FindChild("Chain").gameObject;
-		sprite = backgroundObj.GetComponent(typeof(UISprite)) as UISprite;
+		GameObject chainObj = transform.FindChild("Chain").gameObject;
+		sprite = chainObj.GetComponent(typeof(UISprite)) as UISprite;
 		if (sprite.spriteName.Equals("Chain1")) {
 			return false;
 		} else if (sprite.spriteName.Equals("Chain2")) {
@@ -1752,9 +1752,9 @@ public class GameCube : MonoBehaviour {
 			return false;
 		}
 		UISprite sprite;
-		GameObject backgroundObj = transform.FindChild("Chain").gameObject;
+		GameObject chainObj = transform.FindChild("Chain").gameObject;
 		
-		sprite = backgroundObj.GetComponent(typeof(UISprite)) as UISprite;
+		sprite = chainObj.GetComponent(typeof(UISprite)) as UISprite;
 		if (sprite.spriteName.Equals("Chain1")) {
 			return true;
 		} else if (sprite.spriteName.Equals("Chain2")) {
