@@ -806,9 +806,9 @@ public class GameEngine : MonoBehaviour
 		
 		if (timeMode && _gamePlaying && !_gamePause && !_timeBonus && !_pendingGameVictory)
 		{
-			double miliminus = DateTime.Now.Subtract(_gameStartTime).TotalMilliseconds;
-			GameTopBannerView.GetInstance().UpdateTime(miliminus, timeLimit);
-			if (miliminus > timeLimit*1000)
+			double elapsedMilliseconds = DateTime.Now.Subtract(_gameStartTime).TotalMilliseconds;
+			GameTopBannerView.GetInstance().UpdateTime(elapsedMilliseconds, timeLimit);
+			if (elapsedMilliseconds > timeLimit*1000)
 			{
 				if (_pendingGameLose || _pendingGameVictory)
 					;
@@ -822,8 +822,8 @@ public class GameEngine : MonoBehaviour
 		if (_gamePlaying && !_gamePause && !_timeBonus && !_pendingGameVictory)
 		{
 			DateTime currentTime = DateTime.Now;
-			double secMinus = currentTime.Subtract(lastMatchTime).TotalSeconds;
-			if (secMinus > HINT_GAP_SEC)
+			double elapsedSeconds = currentTime.Subtract(lastMatchTime).TotalSeconds;
+			if (elapsedSeconds > HINT_GAP_SEC)
 			{
 				lastMatchTime = currentTime;
 				Hint();
@@ -1285,8 +1285,8 @@ public class GameEngine : MonoBehaviour
 		_pendingGameVictory = true;
 		_gamePendingV				=	true;
 				
-		double miliminus = DateTime.Now.Subtract(_gameStartTime).TotalMilliseconds;	
-		_timeBonusValue = timeLimit - (int)(miliminus / 1000);
+		double elapsedMilliseconds = DateTime.Now.Subtract(_gameStartTime).TotalMilliseconds;	
+		_timeBonusValue = timeLimit - (int)(elapsedMilliseconds / 1000);
 
 		_timeFrameIndex	=	0;		
 	}
@@ -2058,20 +2058,20 @@ public class GameEngine : MonoBehaviour
 	
 	public int GetTimeLeft()
 	{
-		int v = GAME_BACKGROUND_SPLASH_GAP;
-		double miliminus = DateTime.Now.Subtract(_gameStartTime).TotalMilliseconds;			
-		if (v < 0)
-			v = 0;
-		return v;
+		int timeLeft = GAME_BACKGROUND_SPLASH_GAP;
+		double elapsedMilliseconds = DateTime.Now.Subtract(_gameStartTime).TotalMilliseconds;			
+		if (timeLeft < 0)
+			timeLeft = 0;
+		return timeLeft;
 	}
 
 	public void AddTime(float second)
 	{				
-		int i;		
-		double miliminus = DateTime.Now.Subtract(_gameStartTime).TotalMilliseconds;	
-		i = (int)(miliminus / 1000);
-		if (second > i)
-			second = i;
+		int elapsedSeconds;		
+		double elapsedMilliseconds = DateTime.Now.Subtract(_gameStartTime).TotalMilliseconds;	
+		elapsedSeconds = (int)(elapsedMilliseconds / 1000);
+		if (second > elapsedSeconds)
+			second = elapsedSeconds;
 		_gameStartTime = _gameStartTime.AddSeconds(second);
 		MusicManager.GetInstance().PlaySE(MusicManager.SE_PUMP);
 	}	
@@ -4719,12 +4719,12 @@ public class GameEngine : MonoBehaviour
 		_gamePlaying = false;
 	}
 	
-	public void TimeUpWithMoreSec(int se)
+	public void TimeUpWithMoreSec(int seconds)
 	{
 		_gamePlaying = true;
 		_gamePause = false;	
 		_gameStartTime = DateTime.Now;
-		timeLimit = se;
+		timeLimit = seconds;
 	}
 	
 	public void StepUpClose()
@@ -4732,7 +4732,7 @@ public class GameEngine : MonoBehaviour
 		GameView.GetInstance().StageLose();
 	}
 	
-	public void StepUpWithMoreSteps(int st)
+	public void StepUpWithMoreSteps(int steps)
 	{
 		_gamePlaying = true;
 		_gamePause = false;	
