@@ -1609,17 +1609,17 @@ public class GameEngine : MonoBehaviour
 	
 	public void ExplodeAllPowerJewels()
 	{
-		bool flag = false;
+		bool foundPowerJewel = false;
 		foreach (GameObject obj in allCubes)
 		{
 			GameCube cube = obj.GetComponent(typeof(GameCube)) as GameCube;
 			if (cube.IsPowerCube() || cube.PowerBomb || cube.PowerDestroyThisType)
 			{
-				flag = true;
+				foundPowerJewel = true;
 				cube.DestroyMe(1);
 			}
 		}
-		if (flag)
+		if (foundPowerJewel)
 		{
 			MusicManager.GetInstance().PlaySE(MusicManager.SE_STAR_DISMISS);	
 		}
@@ -1627,45 +1627,45 @@ public class GameEngine : MonoBehaviour
 	
 	public void CheckDisappearAll()
 	{
-		for (int row = _currentWindowStartRow; row < _currentWindowStartRow + CURRENT_WINDOW_HEIGHT; row++)
+		for (int rowIndex = _currentWindowStartRow; rowIndex < _currentWindowStartRow + CURRENT_WINDOW_HEIGHT; rowIndex++)
 		{
-			for (int colum = 0; colum < this.colum; colum++)
+			for (int columIndex = 0; columIndex < this.colum; columIndex++)
 			{
-				if (ISDestroying(row, colum))
+				if (ISDestroying(rowIndex, columIndex))
 					continue;
-				CheckDisappear(row, colum);
+				CheckDisappear(rowIndex, columIndex);
 			}
 		}
 	}	
 	
 	private bool CheckDisappear(int xCo, int yCo)
 	{
-		int c;
+		int count;
 		GameCube gameCube;
-		bool flag = false;
+		bool matched = false;
 		bool destroyThisType = false;
 		bool bombAt = false;
 		int minPos = 0, maxPos = 0;
 		int powerType = -1;
 		
-		int hor, ver;
+		int verticalCount, horizontalCount;
 
 		if (_cubeData[xCo, yCo] == null)
-			return flag;
+			return matched;
 			
 		gameCube = _cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
 		if (gameCube.Trapped)
-			return flag;
+			return matched;
 		
 		if (xCo < _currentWindowStartRow || xCo >= _currentWindowStartRow + CURRENT_WINDOW_HEIGHT)
-			return flag;
+			return matched;
 			
-		c = 1;
+		count = 1;
 		for (var j = xCo-1; j >= _currentWindowStartRow; j--)
 		{
 			if (IsCubeOfType(j, yCo, _data[xCo, yCo]))
 			{
-				c++;
+				count++;
 				minPos++;
 			}
 			else
@@ -1675,20 +1675,20 @@ public class GameEngine : MonoBehaviour
 		{
 			if (IsCubeOfType(j, yCo, _data[xCo, yCo]))				
 			{
-				c++;												
+				count++;												
 				maxPos++;
 			}
 			else
 				break;
 		}
-		hor = c;
+		verticalCount = count;
 		
-		c = 1;
+		count = 1;
 		for (var j = yCo-1; j >= 0; j--)
 		{
 			if (IsCubeOfType(xCo, j, _data[xCo, yCo]))		
 			{
-				c++;				
+				count++;				
 			}
 			else
 				break;									
@@ -1697,36 +1697,36 @@ public class GameEngine : MonoBehaviour
 		{
 			if (IsCubeOfType(xCo, j, _data[xCo, yCo]))				
 			{
-				c++;					
+				count++;					
 			}
 			else
 				break;
 		}
-		ver = c;
+		horizontalCount = count;
 
-		if (hor >= 3 && ver >= 3)
+		if (verticalCount >= 3 && horizontalCount >= 3)
 		{
-			if (hor + ver > 6)
+			if (verticalCount + horizontalCount > 6)
 				powerType = GameCube.POWER_DESTROY_CROSS;
 			else
 				powerType = GameCube.POWER_BOMB;
 		}
-		else if (hor > 3)
+		else if (verticalCount > 3)
 		{
-			if (hor > 4)
+			if (verticalCount > 4)
 				powerType = GameCube.POWER_DESTROY_THIS_TYPE;
 			else
 				powerType = GameCube.POWER_DESTROY_COLUM;
 		}
-		else if (ver > 3)
+		else if (horizontalCount > 3)
 		{
-			if (ver > 4)
+			if (horizontalCount > 4)
 				powerType = GameCube.POWER_DESTROY_THIS_TYPE;
 			else
 				powerType = GameCube.POWER_DESTROY_ROW;
 		}
 		
-		if (hor >= 3)
+		if (verticalCount >= 3)
 		{
 			bool usingSkillMagic = false;
 			int delayIndex = 0;
@@ -1741,7 +1741,7 @@ public class GameEngine : MonoBehaviour
 					usingSkillMagic = true;
 				}
 				magicFactor		=	1;
-				scoreFactor = hor;
+				scoreFactor = verticalCount;
 				MessageWindow.GetInstance().CloseTrainingBanner();
 				StageManager.GetInstance().StageMoves--;
 				destroyThisType	=	true;
@@ -1750,7 +1750,7 @@ public class GameEngine : MonoBehaviour
 			else
 			{
 				magicFactor++;
-				scoreFactor += hor;
+				scoreFactor += verticalCount;
 			}
 			if (usingSkillMagic)
 			{
@@ -1807,10 +1807,10 @@ public class GameEngine : MonoBehaviour
 				else
 					break;
 			}
-			flag = true;
+			matched = true;
 		}
 	
-		if (ver >= 3)
+		if (horizontalCount >= 3)
 		{
 			bool usingSkillMagic = false;			
 			ShakeByCube();
@@ -1824,7 +1824,7 @@ public class GameEngine : MonoBehaviour
 					Debug.Log ("Invoke skill " + _data[xCo, yCo]);
 				}
 				magicFactor		=	1;
-				scoreFactor = ver;
+				scoreFactor = horizontalCount;
 				MessageWindow.GetInstance().CloseTrainingBanner();
 				if (!destroyThisType)
 				{
@@ -1835,7 +1835,7 @@ public class GameEngine : MonoBehaviour
 			else
 			{
 				magicFactor++;						
-				scoreFactor += ver;
+				scoreFactor += horizontalCount;
 			}
 
 			if (powerType > 0)				
@@ -1893,10 +1893,10 @@ public class GameEngine : MonoBehaviour
 				else
 					break;
 			}		
-			flag = true;				
+			matched = true;				
 		}
 	
-		return flag;
+		return matched;
 	}
 	
 	public void DestroyCubeByChui(int xCo, int yCo)
@@ -3342,56 +3342,56 @@ public class GameEngine : MonoBehaviour
 	
 	private bool CheckIfCanWitchSingle(int xCo, int yCo, int type)
 	{
-		int c;
-		bool ret = false;
+		int runLength;
+		bool canMatch = false;
 		
 		if (xCo < _currentWindowStartRow || xCo >= _currentWindowStartRow + CURRENT_WINDOW_HEIGHT)
-			return ret;		
+			return canMatch;		
 		
 		if (yCo < 0 || yCo >= colum)
-			return ret;
+			return canMatch;
 		
 		if (IsTrappedCube(xCo, yCo))
 		{
-			return ret;
+			return canMatch;
 		}
 		
-		c = 1;
+		runLength = 1;
 		for (var j = xCo-1; j >= _currentWindowStartRow; j--)
 		{
 			if (IsCubeOfType(j, yCo, type))
-				c++;
+				runLength++;
 			else
 				break;									
 		}
 		for (var j = xCo+1; j < _currentWindowStartRow + CURRENT_WINDOW_HEIGHT; j++)
 		{
 			if (IsCubeOfType(j, yCo, type))				
-				c++;
+				runLength++;
 			else
 				break;
 		}
-		if ( c >= 3)
-			ret = true;
+		if ( runLength >= 3)
+			canMatch = true;
 			
-		c = 1;
+		runLength = 1;
 		for (var j = yCo-1; j >= 0; j--)
 		{
 			if (IsCubeOfType(xCo, j, type))		
-				c++;
+				runLength++;
 			else
 				break;									
 		}
 		for (var j = yCo+1; j < colum; j++)
 		{
 			if (IsCubeOfType(xCo, j, type))				
-				c++;
+				runLength++;
 			else
 				break;
 		}
-		if ( c >= 3)
-			ret = true;		
-		return ret;		
+		if ( runLength >= 3)
+			canMatch = true;		
+		return canMatch;		
 	}
 	
 
@@ -3420,7 +3420,7 @@ public class GameEngine : MonoBehaviour
 		hintDirection = direction;
 	}
 	
-	private bool HaveCubeTypeExceptDirect(int xCo, int yCo, int cubeType, int ed)
+	private bool HaveCubeTypeExceptDirect(int xCo, int yCo, int cubeType, int excludedDirection)
 	{
 		if (xCo < 0 || xCo >= row)
 			return false;
@@ -3432,35 +3432,35 @@ public class GameEngine : MonoBehaviour
 			return false;
 		if (!IsCubeOfType(xCo, yCo, cubeType))
 			return false;
-		if (ed != SWIPE_DIRECTION_LEFT && IsCubeOfType(xCo, yCo-1, cubeType))
+		if (excludedDirection != SWIPE_DIRECTION_LEFT && IsCubeOfType(xCo, yCo-1, cubeType))
 		{
 			return true;
 		}
-		if (ed != SWIPE_DIRECTION_LEFTUP && IsCubeOfType(xCo+1, yCo-1, cubeType))
+		if (excludedDirection != SWIPE_DIRECTION_LEFTUP && IsCubeOfType(xCo+1, yCo-1, cubeType))
 		{
 			return true;
 		}	
-		if (ed != SWIPE_DIRECTION_LEFTDOWN && IsCubeOfType(xCo-1, yCo-1, cubeType))
+		if (excludedDirection != SWIPE_DIRECTION_LEFTDOWN && IsCubeOfType(xCo-1, yCo-1, cubeType))
 		{
 			return true;
 		}			
-		if (ed != SWIPE_DIRECTION_RIGHT && IsCubeOfType(xCo, yCo+1, cubeType))
+		if (excludedDirection != SWIPE_DIRECTION_RIGHT && IsCubeOfType(xCo, yCo+1, cubeType))
 		{
 			return true;
 		}
-		if (ed != SWIPE_DIRECTION_RIGHTUP && IsCubeOfType(xCo+1, yCo+1, cubeType))
+		if (excludedDirection != SWIPE_DIRECTION_RIGHTUP && IsCubeOfType(xCo+1, yCo+1, cubeType))
 		{
 			return true;
 		}			
-		if (ed != SWIPE_DIRECTION_RIGHTDOWN && IsCubeOfType(xCo-1, yCo+1, cubeType))
+		if (excludedDirection != SWIPE_DIRECTION_RIGHTDOWN && IsCubeOfType(xCo-1, yCo+1, cubeType))
 		{
 			return true;
 		}			
-		if (ed != SWIPE_DIRECTION_UP && IsCubeOfType(xCo+1, yCo, cubeType))
+		if (excludedDirection != SWIPE_DIRECTION_UP && IsCubeOfType(xCo+1, yCo, cubeType))
 		{
 			return true;
 		}			
-		if (ed != SWIPE_DIRECTION_DOWN && IsCubeOfType(xCo-1, yCo, cubeType))
+		if (excludedDirection != SWIPE_DIRECTION_DOWN && IsCubeOfType(xCo-1, yCo, cubeType))
 		{
 			return true;
 		}
@@ -3524,7 +3524,7 @@ public class GameEngine : MonoBehaviour
 				{
 					continue;
 				}
-				int t = _data[xCo, yCo];
+				int savedType = _data[xCo, yCo];
 				if (xCo >= 1)
 				{
 					_data[xCo, yCo] = _data[xCo-1, yCo];					
@@ -3532,21 +3532,21 @@ public class GameEngine : MonoBehaviour
 				if (!StageManager.GetInstance().BackgroundBlockChain(xCo-1, yCo) && 
 					!StageManager.GetInstance().BackgroundBlockDChain(xCo-1, yCo) &&
 					!StageManager.GetInstance().BackgroundBlockWall(xCo-1, yCo) &&
-					CheckIfCanWitchSingle(xCo-1, yCo, t))
+					CheckIfCanWitchSingle(xCo-1, yCo, savedType))
 				{
-					_data[xCo, yCo] = t;
+					_data[xCo, yCo] = savedType;
 					StoreHint(xCo, yCo, SWIPE_DIRECTION_DOWN);
 					_hintValid		=	true;
 					return true;
 				}
 				if (xCo >= 1 && _data[xCo-1, yCo] == GAME_CUBE_NONE && !StageManager.GetInstance().BackgroundBlockWall(xCo-1, yCo))
 				{
-					_data[xCo, yCo] = t;
+					_data[xCo, yCo] = savedType;
 					StoreHint(xCo, yCo, SWIPE_DIRECTION_DOWN);
 					_hintValid		=	true;
 					return true;
 				}	
-				_data[xCo, yCo]	=	t;		
+				_data[xCo, yCo]	=	savedType;		
 				
 				if (xCo < row-1)
 				{
@@ -3555,14 +3555,14 @@ public class GameEngine : MonoBehaviour
 				if (!StageManager.GetInstance().BackgroundBlockChain(xCo+1, yCo) && 
 					!StageManager.GetInstance().BackgroundBlockDChain(xCo+1, yCo) &&
 					!StageManager.GetInstance().BackgroundBlockWall(xCo+1, yCo) &&
-					CheckIfCanWitchSingle(xCo+1, yCo, t))
+					CheckIfCanWitchSingle(xCo+1, yCo, savedType))
 				{
-					_data[xCo, yCo] = t;
+					_data[xCo, yCo] = savedType;
 					StoreHint(xCo, yCo, SWIPE_DIRECTION_UP);
 					_hintValid		=	true;					
 					return true;
 				}
-				_data[xCo, yCo]	=	t;	
+				_data[xCo, yCo]	=	savedType;	
 				
 				if (yCo >= 1)
 				{
@@ -3571,21 +3571,21 @@ public class GameEngine : MonoBehaviour
 				if (!StageManager.GetInstance().BackgroundBlockChain(xCo, yCo-1) && 
 					!StageManager.GetInstance().BackgroundBlockDChain(xCo, yCo-1) &&
 					!StageManager.GetInstance().BackgroundBlockWall(xCo, yCo-1) &&
-					CheckIfCanWitchSingle(xCo, yCo-1, t))
+					CheckIfCanWitchSingle(xCo, yCo-1, savedType))
 				{
-					_data[xCo, yCo] = t;
+					_data[xCo, yCo] = savedType;
 					StoreHint(xCo, yCo, SWIPE_DIRECTION_LEFT);	
 					_hintValid		=	true;					
 					return true;
 				}
 				if (yCo >= 1 && _data[xCo, yCo-1] == GAME_CUBE_NONE && !StageManager.GetInstance().BackgroundBlockWall(xCo, yCo-1))
 				{
-					_data[xCo, yCo] = t;
+					_data[xCo, yCo] = savedType;
 					StoreHint(xCo, yCo, SWIPE_DIRECTION_LEFT);
 					_hintValid		=	true;
 					return true;
 				}						
-				_data[xCo, yCo]	=	t;
+				_data[xCo, yCo]	=	savedType;
 				
 				if (yCo < colum-1)
 				{
@@ -3594,21 +3594,21 @@ public class GameEngine : MonoBehaviour
 				if (!StageManager.GetInstance().BackgroundBlockChain(xCo, yCo+1) && 
 					!StageManager.GetInstance().BackgroundBlockDChain(xCo, yCo+1) &&
 					!StageManager.GetInstance().BackgroundBlockWall(xCo, yCo+1) &&
-					CheckIfCanWitchSingle(xCo, yCo+1, t))
+					CheckIfCanWitchSingle(xCo, yCo+1, savedType))
 				{
-					_data[xCo, yCo] = t;
+					_data[xCo, yCo] = savedType;
 					StoreHint(xCo, yCo, SWIPE_DIRECTION_RIGHT);
 					_hintValid		=	true;					
 					return true;
 				}
 				if (yCo < colum-1 && _data[xCo, yCo+1] == GAME_CUBE_NONE && !StageManager.GetInstance().BackgroundBlockWall(xCo, yCo+1))
 				{
-					_data[xCo, yCo] = t;
+					_data[xCo, yCo] = savedType;
 					StoreHint(xCo, yCo, SWIPE_DIRECTION_RIGHT);
 					_hintValid		=	true;
 					return true;
 				}							
-				_data[xCo, yCo]	=	t;							
+				_data[xCo, yCo]	=	savedType;							
 			}
 		}
 		_hintValid		=	false;
