@@ -1301,10 +1301,10 @@ public class GameEngine : MonoBehaviour
 
 	public void GameReinit()
 	{
-		int cc = _gamePanel.transform.childCount;
+		int childCount = _gamePanel.transform.childCount;
 		_gameReinitFlag	=	true;
 		GameCube gameCube;
-		for (int i = 0; i < cc; i++)
+		for (int i = 0; i < childCount; i++)
 		{
 			GameObject obj = _gamePanel.transform.GetChild(i).gameObject;
 			if (obj == null)
@@ -2250,40 +2250,40 @@ public class GameEngine : MonoBehaviour
 		return false;
 	}
 	
-	public void EnableButton(int bomb, bool enable)
+	public void EnableButton(int buttonId, bool enable)
 	{
-		UISlicedSprite sp2;
-		UISprite sp3;
-		if (bomb == GraphicConstants.BUTTON_BOMB)
+		UISlicedSprite backgroundSprite;
+		UISprite foregroundSprite;
+		if (buttonId == GraphicConstants.BUTTON_BOMB)
 		{
-			sp2 = (UISlicedSprite)(bombButton.transform.FindChild("Background")).GetComponent(typeof(UISlicedSprite));
-			sp3 = (UISprite)(bombButton.transform.FindChild("Foreground")).GetComponent(typeof(UISprite));
+			backgroundSprite = (UISlicedSprite)(bombButton.transform.FindChild("Background")).GetComponent(typeof(UISlicedSprite));
+			foregroundSprite = (UISprite)(bombButton.transform.FindChild("Foreground")).GetComponent(typeof(UISprite));
 			bombButton.gameObject.active	=	enable;
 			if (enable)
 			{
-				sp2.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
-				sp3.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+				backgroundSprite.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+				foregroundSprite.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
 			}
 			else
 			{
-				sp2.color = new Color(0.4f, 0.4f, 0.4f, 1.0f);
-				sp3.color = new Color(0.4f, 0.4f, 0.4f, 1.0f);			
+				backgroundSprite.color = new Color(0.4f, 0.4f, 0.4f, 1.0f);
+				foregroundSprite.color = new Color(0.4f, 0.4f, 0.4f, 1.0f);			
 			}
 		}
 		else
 		{
-			sp2 = (UISlicedSprite)(brushButton.transform.FindChild("Background")).GetComponent(typeof(UISlicedSprite));
-			sp3 = (UISprite)(brushButton.transform.FindChild("Foreground")).GetComponent(typeof(UISprite));	
+			backgroundSprite = (UISlicedSprite)(brushButton.transform.FindChild("Background")).GetComponent(typeof(UISlicedSprite));
+			foregroundSprite = (UISprite)(brushButton.transform.FindChild("Foreground")).GetComponent(typeof(UISprite));	
 			brushButton.gameObject.active	=	enable;			
 			if (enable)
 			{
-				sp2.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
-				sp3.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+				backgroundSprite.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+				foregroundSprite.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
 			}
 			else
 			{
-				sp2.color = new Color(0.4f, 0.4f, 0.4f, 1.0f);
-				sp3.color = new Color(0.4f, 0.4f, 0.4f, 1.0f);			
+				backgroundSprite.color = new Color(0.4f, 0.4f, 0.4f, 1.0f);
+				foregroundSprite.color = new Color(0.4f, 0.4f, 0.4f, 1.0f);			
 			}			
 		}
 	}	
@@ -2420,18 +2420,18 @@ public class GameEngine : MonoBehaviour
 		if (_cubeData[xT, yT] == null)
 			return false;
 		GameObject obj = _cubeData[xT, yT];
-		float scaleX = tileWidth * this.transform.localScale.x/ 2;
-		float scaleY = tileHeight * this.transform.localScale.y/ 2;
-		float v1x	=	obj.transform.position.x - scaleX * 3 / 5;
-		float v1y;
-		float v2x	=	obj.transform.position.x + scaleX * 3/5;
-		v1y	=	obj.transform.position.y - scaleY * 3 / 5;
-		float v2y	=	obj.transform.position.y + scaleY *3 /5;
-		if (xp >= v1x && xp <= v2x && yp >= v1y && yp <= v2y)
+		float halfWidth = tileWidth * this.transform.localScale.x/ 2;
+		float halfHeight = tileHeight * this.transform.localScale.y/ 2;
+		float minX	=	obj.transform.position.x - halfWidth * 3 / 5;
+		float minY;
+		float maxX	=	obj.transform.position.x + halfWidth * 3/5;
+		minY	=	obj.transform.position.y - halfHeight * 3 / 5;
+		float maxY	=	obj.transform.position.y + halfHeight *3 /5;
+		if (xp >= minX && xp <= maxX && yp >= minY && yp <= maxY)
 		{
 			return true;
 		}
-		if (IsInterect(new Rect(v1x, v1y, v2x, v2y), direction))
+		if (IsInterect(new Rect(minX, minY, maxX, maxY), direction))
 		{
 			return true;
 		}
@@ -2624,8 +2624,8 @@ public class GameEngine : MonoBehaviour
 	
 	private void DestroyGameBackground()
 	{
-		int j = _backgroundPanel.transform.childCount;
-		for (int i = 0; i < j; i++)
+		int childCount = _backgroundPanel.transform.childCount;
+		for (int i = 0; i < childCount; i++)
 		{
 			Destroy(_backgroundPanel.transform.GetChild(i).gameObject);
 		}
@@ -2659,46 +2659,46 @@ public class GameEngine : MonoBehaviour
 		{
 			return false;
 		}
-		bool flag = true;
+		bool allWall = true;
 		for (int i = 0; i < xCo; i++)
 		{
 			if (!StageManager.GetInstance().BackgroundBlockWall(i, yCo) || StageManager.GetInstance().BackgroundBlockMushroom(i, yCo))
 			{
-				flag = false;
+				allWall = false;
 			}
 		}
-		if (flag)
-			return flag;
-		flag = true;
+		if (allWall)
+			return allWall;
+		allWall = true;
 		for (int i = xCo+1; i < row; i++)
 		{
 			if (!StageManager.GetInstance().BackgroundBlockWall(i, yCo) || StageManager.GetInstance().BackgroundBlockMushroom(i, yCo))
 			{
-				flag = false;
+				allWall = false;
 			}
 		}		
-		if (flag)
-			return flag;
-		flag = true;
+		if (allWall)
+			return allWall;
+		allWall = true;
 		for (int i = 0; i < yCo; i++)
 		{
 			if (!StageManager.GetInstance().BackgroundBlockWall(xCo, i) || StageManager.GetInstance().BackgroundBlockMushroom(xCo, i))
 			{
-				flag = false;
+				allWall = false;
 			}
 		}
-		if (flag)
-			return flag;
-		flag = true;
+		if (allWall)
+			return allWall;
+		allWall = true;
 		for (int i = yCo+1; i < colum; i++)
 		{
 			if (!StageManager.GetInstance().BackgroundBlockWall(xCo, i) || StageManager.GetInstance().BackgroundBlockMushroom(xCo, i))
 			{
-				flag = false;
+				allWall = false;
 			}
 		}
-		if (flag)
-			return flag;
+		if (allWall)
+			return allWall;
 		return false;
 	}
 	
@@ -2714,46 +2714,46 @@ public class GameEngine : MonoBehaviour
 		{
 			return true;
 		}
-		bool flag = true;
+		bool allWall = true;
 		for (int i = 0; i < xCo; i++)
 		{
 			if (!StageManager.GetInstance().BackgroundBlockWall(i, yCo) || StageManager.GetInstance().BackgroundBlockMushroom(i, yCo))
 			{
-				flag = false;
+				allWall = false;
 			}
 		}
-		if (flag)
-			return flag;
-		flag = true;
+		if (allWall)
+			return allWall;
+		allWall = true;
 		for (int i = xCo; i < row; i++)
 		{
 			if (!StageManager.GetInstance().BackgroundBlockWall(i, yCo) || StageManager.GetInstance().BackgroundBlockMushroom(i, yCo))
 			{
-				flag = false;
+				allWall = false;
 			}
 		}		
-		if (flag)
-			return flag;
-		flag = true;
+		if (allWall)
+			return allWall;
+		allWall = true;
 		for (int i = 0; i < yCo; i++)
 		{
 			if (!StageManager.GetInstance().BackgroundBlockWall(xCo, i) || StageManager.GetInstance().BackgroundBlockMushroom(xCo, i))
 			{
-				flag = false;
+				allWall = false;
 			}
 		}
-		if (flag)
-			return flag;
-		flag = true;
+		if (allWall)
+			return allWall;
+		allWall = true;
 		for (int i = yCo; i < colum; i++)
 		{
 			if (!StageManager.GetInstance().BackgroundBlockWall(xCo, i) || StageManager.GetInstance().BackgroundBlockMushroom(xCo, i))
 			{
-				flag = false;
+				allWall = false;
 			}
 		}
-		if (flag)
-			return flag;	
+		if (allWall)
+			return allWall;	
 		return false;	
 	}
 	
@@ -2773,38 +2773,38 @@ public class GameEngine : MonoBehaviour
 	
 	private void GenerateCubeBoard(int xCo, int yCo)
 	{
-		bool ret;
-		bool ret1, ret2;
-		int xxx;
-		xxx = xCo - 1;
-		ret = true;
-		if (!StageManager.GetInstance().BackgroundBlockWall(xxx, yCo) || StageManager.GetInstance().BackgroundBlockMushroom(xxx, yCo))
+		bool drawBorder;
+		bool leftOrTopWalled, rightOrBottomWalled;
+		int adjacent;
+		adjacent = xCo - 1;
+		drawBorder = true;
+		if (!StageManager.GetInstance().BackgroundBlockWall(adjacent, yCo) || StageManager.GetInstance().BackgroundBlockMushroom(adjacent, yCo))
 		{
-			if (xxx != -1)
-				ret = false;
+			if (adjacent != -1)
+				drawBorder = false;
 		}
 			
-		if (!CubeWallAtBorder(xxx, yCo))
-			ret = false;
-		if (ret)
+		if (!CubeWallAtBorder(adjacent, yCo))
+			drawBorder = false;
+		if (drawBorder)
 		{
 		GameObject board1 = (GameObject)GameObject.Instantiate(cubeBackgroundPrefab);
 		board1.transform.parent = _backgroundPanel.transform;
 		board1.transform.localPosition = new Vector3(yCo * tileWidth+tileWidth+CUBE_BORDER_WIDTH, xCo*tileHeight-CUBE_BORDER_WIDTH, 1.0f);
 		UISprite sp1 = board1.GetComponent(typeof(UISprite)) as UISprite;
 		board1.transform.Rotate(new Vector3(0.0f, 0.0f, 1.0f), 90.0f);
-		ret1 = CubeWallAtBorderEx(xxx, yCo - 1);
-		ret2 = CubeWallAtBorderEx(xxx, yCo + 1);
-		if (ret1)
+		leftOrTopWalled = CubeWallAtBorderEx(adjacent, yCo - 1);
+		rightOrBottomWalled = CubeWallAtBorderEx(adjacent, yCo + 1);
+		if (leftOrTopWalled)
 		{
-			if (ret2)
+			if (rightOrBottomWalled)
 				sp1.spriteName	=	"cubeBoarder";
 			else
 				sp1.spriteName	=	"cubeBoarder3";
 		}
 		else
 		{
-			if (ret2)
+			if (rightOrBottomWalled)
 				sp1.spriteName	=	"cubeBoarder2";
 			else
 				sp1.spriteName	=	"cubeBoarder1";
@@ -2814,35 +2814,35 @@ public class GameEngine : MonoBehaviour
 		sp1.depth = CUBE_BORDER_DEPTH;
 		}
 			
-		ret = true;
-		xxx = xCo + 1;
-		if (!StageManager.GetInstance().BackgroundBlockWall(xxx, yCo) || StageManager.GetInstance().BackgroundBlockMushroom(xxx, yCo))
+		drawBorder = true;
+		adjacent = xCo + 1;
+		if (!StageManager.GetInstance().BackgroundBlockWall(adjacent, yCo) || StageManager.GetInstance().BackgroundBlockMushroom(adjacent, yCo))
 		{
-			if (xxx != row)
-				ret = false;
+			if (adjacent != row)
+				drawBorder = false;
 		}			
 			
-		if (!CubeWallAtBorder(xxx, yCo))
-			ret = false;
-		if (ret)
+		if (!CubeWallAtBorder(adjacent, yCo))
+			drawBorder = false;
+		if (drawBorder)
 		{
 		GameObject board2 = (GameObject)GameObject.Instantiate(cubeBackgroundPrefab);
 		board2.transform.parent = _backgroundPanel.transform;
 		board2.transform.localPosition = new Vector3(yCo * tileWidth-CUBE_BORDER_WIDTH, xCo*tileHeight+tileHeight+CUBE_BORDER_WIDTH, 1.0f);
 		UISprite sp2 = board2.GetComponent(typeof(UISprite)) as UISprite;	
 		board2.transform.Rotate(new Vector3(0.0f, 0.0f, 1.0f), 270.0f);
-		ret1 = CubeWallAtBorderEx(xxx, yCo - 1);
-		ret2 = CubeWallAtBorderEx(xxx, yCo + 1);
-		if (ret1)
+		leftOrTopWalled = CubeWallAtBorderEx(adjacent, yCo - 1);
+		rightOrBottomWalled = CubeWallAtBorderEx(adjacent, yCo + 1);
+		if (leftOrTopWalled)
 		{
-			if (ret2)
+			if (rightOrBottomWalled)
 				sp2.spriteName	=	"cubeBoarder";
 			else
 				sp2.spriteName	=	"cubeBoarder2";
 		}
 		else
 		{
-			if (ret2)
+			if (rightOrBottomWalled)
 				sp2.spriteName	=	"cubeBoarder3";
 			else
 				sp2.spriteName	=	"cubeBoarder1";
@@ -2852,33 +2852,33 @@ public class GameEngine : MonoBehaviour
 		sp2.depth = CUBE_BORDER_DEPTH;
 		}
 			
-		ret = true;
-		xxx = yCo - 1;
-		if (!StageManager.GetInstance().BackgroundBlockWall(xCo, xxx) || StageManager.GetInstance().BackgroundBlockMushroom(xCo, xxx))
+		drawBorder = true;
+		adjacent = yCo - 1;
+		if (!StageManager.GetInstance().BackgroundBlockWall(xCo, adjacent) || StageManager.GetInstance().BackgroundBlockMushroom(xCo, adjacent))
 		{
-			if (xxx != -1)
-				ret = false;
+			if (adjacent != -1)
+				drawBorder = false;
 		}			
-		if (!CubeWallAtBorder(xCo, xxx))
-			ret = false;			
-		if (ret)
+		if (!CubeWallAtBorder(xCo, adjacent))
+			drawBorder = false;			
+		if (drawBorder)
 		{
 		GameObject board3 = (GameObject)GameObject.Instantiate(cubeBackgroundPrefab);
 		board3.transform.parent = _backgroundPanel.transform;
 		board3.transform.localPosition = new Vector3(yCo*tileWidth-CUBE_BORDER_WIDTH, xCo*tileHeight-CUBE_BORDER_WIDTH, 1.0f);
 		UISprite sp3 = board3.GetComponent(typeof(UISprite)) as UISprite;
-		ret1 = CubeWallAtBorderEx(xCo + 1, xxx);
-		ret2 = CubeWallAtBorderEx(xCo - 1, xxx);
-		if (ret1)
+		leftOrTopWalled = CubeWallAtBorderEx(xCo + 1, adjacent);
+		rightOrBottomWalled = CubeWallAtBorderEx(xCo - 1, adjacent);
+		if (leftOrTopWalled)
 		{
-			if (ret2)
+			if (rightOrBottomWalled)
 				sp3.spriteName	=	"cubeBoarder";
 			else
 				sp3.spriteName	=	"cubeBoarder3";
 		}
 		else
 		{
-			if (ret2)
+			if (rightOrBottomWalled)
 				sp3.spriteName	=	"cubeBoarder2";
 			else
 				sp3.spriteName	=	"cubeBoarder1";
@@ -2887,34 +2887,34 @@ public class GameEngine : MonoBehaviour
 		sp3.MakePixelPerfect();
 		sp3.depth = CUBE_BORDER_DEPTH;
 		}
-		ret = true;
-		xxx = yCo + 1;
-		if (!StageManager.GetInstance().BackgroundBlockWall(xCo, xxx) || StageManager.GetInstance().BackgroundBlockMushroom(xCo, xxx))
+		drawBorder = true;
+		adjacent = yCo + 1;
+		if (!StageManager.GetInstance().BackgroundBlockWall(xCo, adjacent) || StageManager.GetInstance().BackgroundBlockMushroom(xCo, adjacent))
 		{
-			if (xxx != colum)
-				ret = false;
+			if (adjacent != colum)
+				drawBorder = false;
 		}			
-		if (!CubeWallAtBorder(xCo, xxx))
-			ret = false;		
-		if (ret)
+		if (!CubeWallAtBorder(xCo, adjacent))
+			drawBorder = false;		
+		if (drawBorder)
 		{
 		GameObject board4 = (GameObject)GameObject.Instantiate(cubeBackgroundPrefab);
 		board4.transform.parent = _backgroundPanel.transform;
 		board4.transform.localPosition = new Vector3(yCo*tileWidth+tileWidth+CUBE_BORDER_WIDTH, xCo*tileHeight+tileHeight+CUBE_BORDER_WIDTH, 1.0f);
 		board4.transform.Rotate(new Vector3(0.0f, 0.0f, 1.0f), 180.0f);
 		UISprite sp4 = board4.GetComponent(typeof(UISprite)) as UISprite;	
-		ret1 = CubeWallAtBorderEx(xCo + 1, xxx);
-		ret2 = CubeWallAtBorderEx(xCo - 1, xxx);
-		if (ret1)
+		leftOrTopWalled = CubeWallAtBorderEx(xCo + 1, adjacent);
+		rightOrBottomWalled = CubeWallAtBorderEx(xCo - 1, adjacent);
+		if (leftOrTopWalled)
 		{
-			if (ret2)
+			if (rightOrBottomWalled)
 				sp4.spriteName	=	"cubeBoarder";
 			else
 				sp4.spriteName	=	"cubeBoarder2";
 		}
 		else
 		{
-			if (ret2)
+			if (rightOrBottomWalled)
 				sp4.spriteName	=	"cubeBoarder3";
 			else
 				sp4.spriteName	=	"cubeBoarder1";
@@ -3004,9 +3004,9 @@ public class GameEngine : MonoBehaviour
 	
 	public Vector3 GetCubeWorldPosition(int x, int y)
 	{
-		float scaleX = tileWidth * this.transform.localScale.x;
-		float scaleY = tileHeight * this.transform.localScale.y;
-		return new Vector3(_gamePanel.transform.position.x + y * scaleX + scaleX / 2, _gamePanel.transform.position.y + x * scaleY + scaleY / 2, -0.5f);
+		float cellWidth = tileWidth * this.transform.localScale.x;
+		float cellHeight = tileHeight * this.transform.localScale.y;
+		return new Vector3(_gamePanel.transform.position.x + y * cellWidth + cellWidth / 2, _gamePanel.transform.position.y + x * cellHeight + cellHeight / 2, -0.5f);
 	}
 	
 	public float GetCubeMoveSpeed()
@@ -4543,8 +4543,8 @@ public class GameEngine : MonoBehaviour
 		GamePropsBannerView.GetInstance().HideWindow();
 		GameCube gameCube;
 		GameObject obj;
-		int cc = _gamePanel.transform.childCount;
-		for (int i = 0; i < cc; i++)
+		int childCount = _gamePanel.transform.childCount;
+		for (int i = 0; i < childCount; i++)
 		{
 			obj = _gamePanel.transform.GetChild(i).gameObject;
 			if (obj == null)
