@@ -3022,7 +3022,7 @@ public class GameEngine : MonoBehaviour
 	private void FixColum(int col)
 	{	
 		GameCube cube;
-		GameObject cubeLast = null;
+		GameObject duplicateCube = null;
 		bool [] visited = new bool[row];
 		for (int j = 0; j < 7; j ++)
 		{
@@ -3035,7 +3035,7 @@ public class GameEngine : MonoBehaviour
 			{
 				if (visited[cube.GetCOX()])
 				{
-					cubeLast = cubeObj;
+					duplicateCube = cubeObj;
 				}
 				else
 				{
@@ -3045,16 +3045,16 @@ public class GameEngine : MonoBehaviour
 				}
 			}
 		}
-		if (cubeLast != null)
+		if (duplicateCube != null)
 		{
-			int new_row = 0;
-			for (new_row = 0; new_row < row; new_row++)
+			int freeRow = 0;
+			for (freeRow = 0; freeRow < row; freeRow++)
 			{
-				if (visited[new_row] == false)
+				if (visited[freeRow] == false)
 					break;
 			}
-			cube = cubeLast.GetComponent(typeof(GameCube)) as GameCube;
-			cube.SetGameCoordinate(new_row, col);
+			cube = duplicateCube.GetComponent(typeof(GameCube)) as GameCube;
+			cube.SetGameCoordinate(freeRow, col);
 			cube.StartMove(1.0f);
 		}
 	}
@@ -3087,24 +3087,24 @@ public class GameEngine : MonoBehaviour
 		_cubeData[xCo, yCo]			=	cube;
 		if (_data[xCo, yCo] == GAME_CUBE_SWITCHING)
 		{
-			GameCube cube2 = cube.GetComponent(typeof(GameCube)) as GameCube;
-			if (cube2.GetCOX() == _switchingCube1X && cube2.GetCOY() == _switchingCube1Y ||
-				cube2.GetCOX() == _switchingCube2X && cube2.GetCOY() == _switchingCube2Y)
+			GameCube arrivedCube = cube.GetComponent(typeof(GameCube)) as GameCube;
+			if (arrivedCube.GetCOX() == _switchingCube1X && arrivedCube.GetCOY() == _switchingCube1Y ||
+				arrivedCube.GetCOX() == _switchingCube2X && arrivedCube.GetCOY() == _switchingCube2Y)
 			{
 				
 			}
 			else
 			{
-				cube2.FallOneLevel();
+				arrivedCube.FallOneLevel();
 				Debug.Log ("KKKKKKKKKKKKKKKKKKKKKKKKKKKK at position fall one level");
 				return;
 			}
 		}
 		else
 		{
-			GameCube cube2 = cube.GetComponent(typeof(GameCube)) as GameCube;
-			if (cube2.GetCOX() == _switchingCube1X && cube2.GetCOY() == _switchingCube1Y ||
-				cube2.GetCOX() == _switchingCube2X && cube2.GetCOY() == _switchingCube2Y)
+			GameCube arrivedCube = cube.GetComponent(typeof(GameCube)) as GameCube;
+			if (arrivedCube.GetCOX() == _switchingCube1X && arrivedCube.GetCOY() == _switchingCube1Y ||
+				arrivedCube.GetCOX() == _switchingCube2X && arrivedCube.GetCOY() == _switchingCube2Y)
 			{
 				FixColum(yCo);
 			}
@@ -3143,20 +3143,20 @@ public class GameEngine : MonoBehaviour
 		
 		if (InState(GAME_STATE_INIT))
 			return;
-		bool ret = CheckDisappear(xCo, yCo);
+		bool matched = CheckDisappear(xCo, yCo);
 		if (type == StageManager.CUBE_POWER_DIAMOND)
 		{
-			bool flag = true;
+			bool onlyBlockersBelow = true;
 			for (int i = 0; i < xCo; i ++)
 			{
 				if (!StageManager.GetInstance().BackgroundBlockWall(i,  yCo) && 
 					!StageManager.GetInstance().BackgroundBlockMushroom(i,  yCo) &&
 					!StageManager.GetInstance().BackgroundBlockWall2(i,  yCo))
 				{
-					flag = false;
+					onlyBlockersBelow = false;
 				}
 			}
-			if (flag)
+			if (onlyBlockersBelow)
 			{
 				gameCube = _cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
 				gameCube.DiamondGather();
@@ -3167,7 +3167,7 @@ public class GameEngine : MonoBehaviour
 			if (xCo == _switchingCube1X && yCo == _switchingCube1Y ||
 			    xCo == _switchingCube2X && yCo == _switchingCube2Y)
 			{
-				if (ret)
+				if (matched)
 					_switchingPass = true;
 				_switchingCount++;
 				if (_switchingCount >= 2)
@@ -3184,13 +3184,13 @@ public class GameEngine : MonoBehaviour
 			}
 		}	
 		
-		if (!ret && xCo > 0 && !StageManager.GetInstance().BackgroundBlockWall(xCo-1, yCo) && 
+		if (!matched && xCo > 0 && !StageManager.GetInstance().BackgroundBlockWall(xCo-1, yCo) && 
 			!StageManager.GetInstance().BackgroundBlockChain(xCo-1, yCo) && !StageManager.GetInstance().BackgroundBlockDChain(xCo-1, yCo)
 			&& _data[xCo - 1, yCo] == GAME_CUBE_NONE
 			&& !HaveCubeWithTarget(xCo - 1, yCo)
 			)
 		{
-			int n = 0;
+			int emptyBelow = 0;
 			for (int i = xCo - 1; i >= 0; i--)
 			{
 				if (_data[i, yCo] == GAME_CUBE_NONE && !StageManager.GetInstance().BackgroundBlockWall(i, yCo)
@@ -3198,17 +3198,17 @@ public class GameEngine : MonoBehaviour
 					&& !HaveCubeWithTarget(i, yCo)
 					)
 				{
-					n ++;
+					emptyBelow ++;
 				}
 				else
 					break;
 			}
 			gameCube = cube.GetComponent(typeof(GameCube)) as GameCube;
- 			gameCube.FallNLevel(n);
+ 			gameCube.FallNLevel(emptyBelow);
 			_data[xCo, yCo]	=	GAME_CUBE_NONE;
-			Debug.Log("CubeAtPosition fall N[" + n + "] level  xco=" + xCo + ",yco=" + yCo);
+			Debug.Log("CubeAtPosition fall N[" + emptyBelow + "] level  xco=" + xCo + ",yco=" + yCo);
 				
-			FallNLevel(xCo, yCo, n);	
+			FallNLevel(xCo, yCo, emptyBelow);	
 			_moveCubeX=_moveCubeY = -1;
 			return;
 		}
@@ -3236,15 +3236,15 @@ public class GameEngine : MonoBehaviour
 	
 	private void CheckViewWindowMoving()
 	{
-		int row;
-		int rowLowestDiamond, rowLowestMud;
+		int startRow;
+		int rowLowestMushroom, rowLowestMud;
 		
 		if (IsViewWindowMoving())
 			return;
 			
-		row = 0;
-		rowLowestDiamond = rowLowestMud = 0;
-		bool diamondFound = false;
+		startRow = 0;
+		rowLowestMushroom = rowLowestMud = 0;
+		bool mushroomFound = false;
 		bool mudFound = false;
 		switch (StageManager.GetInstance().StageMode)
 		{
@@ -3255,17 +3255,17 @@ public class GameEngine : MonoBehaviour
 				{
 					if (StageManager.GetInstance().BackgroundBlockMushroom(i,j))
 					{
-						row = i;
-						row -= MUSHROOM_VIEW_WINDOW_OFFSET_GAP;
-						if (row < 0)
-							row = 0;
-						if (row < _currentWindowStartRow)
-							MoveViewWindowTo(row);
+						startRow = i;
+						startRow -= MUSHROOM_VIEW_WINDOW_OFFSET_GAP;
+						if (startRow < 0)
+							startRow = 0;
+						if (startRow < _currentWindowStartRow)
+							MoveViewWindowTo(startRow);
 						return;
 					}
 				}
 			}
-			MoveViewWindowTo(row);
+			MoveViewWindowTo(startRow);
 			break;
 		case StageManager.STAGE_MODE_MUD_CLEAR:
 			for (int i = this.row - 1; i >= 0; i--)
@@ -3274,31 +3274,31 @@ public class GameEngine : MonoBehaviour
 				{
 					if (StageManager.GetInstance().BackgroundMud(i,j))
 					{
-						row = i;
-						row -= GLASSES_VIEW_WINDOW_OFFSET_GAP;
-						if (row < 0)
-							row = 0;
-						if (row < _currentWindowStartRow)
-							MoveViewWindowTo(row);
+						startRow = i;
+						startRow -= GLASSES_VIEW_WINDOW_OFFSET_GAP;
+						if (startRow < 0)
+							startRow = 0;
+						if (startRow < _currentWindowStartRow)
+							MoveViewWindowTo(startRow);
 						return;
 					}
 				}
 			}
-			MoveViewWindowTo(row);
+			MoveViewWindowTo(startRow);
 			break;
 		case StageManager.STAGE_MODE_DIAMOND:
-			diamondFound = mudFound = false;
+			mushroomFound = mudFound = false;
 			for (int i = this.row - 1; i >= 0; i--)
 			{
 				for (int j = 0; j < this.colum; j++)
 				{
-					if (StageManager.GetInstance().BackgroundBlockMushroom(i,j) && !diamondFound)
+					if (StageManager.GetInstance().BackgroundBlockMushroom(i,j) && !mushroomFound)
 					{
-						diamondFound = true;
-						rowLowestDiamond = i;
-						rowLowestDiamond -= MUSHROOM_VIEW_WINDOW_OFFSET_GAP;
-						if (rowLowestDiamond < 0)
-							rowLowestDiamond = 0;
+						mushroomFound = true;
+						rowLowestMushroom = i;
+						rowLowestMushroom -= MUSHROOM_VIEW_WINDOW_OFFSET_GAP;
+						if (rowLowestMushroom < 0)
+							rowLowestMushroom = 0;
 						break;
 					}
 				}
@@ -3318,11 +3318,11 @@ public class GameEngine : MonoBehaviour
 					}
 				}
 			}
-			if (rowLowestMud > rowLowestDiamond)
-				rowLowestDiamond = rowLowestMud;
-			if (rowLowestDiamond < _currentWindowStartRow)
+			if (rowLowestMud > rowLowestMushroom)
+				rowLowestMushroom = rowLowestMud;
+			if (rowLowestMushroom < _currentWindowStartRow)
 			{
-				MoveViewWindowTo(rowLowestDiamond);
+				MoveViewWindowTo(rowLowestMushroom);
 			}
 			break;
 		}
@@ -3634,24 +3634,24 @@ public class GameEngine : MonoBehaviour
 				&& _data[xCo - 1, yCo] == GAME_CUBE_NONE
 				)
 			{
-				int n = 0;
+				int emptyBelow = 0;
 				for (int i = xCo - 1; i >= 0; i--)
 				{
 					if (_data[i, yCo] == GAME_CUBE_NONE && !StageManager.GetInstance().BackgroundBlockWall(i, yCo)
 						&& !StageManager.GetInstance().BackgroundBlockChain(i, yCo) && !StageManager.GetInstance().BackgroundBlockDChain(i, yCo)
 						)
 					{
-						n ++;
+						emptyBelow ++;
 					}
 					else
 						break;
 				}
 				GameCube gameCube = cube.GetComponent(typeof(GameCube)) as GameCube;
-				gameCube.FallNLevel(n);
-				Debug.Log ("NotifyCubeNChained  fall n level  2   N=" + n + ",[" + xCo + "," + yCo + "]");
+				gameCube.FallNLevel(emptyBelow);
+				Debug.Log ("NotifyCubeNChained  fall n level  2   N=" + emptyBelow + ",[" + xCo + "," + yCo + "]");
 				_data[xCo, yCo]	=	GAME_CUBE_NONE;
 				
-				FallNLevel(xCo, yCo, n);				
+				FallNLevel(xCo, yCo, emptyBelow);				
 			}
 		}
 		else
@@ -3677,7 +3677,7 @@ public class GameEngine : MonoBehaviour
 			&& !HaveCubeWithTarget(xCo - 1, yCo)
 			)
 		{
-			int n = 0;
+			int emptyBelow = 0;
 			for (int i = xCo - 1; i >= 0; i--)
 			{
 				if (_data[i, yCo] == GAME_CUBE_NONE && !StageManager.GetInstance().BackgroundBlockWall(i, yCo)
@@ -3685,17 +3685,17 @@ public class GameEngine : MonoBehaviour
 					&& !HaveCubeWithTarget(i, yCo)
 					)
 				{
-					n ++;
+					emptyBelow ++;
 				}
 				else
 					break;
 			}
 			GameCube gameCube = cube.GetComponent(typeof(GameCube)) as GameCube;
-			gameCube.FallNLevel(n);
-			Debug.Log ("NotifyCubeNChained  fall n level  2   N=" + n + ",[" + xCo + "," + yCo + "]");
+			gameCube.FallNLevel(emptyBelow);
+			Debug.Log ("NotifyCubeNChained  fall n level  2   N=" + emptyBelow + ",[" + xCo + "," + yCo + "]");
 			_data[xCo, yCo]	=	GAME_CUBE_NONE;
 			
-			FallNLevel(xCo, yCo, n);							
+			FallNLevel(xCo, yCo, emptyBelow);							
 			return;
 		}
 		if (!CheckIfCanSwitch())
@@ -3728,9 +3728,9 @@ public class GameEngine : MonoBehaviour
 	
 	public void NotifyCubeDragged(int xCo, int yCo, int direction, GameObject cube)
 	{
-		int xp, yp;
-		xp = _pressedCubeX;
-		yp = _pressedCubeY;
+		int targetX, targetY;
+		targetX = _pressedCubeX;
+		targetY = _pressedCubeY;
 		
 		if (xCo < _currentWindowStartRow || xCo >= _currentWindowStartRow + CURRENT_WINDOW_HEIGHT)
 			return;
@@ -3753,28 +3753,28 @@ public class GameEngine : MonoBehaviour
 		case 0:
 			return;
 		case SWIPE_DIRECTION_UP:
-			yp = _pressedCubeY - 1;
+			targetY = _pressedCubeY - 1;
 			break;
 		case SWIPE_DIRECTION_DOWN:
-			yp = _pressedCubeY + 1;
+			targetY = _pressedCubeY + 1;
 			break;
 		case SWIPE_DIRECTION_RIGHT:
-			xp = _pressedCubeX - 1;
+			targetX = _pressedCubeX - 1;
 			break;
 		case SWIPE_DIRECTION_LEFT:
-			xp = _pressedCubeX + 1;
+			targetX = _pressedCubeX + 1;
 			break;
 		}
-		if (xp < _currentWindowStartRow || xp >= _currentWindowStartRow + CURRENT_WINDOW_HEIGHT)
+		if (targetX < _currentWindowStartRow || targetX >= _currentWindowStartRow + CURRENT_WINDOW_HEIGHT)
 			return;
-		if (yp < 0 || yp >= colum)
+		if (targetY < 0 || targetY >= colum)
 			return;
 		
-		if (_data[xp, yp] == GAME_CUBE_NONE && !StageManager.GetInstance().BackgroundBlockWall(xp, yp) && !HaveMovingCubes())
+		if (_data[targetX, targetY] == GAME_CUBE_NONE && !StageManager.GetInstance().BackgroundBlockWall(targetX, targetY) && !HaveMovingCubes())
 		{
-			GameCube g = cube.GetComponent(typeof(GameCube)) as GameCube;
-			g.SetGameCoordinate(xp, yp);
-			g.StartMove(1.0f);
+			GameCube movedCube = cube.GetComponent(typeof(GameCube)) as GameCube;
+			movedCube.SetGameCoordinate(targetX, targetY);
+			movedCube.StartMove(1.0f);
 			_data[xCo, yCo]	=	GAME_CUBE_NONE;
 			_cubeData[xCo, yCo]	=	null;
 			_switchingCube1X	=	xCo;
@@ -3789,49 +3789,49 @@ public class GameEngine : MonoBehaviour
 				FallOneLevel(xCo, yCo);							
 			}
 			_moveCubeFlag = true;
-			_moveCubeX = xp;
-			_moveCubeY = yp;
+			_moveCubeX = targetX;
+			_moveCubeY = targetY;
 			MessageWindow.GetInstance().CloseTrainingBanner();
 			lastMatchTime = DateTime.Now;
 			GameHint.GetInstance().Hide();
 			return;
 		}
-		if (_data[xp, yp] < 0)
+		if (_data[targetX, targetY] < 0)
 			return;
-		if (_cubeData[xp, yp] == null)
+		if (_cubeData[targetX, targetY] == null)
 			return;	
-		if (StageManager.GetInstance().BackgroundBlockChain(xp, yp))
+		if (StageManager.GetInstance().BackgroundBlockChain(targetX, targetY))
 			return;
-		if (StageManager.GetInstance().BackgroundBlockDChain(xp, yp))
+		if (StageManager.GetInstance().BackgroundBlockDChain(targetX, targetY))
 			return;
-		GameCube gameCube = _cubeData[xp,yp].GetComponent(typeof(GameCube)) as GameCube;
-		if (gameCube.IsMoving() || gameCube.IsFalling() || gameCube.IsDestroying() || gameCube.Covered)
+		GameCube targetCube = _cubeData[targetX,targetY].GetComponent(typeof(GameCube)) as GameCube;
+		if (targetCube.IsMoving() || targetCube.IsFalling() || targetCube.IsDestroying() || targetCube.Covered)
 			return;
 			
-		GameCube cube2 = cube.GetComponent(typeof(GameCube)) as GameCube;
-		if (cube2.IsPowerSuperBomb())
+		GameCube draggedCube = cube.GetComponent(typeof(GameCube)) as GameCube;
+		if (draggedCube.IsPowerSuperBomb())
 		{
-			_superBombTargetCube = _cubeData[xp, yp];
-			Debug.Log("NotifycubeDragged   store targetcube  enter   this type=" + cube2.GetCubeType());
+			_superBombTargetCube = _cubeData[targetX, targetY];
+			Debug.Log("NotifycubeDragged   store targetcube  enter   this type=" + draggedCube.GetCubeType());
 		}
 		
-		gameCube = _cubeData[xp, yp].GetComponent(typeof(GameCube)) as GameCube;
-		if (gameCube.IsPowerSuperBomb())
+		targetCube = _cubeData[targetX, targetY].GetComponent(typeof(GameCube)) as GameCube;
+		if (targetCube.IsPowerSuperBomb())
 		{
 			_superBombTargetCube = cube;
-			Debug.Log("NotifycubeDragged 1   store targetcube  enter   this type=" + gameCube.GetCubeType());
+			Debug.Log("NotifycubeDragged 1   store targetcube  enter   this type=" + targetCube.GetCubeType());
 		}		
 		
-		cube2 = cube.GetComponent(typeof(GameCube)) as GameCube;
-		_data[xCo, yCo]	=	cube2.GetCubeType();
+		draggedCube = cube.GetComponent(typeof(GameCube)) as GameCube;
+		_data[xCo, yCo]	=	draggedCube.GetCubeType();
 		_cubeData[xCo, yCo]	=	cube;
 			
-		if (ISDestroying(xp, yp))
+		if (ISDestroying(targetX, targetY))
 			return;
 		_draggedCubeX		=	xCo;
 		_draggedCubeY		=	yCo;
 		powerGemFlag	=	true;
-		Switch(xp, yp);
+		Switch(targetX, targetY);
 	}
 
 	
@@ -3852,7 +3852,7 @@ public class GameEngine : MonoBehaviour
 			!HaveCubeWithTarget(xCo-1, yCo)
 			&& _data[xCo - 1, yCo] == GAME_CUBE_NONE)
 		{
-			int n = 0;
+			int emptyBelow = 0;
 			for (int i = xCo - 1; i >= 0; i--)
 			{
 				if (_data[i, yCo] == GAME_CUBE_NONE && !StageManager.GetInstance().BackgroundBlockWall(i, yCo)
@@ -3861,15 +3861,15 @@ public class GameEngine : MonoBehaviour
 					&& !HaveCubeWithTarget(i, yCo)
 					)
 				{
-					n ++;
+					emptyBelow ++;
 				}
 				else
 					break;
 			}
-			Debug.Log ("NotifyCubeNChained  fall n level  2   N=" + n + ",[" + xCo + "," + yCo + "]");
+			Debug.Log ("NotifyCubeNChained  fall n level  2   N=" + emptyBelow + ",[" + xCo + "," + yCo + "]");
 			_data[xCo, yCo]	=	GAME_CUBE_NONE;
 			
-			FallNLevel(xCo, yCo, n+1);			
+			FallNLevel(xCo, yCo, emptyBelow+1);			
 		}
 		else
 		{
@@ -3881,16 +3881,16 @@ public class GameEngine : MonoBehaviour
 	public bool HaveDuplicateCubeWithTarget(int xCo, int yCo)
 	{
 		GameCube cube;
-		int i = 0;
+		int count = 0;
 		foreach (GameObject obj in allCubes)
 		{
 			cube = obj.GetComponent(typeof(GameCube)) as GameCube;
 			if (cube.GetCOX() == xCo && cube.GetCOY() == yCo)
 			{
-				i++;
+				count++;
 			}
 		}
-		if (i >= 2)
+		if (count >= 2)
 			return true;
 		return false;
 	}
@@ -4148,34 +4148,34 @@ public class GameEngine : MonoBehaviour
 		_data[xCo, yCo] = GAME_CUBE_DESTROYING;
 	}
 	
-	private void birthOneCube(int colum)
+	private void birthOneCube(int column)
 	{
-		birthQueue.Enqueue(colum);
+		birthQueue.Enqueue(column);
 	}
 	
-	private void birthOneCubeDo(int colum)
+	private void birthOneCubeDo(int column)
 	{
 		GameObject obj;
 		GameCube cube;
 		
-		int n = 0;
+		int blockedAtTop = 0;
 		for (int i = row-1; i >= 0; i--)
 		{
-			if (StageManager.GetInstance().BackgroundBlockWall(i, colum) || StageManager.GetInstance().BackgroundBlockChain(i, colum)
-			   || StageManager.GetInstance().BackgroundBlockDChain(i, colum))
+			if (StageManager.GetInstance().BackgroundBlockWall(i, column) || StageManager.GetInstance().BackgroundBlockChain(i, column)
+			   || StageManager.GetInstance().BackgroundBlockDChain(i, column))
 			{
-				n ++;
+				blockedAtTop ++;
 			}
 			else
 				break;
 		}		
-		int type = GenerateRandomType(row-1, colum);
+		int type = GenerateRandomType(row-1, column);
 		obj = (GameObject)GameObject.Instantiate(cubePrefab);
 		obj.transform.parent = _gamePanel.transform;
 		obj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
-		obj.transform.localPosition = new Vector3((colum+1)*tileWidth - tileWidth/2, BIRTH_PLACE_OFFSET + row*100 + fallingCubes.Count*tileWidth, 0.0f);
+		obj.transform.localPosition = new Vector3((column+1)*tileWidth - tileWidth/2, BIRTH_PLACE_OFFSET + row*100 + fallingCubes.Count*tileWidth, 0.0f);
 		cube = obj.GetComponent(typeof(GameCube)) as GameCube;
-		cube.SetGameCoordinate(row-1, colum);
+		cube.SetGameCoordinate(row-1, column);
 		cube.StartMove(1.0f);
 		cube.SetCubeType(type);
 		AddFalling(obj);
@@ -4212,27 +4212,27 @@ public class GameEngine : MonoBehaviour
 	
 	public void FallNLevel(int xCo, int yCo, int N)
 	{
-		bool WALL = false;
-		bool HOLE = false;
-		int wlocation = 0;
+		bool wallAbove = false;
+		bool holeAboveWall = false;
+		int wallRow = 0;
 		GameCube cube;
 		
 		for (int i = xCo; i < row; i++)
 		{
-			if (WALL)
+			if (wallAbove)
 			{
 				if (StageManager.GetInstance().BackgroundBlockWall(i, yCo) || StageManager.GetInstance().BackgroundBlockChain(i, yCo) || StageManager.GetInstance().BackgroundBlockDChain(i, yCo))
 					continue;
 				else
-					HOLE = true;
+					holeAboveWall = true;
 				
 			}
 			else
 			{
 				if (StageManager.GetInstance().BackgroundBlockWall(i, yCo) || StageManager.GetInstance().BackgroundBlockChain(i, yCo) || StageManager.GetInstance().BackgroundBlockDChain(i, yCo))
 				{
-					WALL = true;
-					wlocation = i;
+					wallAbove = true;
+					wallRow = i;
 				}
 			}
 		}
@@ -4250,9 +4250,9 @@ public class GameEngine : MonoBehaviour
 				{
 					continue;
 				}
-				if (WALL && !fixHole)
+				if (wallAbove && !fixHole)
 				{
-					if (cube.GetCOX() <= wlocation && !StageManager.GetInstance().BackgroundBlockChain(cube.GetCOX(), cube.GetCOY()) && !StageManager.GetInstance().BackgroundBlockDChain(cube.GetCOX(), cube.GetCOY()))
+					if (cube.GetCOX() <= wallRow && !StageManager.GetInstance().BackgroundBlockChain(cube.GetCOX(), cube.GetCOY()) && !StageManager.GetInstance().BackgroundBlockDChain(cube.GetCOX(), cube.GetCOY()))
 					{
 						_data[cube.GetCOX(), cube.GetCOY()] = GAME_CUBE_NONE;
 						cube.FallNLevel(N);
@@ -4264,24 +4264,24 @@ public class GameEngine : MonoBehaviour
 					_data[cube.GetCOX(), cube.GetCOY()] = GAME_CUBE_NONE;
 					if (fixHole)
 					{
-						int m = 0;
-						int deg = 0;
+						int blockedCount = 0;
+						int freeCount = 0;
 						for (int jj = cube.GetCOX()-1; jj >= 0; jj--)
 						{
 							if (StageManager.GetInstance().BackgroundBlockWall(jj, yCo) || StageManager.GetInstance().BackgroundBlockMushroom(jj, yCo) || CubeChain(jj, yCo) || CubeDChain(jj, yCo))
 							{
-								m ++;
+								blockedCount ++;
 							}
 							else
 							{
-								deg ++;
-								if (deg == N)
+								freeCount ++;
+								if (freeCount == N)
 									break;
 							}
 						}
-						if (m > 0)
+						if (blockedCount > 0)
 						{
-							cube.FallNLevel(N + m);
+							cube.FallNLevel(N + blockedCount);
 						}
 						else
 						{
@@ -4297,16 +4297,16 @@ public class GameEngine : MonoBehaviour
 				}
 			}
 		}
-		if (!HOLE || fixHole)
+		if (!holeAboveWall || fixHole)
 		{
 			GameObject obj;
 			
-			int n = 0;
+			int blockedAtTop = 0;
 			for (int i = row-1; i >= 0; i--)
 			{
 				if (StageManager.GetInstance().BackgroundBlockWall(i, yCo) || StageManager.GetInstance().BackgroundBlockChain(i, yCo) || StageManager.GetInstance().BackgroundBlockDChain(i, yCo))
 				{
-					n ++;
+					blockedAtTop ++;
 				}
 				else
 					break;
@@ -4314,16 +4314,16 @@ public class GameEngine : MonoBehaviour
 				
 			for (int k = 0; k < N; k ++)
 			{
-				int type = GenerateRandomType(row-1 - n - (N - k - 1), yCo);
+				int type = GenerateRandomType(row-1 - blockedAtTop - (N - k - 1), yCo);
 				obj = (GameObject)GameObject.Instantiate(cubePrefab);
 				obj.transform.parent = _gamePanel.transform;
 				obj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 	obj.transform.localPosition = new Vector3((yCo+1)*tileWidth - tileWidth/2, BIRTH_PLACE_OFFSET + row*100 + fallingCubes.Count*tileWidth, 0.0f);
 				cube = obj.GetComponent(typeof(GameCube)) as GameCube;
-				cube.SetGameCoordinateEx(row-1 - n - (N - k - 1), yCo);
+				cube.SetGameCoordinateEx(row-1 - blockedAtTop - (N - k - 1), yCo);
 				cube.StartMove(1.0f);
 				cube.SetCubeType(type);
-				Debug.Log ("NotifyCubeNChained  fall n Level birth a cube,[" + (row-1 - n - (N - k - 1)) + "," + yCo + "]");
+				Debug.Log ("NotifyCubeNChained  fall n Level birth a cube,[" + (row-1 - blockedAtTop - (N - k - 1)) + "," + yCo + "]");
 				
 				AddFalling(obj);
 			
@@ -4334,27 +4334,27 @@ public class GameEngine : MonoBehaviour
 	
 	public void FallOneLevel(int xCo, int yCo)
 	{
-		bool WALL = false;
-		bool HOLE = false;
-		int wlocation = 0;
+		bool wallAbove = false;
+		bool holeAboveWall = false;
+		int wallRow = 0;
 		GameCube cube;
 		
 		for (int i = xCo; i < row; i++)
 		{
-			if (WALL)
+			if (wallAbove)
 			{
 				if (StageManager.GetInstance().BackgroundBlockWall(i, yCo) || StageManager.GetInstance().BackgroundBlockChain(i, yCo) || StageManager.GetInstance().BackgroundBlockDChain(i, yCo))
 					continue;
 				else
-					HOLE = true;
+					holeAboveWall = true;
 				
 			}
 			else
 			{
 				if (StageManager.GetInstance().BackgroundBlockWall(i, yCo) || StageManager.GetInstance().BackgroundBlockChain(i, yCo) || StageManager.GetInstance().BackgroundBlockDChain(i, yCo))
 				{
-					WALL = true;
-					wlocation = i;
+					wallAbove = true;
+					wallRow = i;
 				}
 			}
 		}
@@ -4372,9 +4372,9 @@ public class GameEngine : MonoBehaviour
 				{
 					continue;
 				}
-				if (WALL && !fixHole)
+				if (wallAbove && !fixHole)
 				{
-					if (cube.GetCOX() <= wlocation && !StageManager.GetInstance().BackgroundBlockChain(cube.GetCOX(), cube.GetCOY()) && !StageManager.GetInstance().BackgroundBlockDChain(cube.GetCOX(), cube.GetCOY()))
+					if (cube.GetCOX() <= wallRow && !StageManager.GetInstance().BackgroundBlockChain(cube.GetCOX(), cube.GetCOY()) && !StageManager.GetInstance().BackgroundBlockDChain(cube.GetCOX(), cube.GetCOY()))
 					{
 						_data[cube.GetCOX(), cube.GetCOY()] = GAME_CUBE_NONE;
 						cube.FallOneLevel();
@@ -4384,25 +4384,25 @@ public class GameEngine : MonoBehaviour
 				{
 					_data[cube.GetCOX(), cube.GetCOY()] = GAME_CUBE_NONE;
 						
-					int m = 0;
-					int deg = 0;
+					int blockedCount = 0;
+					int freeCount = 0;
 					for (int jj = cube.GetCOX()-1; jj >= 0; jj--)
 					{
 						if (StageManager.GetInstance().BackgroundBlockWall(jj, yCo) || 
 							StageManager.GetInstance().BackgroundBlockMushroom(jj, yCo) || CubeChain(jj, yCo) || CubeDChain(jj, yCo))
 						{
-							m ++;
+							blockedCount ++;
 						}
 						else
 						{
-							deg ++;
-							if (deg == 1)
+							freeCount ++;
+							if (freeCount == 1)
 								break;
 						}
 					}
-					if (m > 0)
+					if (blockedCount > 0)
 					{
-						cube.FallNLevel(m+1);
+						cube.FallNLevel(blockedCount+1);
 					}
 					else
 					{
@@ -4417,28 +4417,28 @@ public class GameEngine : MonoBehaviour
 			}
 
 		}
-		if (!HOLE || fixHole)
+		if (!holeAboveWall || fixHole)
 		{
 			GameObject obj;
-			int n = 0;
+			int blockedAtTop = 0;
 			for (int i = row-1; i >= 0; i--)
 			{
 				if (StageManager.GetInstance().BackgroundBlockWall(i, yCo) || CubeChain(i, yCo) ||
 					CubeDChain(i, yCo))
 				{
-					n ++;
+					blockedAtTop ++;
 				}
 				else
 					break;
 			}		
 			
-			int type = GenerateRandomType(row-1 - n, yCo);
+			int type = GenerateRandomType(row-1 - blockedAtTop, yCo);
 			obj = (GameObject)GameObject.Instantiate(cubePrefab);
 			obj.transform.parent = _gamePanel.transform;
 			obj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 	obj.transform.localPosition = new Vector3((yCo+1)*tileWidth - tileWidth/2, BIRTH_PLACE_OFFSET + row*100 + fallingCubes.Count*tileWidth, 0.0f);
 			cube = obj.GetComponent(typeof(GameCube)) as GameCube;
-			cube.SetGameCoordinateEx(row-1 - n, yCo);
+			cube.SetGameCoordinateEx(row-1 - blockedAtTop, yCo);
 			cube.StartMove(1.0f);
 			cube.SetCubeType(type);
 			AddFalling(obj);
