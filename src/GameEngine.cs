@@ -611,11 +611,11 @@ public class GameEngine : MonoBehaviour
 			{
 				if (lineStack.Count > 1)
 				{
-					int colum = (int)lineStack.Pop();
-					int row = (int)lineStack.Pop();
-					if (_cubeData[row, colum] != null)
+					int cubeColum = (int)lineStack.Pop();
+					int cubeRow = (int)lineStack.Pop();
+					if (_cubeData[cubeRow, cubeColum] != null)
 					{
-						GameCube cube = _cubeData[row, colum].GetComponent(typeof(GameCube)) as GameCube;
+						GameCube cube = _cubeData[cubeRow, cubeColum].GetComponent(typeof(GameCube)) as GameCube;
 						if (cube.Selected)
 						{
 							cube.FruitScore = GAME_CLEAR_FRAME_COUNTS + (destroyingCubeNum / 2) * 50;
@@ -1183,7 +1183,7 @@ public class GameEngine : MonoBehaviour
 		}
 	}
 	
-	public void CoverCubesExceptPos(int[] p)
+	public void CoverCubesExceptPos(int[] positions)
 	{
 		GameCube cube;
 		foreach (GameObject cubeObj in allCubes)
@@ -1193,10 +1193,10 @@ public class GameEngine : MonoBehaviour
 		}
 		{
 			int xp, yp;
-			for (int i = 0; i < p.Length-1; i+=2)
+			for (int i = 0; i < positions.Length-1; i+=2)
 			{
-				xp = p[i];
-				yp = p[i+1];
+				xp = positions[i];
+				yp = positions[i+1];
 				if (_cubeData[xp, yp] == null)
 					continue;
 				cube = _cubeData[xp, yp].GetComponent(typeof(GameCube)) as GameCube;
@@ -1205,13 +1205,13 @@ public class GameEngine : MonoBehaviour
 		}
 	}
 	
-	public void CoverCubesExceptType(int t)
+	public void CoverCubesExceptType(int cubeType)
 	{
 		GameCube cube;
 		foreach (GameObject cubeObj in allCubes)
 		{
 			cube = cubeObj.GetComponent(typeof(GameCube)) as GameCube;
-			if (cube.GetCubeType() == t)
+			if (cube.GetCubeType() == cubeType)
 			{
 				continue;
 			}
@@ -1229,7 +1229,7 @@ public class GameEngine : MonoBehaviour
 		}
 	}
 
-	public void CoverCube(int xCo, int yCo)
+	public void UncoverCube(int xCo, int yCo)
 	{
 		GameCube cube;
 		foreach (GameObject cubeObj in allCubes)
@@ -1344,17 +1344,17 @@ public class GameEngine : MonoBehaviour
 		}		
 	}
 	
-	public int GetGatherType(int ii)
+	public int GetGatherType(int gatherIndex)
 	{
-		if (ii == 1)
+		if (gatherIndex == 1)
 		{
 			return gatherType1;
 		}
-		else if (ii == 2)
+		else if (gatherIndex == 2)
 		{
 			return gatherType2;
 		}
-		else if (ii == 3)
+		else if (gatherIndex == 3)
 		{
 			return gatherType3;
 		}		
@@ -1543,7 +1543,7 @@ public class GameEngine : MonoBehaviour
 	
 	private int GenerateRandomType(int xCo, int yCo)
 	{
-		int v = UnityEngine.Random.Range(1, _cubeTypeCount + 1);
+		int cubeType = UnityEngine.Random.Range(1, _cubeTypeCount + 1);
 		if (!InState(GAME_STATE_INIT))
 		{
 			if (xCo == StageManager.GetInstance().GetToppestRow() && 
@@ -1552,14 +1552,14 @@ public class GameEngine : MonoBehaviour
 				Debug.Log ("GenerateRandomType  diamond game mode  enter  _currentDiamondNum=" + _currentDiamondNum);
 				if (_currentDiamondNum < 1)
 				{
-					v = StageManager.CUBE_POWER_DIAMOND;
+					cubeType = StageManager.CUBE_POWER_DIAMOND;
 					_currentDiamondNum++;
 				}
 				else if (_currentDiamondNum == 1)
 				{
 					if (UnityEngine.Random.Range(0, 20) == 1)
 					{
-						v = StageManager.CUBE_POWER_DIAMOND;
+						cubeType = StageManager.CUBE_POWER_DIAMOND;
 						_currentDiamondNum++;				
 					}
 				}
@@ -1577,7 +1577,7 @@ public class GameEngine : MonoBehaviour
 				}
 			}
 		}
-		return v;
+		return cubeType;
 	}
 	
 	public int GetMagicFactor()
@@ -1939,7 +1939,7 @@ public class GameEngine : MonoBehaviour
 				obj.transform.localScale = new Vector3(Screen.height/2, Screen.height/2, Screen.height/2);
 				obj.transform.localPosition = GetPowerPosition(xCo, yCo);		
 			
-				int rt = UnityEngine.Random.Range(1, _cubeTypeCount + 1);
+				int randomType = UnityEngine.Random.Range(1, _cubeTypeCount + 1);
 				cube = _cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
 				cube.FruitScore = 1500;
 				int targetType = 0;
@@ -1953,9 +1953,9 @@ public class GameEngine : MonoBehaviour
 					targetType = cube.GetCubeType();
 				}
 				Debug.Log ("InvokePowerGemEx  enter  target type=" + targetType);
-				foreach (GameObject obj3 in allCubes)
+				foreach (GameObject cubeObj in allCubes)
 				{
-					cube = obj3.GetComponent(typeof(GameCube)) as GameCube;
+					cube = cubeObj.GetComponent(typeof(GameCube)) as GameCube;
 					if (cube == null)
 						continue;
 						
@@ -2101,8 +2101,8 @@ public class GameEngine : MonoBehaviour
 		_lastDragX	=	xCo;
 		_lastDragY	=	yCo;
 		
-		GameCube cube2 = cube.GetComponent(typeof(GameCube)) as GameCube;
-		cube2.Selected	=	true;		
+		GameCube gameCube = cube.GetComponent(typeof(GameCube)) as GameCube;
+		gameCube.Selected	=	true;		
 		_dragging	=	true;		
 		_selectedJewels = 0;
 		PlayFruitSelectSound();
@@ -2123,16 +2123,16 @@ public class GameEngine : MonoBehaviour
 	{
 		if (_pendingGameVictory || _pendingGameLose)
 			return;
-		int sc = 0;
+		int selectedCount = 0;
 		foreach (GameObject cubeObj in allCubes)
 		{
 			GameCube cube = cubeObj.GetComponent(typeof(GameCube)) as GameCube;
 			if (cube.Selected)
 			{
-				sc++;
+				selectedCount++;
 			}
 		}
-		if (sc > 2)
+		if (selectedCount > 2)
 		{
 			destroyingCubesFrameIndex		=	0;
 			destroyingCubesLastIndex		=	0;
@@ -2152,14 +2152,14 @@ public class GameEngine : MonoBehaviour
 			
 			MessageWindow.GetInstance().CloseTrainingBanner();
 		}
-		else if (sc == 1 && lineStack.Count == 2)
+		else if (selectedCount == 1 && lineStack.Count == 2)
 		{
-			int colum	=	(int)lineStack.Pop();
-			int row		=	(int)lineStack.Pop();
+			int cubeColum	=	(int)lineStack.Pop();
+			int cubeRow		=	(int)lineStack.Pop();
 		
-			if (_cubeData[row, colum] != null)
+			if (_cubeData[cubeRow, cubeColum] != null)
 			{			
-				GameCube cube = _cubeData[row, colum].GetComponent(typeof(GameCube)) as GameCube;
+				GameCube cube = _cubeData[cubeRow, cubeColum].GetComponent(typeof(GameCube)) as GameCube;
 				
 				cube.SetSelectedType(StageManager.CUBE_POWER_NONE);
 				cube.Selected	=	false;
@@ -2171,11 +2171,11 @@ public class GameEngine : MonoBehaviour
 			Debug.Log ("NotifyDragStopped   deselect  cubes");
 			while (lineStack.Count > 1)
 			{
-				int colum	=	(int)lineStack.Pop();
-				int row		=	(int)lineStack.Pop();		
-				if (_cubeData[row, colum] != null)
+				int cubeColum	=	(int)lineStack.Pop();
+				int cubeRow		=	(int)lineStack.Pop();		
+				if (_cubeData[cubeRow, cubeColum] != null)
 				{
-					GameCube cube = _cubeData[row, colum].GetComponent(typeof(GameCube)) as GameCube;
+					GameCube cube = _cubeData[cubeRow, cubeColum].GetComponent(typeof(GameCube)) as GameCube;
 					cube.SetSelectedType(StageManager.CUBE_POWER_NONE);
 					cube.Selected	=	false;
 				}		
