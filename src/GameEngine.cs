@@ -260,7 +260,7 @@ public class GameEngine : MonoBehaviour
 	private bool _pendingNChained		=	false;	
 	private int _pendingNChainedX		=	-1;
 	private int _pendingNChainedY		=	-1;	
-	private int _pendingNChainedIndex	=	0;
+	private int _pendingNChainedFrameCount	=	0;
 	private int _pendingNChainedType	=	0;
 	private GameObject _pendingNChainedCube		=	null;	
 	
@@ -796,8 +796,8 @@ public class GameEngine : MonoBehaviour
 		
 		if (_pendingNChained)
 		{
-			_pendingNChainedIndex++;
-			if (_pendingNChainedIndex > 4)
+			_pendingNChainedFrameCount++;
+			if (_pendingNChainedFrameCount > 4)
 			{
 				_pendingNChained = false;
 				CubeAtPosition(_pendingNChainedX, _pendingNChainedY, _pendingNChainedType, _pendingNChainedCube);
