@@ -618,7 +618,7 @@ public class GameEngine : MonoBehaviour
 						GameCube cube = _cubeData[cubeRow, cubeColum].GetComponent(typeof(GameCube)) as GameCube;
 						if (cube.Selected)
 						{
-							cube.FruitScore = GAME_CLEAR_FRAME_COUNTS + (destroyingCubeNum / 2) * 50;
+							cube.FruitScore = 200 + (destroyingCubeNum / 2) * 50;
 							destroyingCubeNum++;
 							cube.DestroyMe(0);
 						}
@@ -2058,7 +2058,7 @@ public class GameEngine : MonoBehaviour
 	
 	public int GetTimeLeft()
 	{
-		int timeLeft = GAME_BACKGROUND_SPLASH_GAP;
+		int timeLeft = 10;
 		double elapsedMilliseconds = DateTime.Now.Subtract(_gameStartTime).TotalMilliseconds;			
 		if (timeLeft < 0)
 			timeLeft = 0;
@@ -2596,7 +2596,7 @@ public class GameEngine : MonoBehaviour
 		}
 		else
 		{
-			cube.FruitScore = 100 + GAME_BACKGROUND_SPLASH_GAP*scoreFactor;
+			cube.FruitScore = 100 + 10*scoreFactor;
 		}
 		cube.DestroyMe(delayFrames);
 	}
