@@ -39,8 +39,6 @@ public class GameEngine : MonoBehaviour
 	private const int GAME_INIT_FRMAE_GAP					=	1;
 	private const int GAME_CLEAR_GAP						=	2;
 	
-	private const int GAME_CLEAR_FRAME_COUNTS				=	200;	
-	
 	private const int GAME_OVER_PENDING_FRAMES				=	8;	
 	
 	public const int HINT_DRECTION_LEFT						=	1;
