@@ -29,7 +29,7 @@ public class ContinuePlayButton : MonoBehaviour {
 		}
 		// Shows the view before charging; both happen together in the same click.
 		UIManager.GetInstance().ShowView(UIConstants.VIEW_TYPE_GAME);
-		MusicManager.GetInstance().PlaySE(19,100,2);
+		MusicManager.GetInstance().PlaySE(MusicManager.SE_HAMMER,100,2);
 		UserManager.GetInstance().UseCorns(UserManager.GetInstance().CONTINUE_COST_CORNS);	
 	}
 }

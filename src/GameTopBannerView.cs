@@ -457,7 +457,7 @@ public class GameTopBannerView : MonoBehaviour {
 			// when alpha goes from 0 to 1. If the count later drops below target, alpha resets and
 			// the sound can play again.
 			if (_gatherOK1.alpha == 0.0f) {
-				MusicManager.GetInstance().PlaySE(7, 100, 2);
+				MusicManager.GetInstance().PlaySE(MusicManager.SE_BLING_TIMEBONUS, 100, 2);
 			}
 			
 			_gatherOK1.alpha = 1.0f;
@@ -470,7 +470,7 @@ public class GameTopBannerView : MonoBehaviour {
 		if (StageManager.GetInstance().GetGatherNum(2) >= StageManager.GetInstance().GetGatherTarget(2))
 		{
 			if (_gatherOK2.alpha == 0.0f) {
-				MusicManager.GetInstance().PlaySE(7, 100, 2);
+				MusicManager.GetInstance().PlaySE(MusicManager.SE_BLING_TIMEBONUS, 100, 2);
 			}
 			
 			_gatherOK2.alpha = 1.0f;
@@ -483,7 +483,7 @@ public class GameTopBannerView : MonoBehaviour {
 		if (StageManager.GetInstance().GetGatherNum(3) >= StageManager.GetInstance().GetGatherTarget(3))
 		{
 			if (_gatherOK3.alpha == 0.0f) {
-				MusicManager.GetInstance().PlaySE(7, 100, 2);
+				MusicManager.GetInstance().PlaySE(MusicManager.SE_BLING_TIMEBONUS, 100, 2);
 			}
 			_gatherOK3.alpha = 1.0f;
 		}
@@ -553,21 +553,21 @@ public class GameTopBannerView : MonoBehaviour {
 			starBurst.transform.localScale	= new Vector3 (_star1.transform.localScale.x, _star1.transform.localScale.y, _star1.transform.localScale.z);
 			// Placed 0.1 toward the camera so the burst draws over the star.
 			starBurst.transform.localPosition	= new Vector3 (_star1.transform.localPosition.x, _star1.transform.localPosition.y, _star1.transform.localPosition.z - 0.1f);
-			MusicManager.GetInstance().PlaySE(7, 100, 2);
+			MusicManager.GetInstance().PlaySE(MusicManager.SE_BLING_TIMEBONUS, 100, 2);
 		}
 		if (star2Animate) {
 			GameObject starBurst	= (GameObject) Instantiate (GameEngine.GetInstance().starScaleOutPrefab);
 			starBurst.transform.parent	= _star2.transform.parent;
 			starBurst.transform.localScale	= new Vector3 (_star2.transform.localScale.x, _star2.transform.localScale.y, _star2.transform.localScale.z);
 			starBurst.transform.localPosition	= new Vector3 (_star2.transform.localPosition.x, _star2.transform.localPosition.y, _star2.transform.localPosition.z - 0.1f);
-			MusicManager.GetInstance().PlaySE(7, 100, 2);
+			MusicManager.GetInstance().PlaySE(MusicManager.SE_BLING_TIMEBONUS, 100, 2);
 		}
 		if (star3Animate) {
 			GameObject starBurst	= (GameObject) Instantiate (GameEngine.GetInstance().starScaleOutPrefab);
 			starBurst.transform.parent	= _star3.transform.parent;
 			starBurst.transform.localScale	= new Vector3 (_star3.transform.localScale.x, _star3.transform.localScale.y, _star3.transform.localScale.z);
 			starBurst.transform.localPosition	= new Vector3 (_star3.transform.localPosition.x, _star3.transform.localPosition.y, _star3.transform.localPosition.z - 0.1f);
-			MusicManager.GetInstance().PlaySE(7, 100, 2);
+			MusicManager.GetInstance().PlaySE(MusicManager.SE_BLING_TIMEBONUS, 100, 2);
 		}
 	}
 	
